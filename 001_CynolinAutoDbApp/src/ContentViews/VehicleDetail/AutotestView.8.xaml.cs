@@ -1,0 +1,24 @@
+using Cynolin.AutoDb.App.ContentViews;
+using Cynolin.AutoDb.App.Data.Utils;
+using Cynolin.AutoDb.App.Extensions;
+using Cynolin.AutoDb.App.Services;
+using Cynolin.AutoDb.App.ViewModels;
+using Cynolin.AutoDb.Models.Constants;
+using System.Net.Http;
+
+namespace Cynolin.AutoDb.App.ContentViews.VehicleDetail
+{
+    public partial class AutotestView : ContentView
+    {
+        private sealed partial class AutotestPathResult
+        {
+            /// <summary>
+            /// Parameterless constructor with no setup of its own, so instances start with default
+            /// member values.
+            /// </summary>
+            public AutotestPathResult()
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,5 @@
+namespace Cynolin.AutoDb.App.ContentViews.VehicleDetail;
+
+public partial class CrashtestView : ContentView
+{
+}

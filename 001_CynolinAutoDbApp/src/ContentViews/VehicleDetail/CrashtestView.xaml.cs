@@ -1,0 +1,10 @@
+namespace Cynolin.AutoDb.App.ContentViews.VehicleDetail;
+
+public partial class CrashtestView
+{
+    public CrashtestView()
+    {
+        // Loads the XAML layout; named elements are null until this runs.
+        InitializeComponent();
+    }
+}

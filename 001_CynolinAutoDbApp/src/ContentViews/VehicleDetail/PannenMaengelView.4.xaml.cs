@@ -1,0 +1,172 @@
+using Cynolin.AutoDb.App.ContentViews.Base;
+using Cynolin.AutoDb.App.ViewModels.VehicleDetailPage;
+using Cynolin.AutoDb.Models.App.Enums;
+using Cynolin.AutoDb.Models.Apil.Fahrzeug.Maengel;
+using Cynolin.AutoDb.Models.Apil.Fahrzeug.PannenUndMaengel;
+
+namespace Cynolin.AutoDb.App.ContentViews.VehicleDetail
+{
+    public partial class PannenMaengelView : ContentView
+    {
+        public PannenMaengelView()
+        {
+            this.InitializeComponent();
+            // The outer accordion lists the car components of the loaded data. The binding is
+            // relative, so it resolves against whatever binding context arrives later.
+            _accordionView.SetBinding(AccordionView.DataSourceProperty, new Binding("LoadedData.PersonenkraftwagenBauteile"));
+        }
+
+
+        /// <summary>
+        /// Runs on every binding context change, so the title and content views are picked again
+        /// whenever the view model is swapped.
+        /// </summary>
+        protected override void OnBindingContextChanged()
+        {
+            // The views are assigned before the base call, which passes the new context on to the
+            // children.
+            this.GenerateAccordeonDefFromBackendData();
+            base.OnBindingContextChanged();
+        }
+
+        /// <summary>
+        /// Chooses between the top and bottom title and content views. If the context is not a
+        /// VehicleDetailViewModel, or its defect list is null or empty, nothing is assigned and the
+        /// accordion keeps its previous views.
+        /// </summary>
+        private void GenerateAccordeonDefFromBackendData()
+        {
+            VehicleDetailViewModel? viewModel = this.BindingContext as VehicleDetailViewModel;
+
+            if (viewModel is not null)
+            {
+                // The key pairs an optional car component with an optional commercial component.
+                // Only the list in the value decides whether anything is shown.
+                KeyValuePair<(PKWBauteil?, KommerzielleBauteileEnum?), List<VehicleMaengelPannenEntry>?> maengel = viewModel.VehicleMaengelPannenEntryList;
+                if (maengel.Value is not null && maengel.Value.Count > 0)
+                {
+                    // The flag only selects which prepared view pair is used. Both pairs must
+                    // exist as members of this view.
+                    if (viewModel.SetMaengelVisualsOnTop)
+                    {
+                        _accordionView.TitleView = this.TopTitleView;
+                        _accordionView.AccordionContentView = this.TopAccordionContentView;
+                    }
+                    else
+                    {
+                        _accordionView.TitleView = this.BottomTitleView;
+                        _accordionView.AccordionContentView = this.BottomAccordionContentView;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Builds one nested accordion per item. The factory runs once for each created item, so
+        /// every item gets its own label instances.
+        /// </summary>
+        private DataTemplate CreateMaengelTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                Style? labelStyle = this.FindLabelStyle();
+
+                AccordionView accordionView = new();
+                accordionView.SetValue(AccordionView.ItemFrameColorProperty, Colors.Transparent);
+                // The Compatibility layout padding property is used here. The accordion's own
+                // padding property is not used.
+                accordionView.SetValue(Microsoft.Maui.Controls.Compatibility.Layout.PaddingProperty, new Thickness(0, 15, 5, 15));
+                // The path "." makes the item itself the data source of the nested accordion.
+                accordionView.SetBinding(AccordionView.DataSourceProperty, new Binding("."));
+                accordionView.SetValue(AccordionView.HeaderBackgroundColorProperty, Colors.Transparent);
+
+                // Kopfbereich: Bauteil mit Untertitel
+                VerticalStackLayout titleLayout = new();
+                Label bauteilLabel = new()
+                {
+                    HorizontalOptions = LayoutOptions.Start,
+                    VerticalOptions = LayoutOptions.Start,
+                    Margin = new Thickness(0, 0, 0, 0)
+                };
+                bauteilLabel.SetBinding(Label.TextProperty, new Binding("Bauteil"));
+                titleLayout.Children.Add(bauteilLabel);
+
+                HorizontalStackLayout subtitleLayout = new();
+                Label untertitelLabel = new();
+                untertitelLabel.SetBinding(Label.TextProperty, new Binding("Untertitel"));
+                untertitelLabel.Style = labelStyle;
+                subtitleLayout.Children.Add(untertitelLabel);
+                titleLayout.Children.Add(subtitleLayout);
+
+                accordionView.SetValue(AccordionView.TitleViewProperty, titleLayout);
+
+                // Inhaltsbereich: Details zum Mangel
+                VerticalStackLayout contentLayout = new() { Margin = new Thickness(0, 10, 0, 0) };
+
+                Label betroffenesModellCaption = new() { Text = "Betroffenes Modell", Style = labelStyle };
+                contentLayout.Children.Add(betroffenesModellCaption);
+
+                Label betroffenesModellLabel = new();
+                betroffenesModellLabel.SetBinding(Label.TextProperty, new Binding("BetroffenesModell"));
+                contentLayout.Children.Add(betroffenesModellLabel);
+
+                // The caption margin of 10 at the top separates each caption from the value above
+                // it. The first caption is built separately without this margin.
+                Label CreateCaption(string text) => new()
+                {
+                    Text = text,
+                    Style = labelStyle,
+                    Margin = new Thickness(0, 10, 0, 0)
+                };
+
+                Label CreateValue(string path)
+                {
+                    Label valueLabel = new();
+                    valueLabel.SetBinding(Label.TextProperty, new Binding(path, source: _accordionView));
+                    return valueLabel;
+                }
+
+                contentLayout.Children.Add(CreateCaption("Betroffene Baugruppe"));
+                contentLayout.Children.Add(CreateValue("LoadedData.Baugruppe"));
+                contentLayout.Children.Add(CreateCaption("Mangelbeschreibung"));
+                contentLayout.Children.Add(CreateValue("LoadedData.Beschreibung"));
+                contentLayout.Children.Add(CreateCaption("Bemerkung"));
+                contentLayout.Children.Add(CreateValue("LoadedData.Bemerkung"));
+                contentLayout.Children.Add(CreateCaption("Reparatur"));
+                contentLayout.Children.Add(CreateValue("LoadedData.ReparaturText"));
+                contentLayout.Children.Add(CreateCaption("Reparaturkosten"));
+                contentLayout.Children.Add(CreateValue("LoadedData.ReperaturkostenText"));
+                contentLayout.Children.Add(CreateCaption("Kulanz"));
+                contentLayout.Children.Add(CreateValue("LoadedData.KulanzText"));
+                contentLayout.Children.Add(CreateCaption("Km-Stand bei Mangel"));
+                contentLayout.Children.Add(CreateValue("LoadedData.KmStandFormatiert"));
+                contentLayout.Children.Add(CreateCaption("Motor Kraftstoff"));
+                contentLayout.Children.Add(CreateValue("LoadedData.Motorart"));
+                contentLayout.Children.Add(CreateCaption("Leistung in Kw"));
+                contentLayout.Children.Add(CreateValue("LoadedData.Leistung"));
+                contentLayout.Children.Add(CreateCaption("Hubraum"));
+                contentLayout.Children.Add(CreateValue("LoadedData.Hubraum"));
+
+                accordionView.SetValue(AccordionView.AccordionContentViewProperty, contentLayout);
+
+                return accordionView;
+            });
+        }
+
+        /// <summary>
+        /// Looks in the view's own resources first, then in the application resources. Returns null
+        /// if neither has "labelExtraLight" or the entry is not a Style, and labels then keep their
+        /// default style.
+        /// </summary>
+        private Style? FindLabelStyle()
+        {
+            if (this.Resources.TryGetValue("labelExtraLight", out object? style))
+                return style as Style;
+
+            if (Application.Current is not null && Application.Current.Resources.TryGetValue("labelExtraLight", out style))
+                return style as Style;
+
+            return null;
+        }
+    }
+}

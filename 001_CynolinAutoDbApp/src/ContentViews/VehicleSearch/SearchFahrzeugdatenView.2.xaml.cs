@@ -1,0 +1,120 @@
+using Cynolin.AutoDb.App.ViewModels.VehicleSearchPage;
+using CommunityToolkit.Maui.Behaviors;
+using Microsoft.Maui.Controls;
+
+namespace Cynolin.AutoDb.App.ContentViews.VehicleSearch;
+
+public partial class SearchFahrzeugdatenView : ContentView
+{
+    public SearchFahrzeugdatenView()
+    {
+        this.InitializeComponent();
+    }
+
+    /// <summary>
+    /// All bindings use relative paths, so the inherited BindingContext must be the
+    /// VehicleSearchPageViewModel.
+    /// </summary>
+    private void InitializeComponent()
+    {
+        #region Freitext
+
+        var freitextEntry = new Entry();
+        freitextEntry.SetBinding(Entry.TextProperty, new Binding(nameof(VehicleSearchPageViewModel.Freitext), BindingMode.TwoWay));
+
+        var textEntryChangedBehavior = new EventToCommandBehavior { EventName = nameof(Entry.TextChanged) };
+        textEntryChangedBehavior.SetBinding(EventToCommandBehavior.CommandProperty, nameof(VehicleSearchPageViewModel.TextEntryChangedCommand));
+        freitextEntry.Behaviors.Add(textEntryChangedBehavior);
+
+        #endregion
+
+        #region Marke
+
+        var markeButton = new Button();
+        markeButton.SetBinding(Button.CommandProperty, nameof(VehicleSearchPageViewModel.MarkenPopupCommand));
+        markeButton.SetBinding(Button.TextProperty, "SelectedMarke.Bezeichnung");
+
+        #endregion
+
+        #region Baureihe
+
+        var baureiheButton = new Button();
+        baureiheButton.SetBinding(Button.CommandProperty, nameof(VehicleSearchPageViewModel.BaureihenPopupCommand));
+        baureiheButton.SetBinding(Button.TextProperty, "SelectedBaureihe.Bezeichnung");
+
+        #endregion
+
+        #region BaureiheGeneration
+
+        var generationButton = new Button();
+        generationButton.SetBinding(Button.CommandProperty, nameof(VehicleSearchPageViewModel.BaureiheGenerationenPopupCommand));
+        generationButton.SetBinding(Button.TextProperty, "SelectedBaureiheGeneration.DisplayName");
+
+        #endregion
+
+        #region AktuelleModelle
+
+        var aktuelleModelleCheckBox = new CheckBox();
+        aktuelleModelleCheckBox.SetBinding(CheckBox.IsCheckedProperty, new Binding(nameof(VehicleSearchPageViewModel.AktuelleModelle), BindingMode.TwoWay));
+
+        #endregion
+
+        this.Content = new VerticalStackLayout
+        {
+            Children =
+            {
+                freitextEntry,
+                markeButton,
+                baureiheButton,
+                generationButton,
+                aktuelleModelleCheckBox,
+                CreateFilterButton(nameof(VehicleSearchPageViewModel.PreisPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterPreis)),
+                CreateFilterButton(nameof(VehicleSearchPageViewModel.KostenProMonatPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterKostenProMonat)),
+                CreateFilterButton(nameof(VehicleSearchPageViewModel.AufbauPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterAufbau), nameof(VehicleSearchPageViewModel.HighlightAnzFilterAufbau)),
+                CreateFilterButton(nameof(VehicleSearchPageViewModel.FahrzeugklassePopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterFahrzeugklasse), nameof(VehicleSearchPageViewModel.HighlightAnzFilterFahrzeugklasse)),
+                CreateFilterButton(nameof(VehicleSearchPageViewModel.VerbrauchPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterVerbrauch)),
+                CreateFilterButton(nameof(VehicleSearchPageViewModel.ReichweitePopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterReichweite)),
+                CreateFilterButton(nameof(VehicleSearchPageViewModel.GetriebeartPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterGetriebeart), showHighlightIndicator: false),
+            }
+        };
+    }
+
+    /// <summary>
+    /// Builds one filter row: a button bound to the popup command, bold while the highlight
+    /// property is true, then an optional count label and an optional dot indicator, in that order.
+    /// </summary>
+    private static View CreateFilterButton(string commandPath, string highlightPath, string? highlightCountPath = null, bool showHighlightIndicator = true)
+    {
+        var button = new Button();
+        button.SetBinding(Button.CommandProperty, commandPath);
+
+        var highlightTrigger = new DataTrigger(typeof(Button))
+        {
+            Binding = new Binding(highlightPath),
+            Value = true
+        };
+        highlightTrigger.Setters.Add(new Setter { Property = Button.FontAttributesProperty, Value = FontAttributes.Bold });
+        button.Triggers.Add(highlightTrigger);
+
+        var layout = new HorizontalStackLayout { Children = { button } };
+
+        // A null path leaves out the count label.
+        if (highlightCountPath != null)
+        {
+            var countLabel = new Label();
+            countLabel.SetBinding(Label.TextProperty, highlightCountPath);
+            layout.Children.Add(countLabel);
+        }
+
+        if (showHighlightIndicator)
+        {
+            var indicator = new BoxView { WidthRequest = 8, HeightRequest = 8 };
+            // The dot shows only while the highlight property is true; that property has to be a
+            // bool for IsVisible to take it.
+            indicator.SetBinding(VisualElement.IsVisibleProperty, highlightPath);
+            layout.Children.Add(indicator);
+        }
+
+        return layout;
+    }
+}

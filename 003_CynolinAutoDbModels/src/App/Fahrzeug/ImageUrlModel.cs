@@ -1,0 +1,6 @@
+namespace Cynolin.AutoDb.Models.App.Fahrzeug;
+
+public class ImageUrlModel
+{
+    public string Url { get; set; }
+}
