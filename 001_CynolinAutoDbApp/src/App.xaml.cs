@@ -1,5 +1,4 @@
 using Cynolin.AutoDb.Services.Ui;
-using MetroLog;
 
 namespace Cynolin.AutoDb.App;
 

@@ -1,27 +1,30 @@
 using CommunityToolkit.Maui.Behaviors;
 using CommunityToolkit.Maui.Core;
 using Microsoft.Maui.Layouts;
+using Cynolin.AutoDb.ViewModels.MainPage;
 
 namespace Cynolin.AutoDb.App;
 
 public partial class MainPage : ContentPage
 {
+    Label _title;
+    ContentViews.Base.OfflineView _offlineView;
+    ScrollView _mainScrollView;
+
+    /// <summary>
+    /// For hosts that create the page without the container: the view model is looked up there.
+    /// </summary>
     public MainPage()
+        : this(Ioc.Current.GetRequiredService<MainPageViewModel>())
     {
-        InitializeComponent();
-
-        // Set before the bindings are evaluated by the view model lookup.
-        BindingContext = Ioc.Current.GetRequiredService<ViewModels.MainPage.MainPageViewModel>();
-
-        Service.NetworkService.Network.Connectivity.ConnectivityChanged += OnConnectivityChanged;
     }
 
     void OnConnectivityChanged(object? sender, Microsoft.Maui.Networking.ConnectivityChangedEventArgs e)
     {
-        var vm = BindingContext as ViewModels.MainPage.MainPageViewModel;
+        var vm = BindingContext as MainPageViewModel;
         // Anything short of full Internet access, including constrained or local-only access,
         // counts as offline and shows the notice.
-        vm?.SetOfflineVisibilityCommand.Execute(e.NetworkAccess != Microsoft.Maui.Networking.NetworkAccess.Internet);
+        vm?.ShowOffline(e.NetworkAccess != Microsoft.Maui.Networking.NetworkAccess.Internet);
     }
 
     object FindResource(string key)
@@ -196,7 +199,7 @@ public partial class MainPage : ContentPage
             {
                 ItemSpacing = 0
             },
-            ItemTemplate = new DataTemplate(new SuggestedMarkenTemplate().LoadDataTemplate)
+            ItemTemplate = CreateMarkeItemTemplate()
         };
         markenCollection.SetBinding(ItemsView.ItemsSourceProperty, new Binding("SuggestedMarken"));
         markenLayout.Add(markenCollection);
@@ -302,7 +305,7 @@ public partial class MainPage : ContentPage
         {
             RowHeight = 96,
             VerticalScrollBarVisibility = ScrollBarVisibility.Never,
-            ItemTemplate = new DataTemplate(new ParkedCarsTemplate().LoadDataTemplate)
+            ItemTemplate = new DataTemplate(new ParkedCarCellTemplate().LoadDataTemplate)
         };
         parkedList.SetBinding(ListView.ItemsSourceProperty, new Binding("ParkedCars"));
         comparisonLayout.Add(parkedList);

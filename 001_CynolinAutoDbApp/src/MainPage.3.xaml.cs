@@ -127,7 +127,7 @@ namespace Cynolin.AutoDb.App
                 return new ViewCell { View = cellGrid };
             }
 
-            private static object LookupResource(string key)
+            internal static object LookupResource(string key)
             {
                 // This returns null when there is no current application or the key is missing.
                 // The callers' "as" casts then give a null style or colour, and the control keeps
@@ -138,6 +138,77 @@ namespace Cynolin.AutoDb.App
                 }
 
                 return null;
+            }
+        }
+
+        private sealed class LastViewedCarsTemplate
+        {
+            /// <summary>
+            /// All bindings resolve against the row's binding context, which must provide
+            /// ShowCarCommand, Fahrzeug and ShowSeparator.
+            /// </summary>
+            internal object LoadDataTemplate()
+            {
+                // Rows of 48 and 16 plus the 8 top margin make each cell 72 units tall. Columns
+                // hold the picture (96) and the text (the rest).
+                var cellGrid = new Grid
+                {
+                    Margin = new Thickness(0, 8, 0, 0),
+                    ColumnDefinitions =
+                    {
+                        new ColumnDefinition(new GridLength(96)),
+                        new ColumnDefinition(new GridLength(1, GridUnitType.Star)),
+                    },
+                    RowDefinitions =
+                    {
+                        new RowDefinition(new GridLength(48)),
+                        new RowDefinition(new GridLength(16)),
+                    },
+                };
+
+                // A tap anywhere on the row sends Fahrzeug to ShowCarCommand.
+                var showTap = new TapGestureRecognizer();
+                showTap.SetBinding(TapGestureRecognizer.CommandProperty, "ShowCarCommand");
+                showTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, "Fahrzeug");
+                cellGrid.GestureRecognizers.Add(showTap);
+
+                var previewImage = new Image
+                {
+                    Margin = new Thickness(0, 0, 16, 0),
+                };
+                previewImage.SetBinding(Image.SourceProperty, "Fahrzeug.Assets.ImageUrlPreview");
+                cellGrid.Children.Add(previewImage);
+
+                var textLayout = new VerticalStackLayout();
+                Grid.SetColumn(textLayout, 1);
+
+                var titleLabel = new Label
+                {
+                    Style = ParkedCarCellTemplate.LookupResource("labelL") as Style,
+                };
+                titleLabel.SetBinding(Label.TextProperty, "Fahrzeug.Details.Eckdaten.MarkePlusBaureihe");
+                textLayout.Children.Add(titleLabel);
+
+                var modelLabel = new Label
+                {
+                    Style = ParkedCarCellTemplate.LookupResource("labelLight") as Style,
+                };
+                modelLabel.SetBinding(Label.TextProperty, "Fahrzeug.Details.Eckdaten.Fahrzeug");
+                textLayout.Children.Add(modelLabel);
+
+                cellGrid.Children.Add(textLayout);
+
+                var separator = new BoxView
+                {
+                    Style = ParkedCarCellTemplate.LookupResource("BoxViewHorizontalLine") as Style,
+                    VerticalOptions = LayoutOptions.End,
+                };
+                Grid.SetRow(separator, 1);
+                Grid.SetColumnSpan(separator, 2);
+                separator.SetBinding(VisualElement.IsVisibleProperty, "ShowSeparator");
+                cellGrid.Children.Add(separator);
+
+                return new ViewCell { View = cellGrid };
             }
         }
     }

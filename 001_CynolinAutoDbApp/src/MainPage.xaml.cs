@@ -1,6 +1,6 @@
 namespace Cynolin.AutoDb.App;
 
-using ViewModels.MainPage;
+using Cynolin.AutoDb.ViewModels.MainPage;
 
 [XamlFilePath("MainPage.xaml")]
 public partial class MainPage : ContentPage
@@ -18,6 +18,8 @@ public partial class MainPage : ContentPage
         _mainScrollView.Scrolled += _mainScrollView_Scrolled;
 
         _offlineView.ReloadClicked += ReloadClickedEvent;
+
+        Service.NetworkService.Network.Connectivity.ConnectivityChanged += OnConnectivityChanged;
     }
 
     void _mainScrollView_Scrolled(object sender, ScrolledEventArgs e)

@@ -1,4 +1,5 @@
 using CommunityToolkit.Maui.Markup;
+using static CommunityToolkit.Maui.Markup.GridRowsColumns;
 
 namespace Cynolin.AutoDb.App.Controls;
 

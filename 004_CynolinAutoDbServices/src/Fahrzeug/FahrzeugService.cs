@@ -14,6 +14,7 @@ using Cynolin.AutoDb.Models.Apil.Fahrzeug.Autotest;
 using Cynolin.AutoDb.Models.Apil.Fahrzeug.PannenUndMaengel;
 using Cynolin.AutoDb.Models.Apil.Base;
 using Cynolin.AutoDb.Models.Apil.BaseData.MarkeSingle;
+using BaureiheTest = Cynolin.AutoDb.Models.Apil.Fahrzeug.Autotest.BaureiheTest;
 
 namespace Cynolin.AutoDb.Services.Fahrzeug
 {
@@ -41,15 +42,12 @@ namespace Cynolin.AutoDb.Services.Fahrzeug
                 return null;
             }
 
-            // The brand is fetched even when full is false, while the road test is skipped and
-            // FullyLoaded stays false.
+            // The brand is fetched even when full is false, while the road test is skipped.
+            // FullyLoaded stays false until FetchRemainingData has run.
             await GetMarke(fahrzeug);
             if (full)
             {
                 await GetAutotest(fahrzeug);
-                // Here FullyLoaded is set after only the base data. FetchRemainingData has not run
-                // yet, so the remaining sections are still null at this point.
-                fahrzeug.FullyLoaded = true;
             }
 
             // This must run after GetMarke and GetAutotest, because it sets the brand image and

@@ -1,5 +1,6 @@
 using Cynolin.AutoDb.Models.App.Fahrzeug;
 using Cynolin.AutoDb.Models.App.ParkingSpot.Enums;
+using Cynolin.AutoDb.Services.Comparison;
 using Cynolin.AutoDb.Services.Fahrzeug;
 using Cynolin.AutoDb.Services.Storage;
 using Newtonsoft.Json;

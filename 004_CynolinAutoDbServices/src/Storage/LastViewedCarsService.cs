@@ -83,7 +83,10 @@ public class LastViewedCarsService : ILastViewedCarsService
             foreach (var basicCar in cars)
             {
                 var newCar = await _fahrzeugService.FetchFahrzeugBaseData(basicCar.Id);
-                AddCar(newCar);
+                if (newCar != null)
+                {
+                    AddCar(newCar);
+                }
             }
         }
         catch (JsonReaderException)

@@ -13,8 +13,8 @@ public interface IDisplayService
     /// <summary>
     /// Rest means the display size in DIP minus the space already used.
     /// </summary>
-    double CalculateRestHeight(DisplayInfo displayInfo, double usedHeight);
-    double CalculateRestWidth(DisplayInfo displayInfo, double usedWidth);
+    double CalculateRestHeight(DisplayInfo displayInfo, double usedHeight = 0);
+    double CalculateRestWidth(DisplayInfo displayInfo, double usedWidth = 0);
     
     double CalculateRestHeightForPortrait(DisplayInfo displayInfo, double usedHeight);
     double CalculateRestWidthForPortrait(DisplayInfo displayInfo, double usedWidth);

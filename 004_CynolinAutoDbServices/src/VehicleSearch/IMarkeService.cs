@@ -7,7 +7,7 @@ namespace Cynolin.AutoDb.Services.VehicleSearch;
 /// </summary>
 public interface IMarkeService
 {
-    Task<List<Marke>?> FetchMarken(bool current);
+    Task<List<Marke>?> FetchMarken(bool current = false);
     Task<Marke?> FetchMarke(string markeSlug);
     bool IsAllMarken(Marke? marke);
     Task<List<Marke>?> FetchSuggestedMarken();

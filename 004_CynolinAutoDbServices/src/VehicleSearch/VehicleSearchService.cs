@@ -58,7 +58,7 @@ public class VehicleSearchService : IVehicleSearchService
 	private async Task<int> FetchAnzahlFahrzeugeInternal(List<Tuple<string, string>> param)
 	{
         var result = await _apiService.GetAsync<AnzahlFahrzeugeResult>("fahrzeugdaten/suche/anzahl", param);
-        if (result.Data != null)
+        if (result?.Data != null)
         {
             return result.Data.Anzahl;
         }
@@ -86,7 +86,7 @@ public class VehicleSearchService : IVehicleSearchService
     {
         // Sends no parameters, so the filter options do not depend on current criteria. Returns
         // null when there is no data.
-        var result = await _apiService.GetAsync<SuchfilterResult>("fahrzeugdaten/suche/facetsindependent", null);
+        var result = await _apiService.GetAsync<SuchfilterResult>("fahrzeugdaten/suche/facetsindependent", (string?)null);
         
         if (result?.Data != null)
         {

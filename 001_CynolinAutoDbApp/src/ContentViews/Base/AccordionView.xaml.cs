@@ -35,7 +35,7 @@ public partial class AccordionView : ContentView
         typeof(AccordionView),
         defaultValue: (double)0,
         propertyChanged: default,
-        bindingMode: BindingMode.TwoWay
+        defaultBindingMode: BindingMode.TwoWay
         );
 
     public static readonly BindableProperty IsOpenProperty =
@@ -45,7 +45,7 @@ public partial class AccordionView : ContentView
             typeof(AccordionView),
             defaultValue: false,
             propertyChanged: IsOpenChanged,
-            bindingMode: BindingMode.TwoWay
+            defaultBindingMode: BindingMode.TwoWay
             );
 
     public static readonly BindableProperty HeaderBackgroundColorProperty =
@@ -75,7 +75,7 @@ public partial class AccordionView : ContentView
         typeof(AccordionView),
         false,
         propertyChanged: default,
-        bindingMode: BindingMode.OneWay);
+        defaultBindingMode: BindingMode.OneWay);
 
     public static readonly BindableProperty DataSourceProperty =
     BindableProperty.Create(
@@ -84,7 +84,7 @@ public partial class AccordionView : ContentView
         typeof(AccordionView),
         false,
         propertyChanged: default,
-        bindingMode: BindingMode.OneWay);
+        defaultBindingMode: BindingMode.OneWay);
 
     public View TitleView
     {
@@ -238,7 +238,7 @@ public partial class AccordionView : ContentView
     private async Task Close()
     {
         await Task.WhenAll(
-            _accContent.TranslateTo(0, -10, duration: AnimationDuration),
+            _accContent.TranslateTo(0, -10, length: AnimationDuration),
             _accContent.FadeTo(0, 50)
             );
 
@@ -266,7 +266,7 @@ public partial class AccordionView : ContentView
         }
         _indicatorContainer.Source = "chevronup";
         await Task.WhenAll(
-            _accContent.TranslateTo(0, 10, duration: AnimationDuration),
+            _accContent.TranslateTo(0, 10, length: AnimationDuration),
             _accContent.FadeTo(30, 50, Easing.SinIn)
             );
     }

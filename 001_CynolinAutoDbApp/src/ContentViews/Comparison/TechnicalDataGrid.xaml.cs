@@ -1,7 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using Cynolin.AutoDb.Models.App.Comparison;
-using Cynolin.AutoDb.Models.NonDbModels;
 using CommunityToolkit.Maui.Extensions;
 
 namespace Cynolin.AutoDb.App.ContentViews.Comparison;

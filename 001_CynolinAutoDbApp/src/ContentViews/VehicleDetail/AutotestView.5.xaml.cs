@@ -1,8 +1,3 @@
-using Cynolin.AutoDb.App.Constants;
-using Cynolin.AutoDb.App.Resources.Strings;
-using Cynolin.AutoDb.Models.Filter;
-using Cynolin.AutoDb.Models.Request;
-using Cynolin.AutoDb.Models.Value;
 using Cynolin.AutoDb.Services;
 using Microsoft.Extensions.Logging;
 

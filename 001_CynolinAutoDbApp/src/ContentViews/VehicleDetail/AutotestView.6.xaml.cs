@@ -28,14 +28,6 @@ public partial class AutotestView : ContentView
             );
     #endregion
 
-    #region Konstruktor
-
-    public AutotestView()
-    {
-        InitializeComponent();
-    }
-    #endregion
-
 
 
     #region BindableProperty

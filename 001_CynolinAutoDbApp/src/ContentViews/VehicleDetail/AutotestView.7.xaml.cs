@@ -6,11 +6,6 @@ namespace Cynolin.AutoDb.App.ContentViews.VehicleDetail;
 
 public partial class AutotestView : ContentView
 {
-    public AutotestView()
-    {
-        InitializeComponent();
-    }
-
 
 
     /// <summary>
@@ -28,6 +23,11 @@ public partial class AutotestView : ContentView
         /// this one.
         /// </summary>
         public new string Note { get; set; } = "";
+
+        /// <summary>
+        /// Required by INotifyPropertyChanged; the values are set once when the list is created.
+        /// </summary>
+        public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>
         /// Erstellt die Liste für das Balkendiagramm

@@ -1,9 +1,5 @@
 using Cynolin.AutoDb.App.ContentViews;
-using Cynolin.AutoDb.App.Data.Utils;
-using Cynolin.AutoDb.App.Extensions;
-using Cynolin.AutoDb.App.Services;
 using Cynolin.AutoDb.App.ViewModels;
-using Cynolin.AutoDb.Models.Constants;
 using System.Net.Http;
 
 namespace Cynolin.AutoDb.App.ContentViews.VehicleDetail

@@ -3,16 +3,8 @@ using CommunityToolkit.Maui.Markup.LeftToRight;
 using Microsoft.Extensions.Options;
 using Microsoft.Extensions.Logging;
 using Cynolin.AutoDb.Constants;
-using Cynolin.AutoDb.Api.ApiClient;
 using Cynolin.AutoDb.App.Helper;
-using Cynolin.AutoDb.Models.Autotest;
 using Microsoft.Maui.Controls;
-using Cynolin.AutoDb.Services.ServiceInterfaces;
-using Cynolin.AutoDb.App.Services;
-using Cynolin.AutoDb.Models.Auth;
-using Cynolin.AutoDb.App.ViewModels.Pages.VehicleDetail;
-using Cynolin.AutoDb.Models.Ecu;
-using Cynolin.AutoDb.Models.Vehicle;
 using Mopups.Services;
 
 namespace Cynolin.AutoDb.App.ContentViews.VehicleDetail;

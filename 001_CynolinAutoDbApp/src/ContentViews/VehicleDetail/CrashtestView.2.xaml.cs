@@ -6,12 +6,13 @@ namespace Cynolin.AutoDb.App.ContentViews.VehicleDetail
 {
 	public partial class CrashtestView : ContentView
 	{
-		public CrashtestView()
-		{
-			InitializeComponent();
-		}
+		private IndicatorView indicatorView;
 
-		private void InitializeComponent()
+		/// <summary>
+		/// Builds the visible content in code; the XAML part of the view only holds the image
+		/// template resource, so this runs after InitializeComponent.
+		/// </summary>
+		private void BuildContent()
 		{
 			indicatorView = new IndicatorView
 			{
@@ -92,8 +93,7 @@ namespace Cynolin.AutoDb.App.ContentViews.VehicleDetail
 			};
 			resultList.SetBinding(ListView.ItemsSourceProperty, "Crashtest");
 			resultList.SetBinding(VisualElement.MaximumWidthRequestProperty, "MaximumContentWidth");
-			var resultTemplate = new ResultTemplateLoader { root = this };
-			resultList.ItemTemplate = new DataTemplate(resultTemplate.LoadDataTemplate);
+			resultList.ItemTemplate = CreateErgebnisItemTemplate();
 			stack.Children.Add(resultList);
 
 			var fazitSpacer = new Border
@@ -170,8 +170,7 @@ namespace Cynolin.AutoDb.App.ContentViews.VehicleDetail
 				source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(VehicleDetailPageViewModel))));
 			imageCarousel.SetBinding(VisualElement.HeightRequestProperty, new Binding("VehicleImgHeight",
 				source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(VehicleDetailPageViewModel))));
-			var imageTemplate = new ImageTemplateLoader { root = this };
-			imageCarousel.ItemTemplate = new DataTemplate(imageTemplate.LoadDataTemplate);
+			imageCarousel.ItemTemplate = (DataTemplate)Resources["imageTemplate"];
 			stack.Children.Add(imageCarousel);
 
 			stack.Children.Add(indicatorView);

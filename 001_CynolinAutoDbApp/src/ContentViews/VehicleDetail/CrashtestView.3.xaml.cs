@@ -1,16 +1,10 @@
 namespace Cynolin.AutoDb.App.ContentViews.VehicleDetail;
 
-using Cynolin.AutoDb.App.ViewModels.VehicleDetail;
 using Cynolin.AutoDb.Models.App.Fahrzeug;
 
 
 public partial class CrashtestView : ContentView
 {
-    public CrashtestView()
-    {
-        InitializeComponent();
-    }
-
     /// <summary>
     /// Builds one result row: category name and rating text on top, and a bar across both columns
     /// below it.

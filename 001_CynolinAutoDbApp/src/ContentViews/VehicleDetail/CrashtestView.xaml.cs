@@ -6,5 +6,7 @@ public partial class CrashtestView
     {
         // Loads the XAML layout; named elements are null until this runs.
         InitializeComponent();
+        // The visible content is built in code on top of the XAML resources.
+        BuildContent();
     }
 }

@@ -1,7 +1,5 @@
-using Cynolin.AutoDb.App.Helper.Extensions;
 using Microsoft.Extensions.Options;
 using Cynolin.AutoDb.App.ViewModels.VehicleDetailPage;
-using Cynolin.AutoDb.Constants.Config;
 using Cynolin.AutoDb.Models.Apil.Fahrzeug.Ecotest;
 
 namespace Cynolin.AutoDb.App.ContentViews.VehicleDetail;

@@ -87,7 +87,7 @@ namespace Cynolin.AutoDb.App.ContentViews.VehicleDetail {
                 Margin = new Thickness(0d, 0d, 0d, 0d),
                 HasUnevenRows = true,
                 HorizontalOptions = LayoutOptions.Start,
-                ItemTemplate = new DataTemplate(CreateSchwaechenItem)
+                ItemTemplate = CreateRedCrossItemTemplate()
             };
             schwaechenList.SetBinding(ListView.ItemsSourceProperty, "Gebrauchtwageninfo.Charakterisierung.Schwaechen");
             schwaechenList.SetBinding(VisualElement.MaximumWidthRequestProperty, "MaximumContentWidth");
@@ -106,7 +106,7 @@ namespace Cynolin.AutoDb.App.ContentViews.VehicleDetail {
                 Margin = new Thickness(0d, 0d, 0d, 40d)
             };
             modellgeschichteLayout.SetBinding(BindableLayout.ItemsSourceProperty, "Gebrauchtwageninfo.Modellgeschichte");
-            BindableLayout.SetItemTemplate(modellgeschichteLayout, new DataTemplate(CreateModellgeschichteItem));
+            BindableLayout.SetItemTemplate(modellgeschichteLayout, new DataTemplate(new ModellgeschichteTemplate().LoadDataTemplate));
             rootLayout.Children.Add(modellgeschichteLayout);
 
             rootLayout.Children.Add(CreateSpacer());
@@ -156,6 +156,15 @@ namespace Cynolin.AutoDb.App.ContentViews.VehicleDetail {
             rootLayout.Children.Add(pdfGrid);
 
             Content = rootLayout;
+        }
+
+        /// <summary>
+        /// One strength per row as plain text; the red-cross cell is kept for the weaknesses.
+        /// </summary>
+        private static object CreateStaerkenItem() {
+            var label = new Label { Padding = new Thickness(0, 15, 0, 0) };
+            label.SetBinding(Label.TextProperty, new Binding("."));
+            return new ViewCell { View = label };
         }
 
         private Border CreateSpacer() {

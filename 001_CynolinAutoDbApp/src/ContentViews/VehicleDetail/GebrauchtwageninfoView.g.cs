@@ -2,7 +2,6 @@
 #nullable disable
 namespace Cynolin.AutoDb.App.ContentViews.VehicleDetail;
 
-[global::Microsoft.Maui.Controls.Xaml.XamlFilePath("ContentViews\\VehicleDetail\\GebrauchtwageninfoView.xaml")]
 public partial class GebrauchtwageninfoView : global::Microsoft.Maui.Controls.ContentView
 {
     private static global::Microsoft.Maui.Controls.DataTemplate CreateRedCrossItemTemplate()

@@ -20,10 +20,7 @@ using static Microsoft.Maui.Controls.StackOrientation;
 
 public partial class PannenMaengelView: ContentView
 {
-    public PannenMaengelView()
-    {
-		InitializeComponent();
-	}
+    private CollectionView blub;
 
     /// <summary>
     /// Builds the whole view in code; Content is set only after every section has been added.
@@ -116,7 +113,7 @@ public partial class PannenMaengelView: ContentView
 
         var maengelList = new VerticalStackLayout();
         maengelList.SetBinding(BindableLayout.ItemsSourceProperty, "Fahrzeug.Maengel");
-        BindableLayout.SetItemTemplate(maengelList, new DataTemplate(LoadMaengelTemplate));
+        BindableLayout.SetItemTemplate(maengelList, CreateMaengelTemplate());
         content.Children.Add(maengelList);
 
         // Pannenstatistik
@@ -154,7 +151,7 @@ public partial class PannenMaengelView: ContentView
         var statistikMaengelList = new ListView
         {
             HorizontalOptions = LayoutOptions.Start,
-            ItemTemplate = new DataTemplate(LoadStatistikMaengelTemplate)
+            ItemTemplate = new DataTemplate(CreateRemovableItemCell)
         };
         statistikMaengelList.SetBinding(ListView.ItemsSourceProperty, "Fahrzeug.PannenUndMaengel.Statistik.Maengel");
         statistikMaengelList.SetBinding(VisualElement.MaximumWidthRequestProperty, nameof(VehicleDetailPageViewModel.MaximumContentWidth));
@@ -233,7 +230,7 @@ public partial class PannenMaengelView: ContentView
             HasUnevenRows = true,
             Margin = new Thickness(0, 0, 0, 0),
             HorizontalOptions = LayoutOptions.Start,
-            ItemTemplate = new DataTemplate(LoadPannenkennziffernTemplate)
+            ItemTemplate = new DataTemplate(new PannenkennziffernTemplate().LoadDataTemplate)
         };
         pannenkennziffernList.SetBinding(ListView.ItemsSourceProperty, "Fahrzeug.PannenUndMaengel.Statistik.Pannenkennziffern");
         pannenkennziffernList.SetBinding(VisualElement.MaximumWidthRequestProperty, nameof(VehicleDetailPageViewModel.MaximumContentWidth));
@@ -305,7 +302,7 @@ public partial class PannenMaengelView: ContentView
         {
             ItemsLayout = new GridItemsLayout(ItemsLayoutOrientation.Horizontal),
             HorizontalScrollBarVisibility = ScrollBarVisibility.Always,
-            ItemTemplate = new DataTemplate(LoadLegendeTemplate)
+            ItemTemplate = CreateLegendeTemplate()
         };
         Grid.SetRow(blub, 0);
         Grid.SetColumn(blub, 1);

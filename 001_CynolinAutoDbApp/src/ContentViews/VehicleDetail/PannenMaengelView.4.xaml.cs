@@ -1,6 +1,5 @@
 using Cynolin.AutoDb.App.ContentViews.Base;
 using Cynolin.AutoDb.App.ViewModels.VehicleDetailPage;
-using Cynolin.AutoDb.Models.App.Enums;
 using Cynolin.AutoDb.Models.Apil.Fahrzeug.Maengel;
 using Cynolin.AutoDb.Models.Apil.Fahrzeug.PannenUndMaengel;
 
@@ -8,59 +7,6 @@ namespace Cynolin.AutoDb.App.ContentViews.VehicleDetail
 {
     public partial class PannenMaengelView : ContentView
     {
-        public PannenMaengelView()
-        {
-            this.InitializeComponent();
-            // The outer accordion lists the car components of the loaded data. The binding is
-            // relative, so it resolves against whatever binding context arrives later.
-            _accordionView.SetBinding(AccordionView.DataSourceProperty, new Binding("LoadedData.PersonenkraftwagenBauteile"));
-        }
-
-
-        /// <summary>
-        /// Runs on every binding context change, so the title and content views are picked again
-        /// whenever the view model is swapped.
-        /// </summary>
-        protected override void OnBindingContextChanged()
-        {
-            // The views are assigned before the base call, which passes the new context on to the
-            // children.
-            this.GenerateAccordeonDefFromBackendData();
-            base.OnBindingContextChanged();
-        }
-
-        /// <summary>
-        /// Chooses between the top and bottom title and content views. If the context is not a
-        /// VehicleDetailViewModel, or its defect list is null or empty, nothing is assigned and the
-        /// accordion keeps its previous views.
-        /// </summary>
-        private void GenerateAccordeonDefFromBackendData()
-        {
-            VehicleDetailViewModel? viewModel = this.BindingContext as VehicleDetailViewModel;
-
-            if (viewModel is not null)
-            {
-                // The key pairs an optional car component with an optional commercial component.
-                // Only the list in the value decides whether anything is shown.
-                KeyValuePair<(PKWBauteil?, KommerzielleBauteileEnum?), List<VehicleMaengelPannenEntry>?> maengel = viewModel.VehicleMaengelPannenEntryList;
-                if (maengel.Value is not null && maengel.Value.Count > 0)
-                {
-                    // The flag only selects which prepared view pair is used. Both pairs must
-                    // exist as members of this view.
-                    if (viewModel.SetMaengelVisualsOnTop)
-                    {
-                        _accordionView.TitleView = this.TopTitleView;
-                        _accordionView.AccordionContentView = this.TopAccordionContentView;
-                    }
-                    else
-                    {
-                        _accordionView.TitleView = this.BottomTitleView;
-                        _accordionView.AccordionContentView = this.BottomAccordionContentView;
-                    }
-                }
-            }
-        }
-
         /// <summary>
         /// Builds one nested accordion per item. The factory runs once for each created item, so
         /// every item gets its own label instances.
@@ -122,7 +68,7 @@ namespace Cynolin.AutoDb.App.ContentViews.VehicleDetail
                 Label CreateValue(string path)
                 {
                     Label valueLabel = new();
-                    valueLabel.SetBinding(Label.TextProperty, new Binding(path, source: _accordionView));
+                    valueLabel.SetBinding(Label.TextProperty, new Binding(path, source: accordionView));
                     return valueLabel;
                 }
 

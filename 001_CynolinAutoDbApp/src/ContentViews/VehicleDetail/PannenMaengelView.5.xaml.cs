@@ -1,5 +1,4 @@
 using Cynolin.AutoDb.App.ViewModels;
-using Cynolin.AutoDb.App.Messages;
 using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Controls.Shapes;

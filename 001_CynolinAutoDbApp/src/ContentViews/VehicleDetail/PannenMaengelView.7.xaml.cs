@@ -1,5 +1,4 @@
 using Cynolin.AutoDb.App.Converters;
-using Cynolin.AutoDb.Models.App.Config;
 using Microsoft.Extensions.Options;
 using Microsoft.Maui.Controls.Xaml;
 using Cynolin.AutoDb.Models.Apil.Fahrzeug.PannenUndMaengel;
@@ -11,11 +10,6 @@ namespace Cynolin.AutoDb.App.ContentViews.VehicleDetail;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class PannenMaengelView : ContentView
 {
-    public PannenMaengelView()
-    {
-        InitializeComponent();
-    }
-
     protected override void OnParentSet()
     {
         base.OnParentSet();

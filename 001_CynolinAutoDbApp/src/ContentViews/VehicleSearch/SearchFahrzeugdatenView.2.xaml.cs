@@ -6,11 +6,6 @@ namespace Cynolin.AutoDb.App.ContentViews.VehicleSearch;
 
 public partial class SearchFahrzeugdatenView : ContentView
 {
-    public SearchFahrzeugdatenView()
-    {
-        this.InitializeComponent();
-    }
-
     /// <summary>
     /// All bindings use relative paths, so the inherited BindingContext must be the
     /// VehicleSearchPageViewModel.
@@ -59,6 +54,13 @@ public partial class SearchFahrzeugdatenView : ContentView
 
         #endregion
 
+        #region Zuruecksetzen
+
+        var resetButton = new Button { Text = "ZURÜCKSETZEN" };
+        resetButton.SetBinding(Button.CommandProperty, nameof(VehicleSearchPageViewModel.FilterResetFahrzeugdatenCommand));
+
+        #endregion
+
         this.Content = new VerticalStackLayout
         {
             Children =
@@ -75,6 +77,17 @@ public partial class SearchFahrzeugdatenView : ContentView
                 CreateFilterButton(nameof(VehicleSearchPageViewModel.VerbrauchPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterVerbrauch)),
                 CreateFilterButton(nameof(VehicleSearchPageViewModel.ReichweitePopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterReichweite)),
                 CreateFilterButton(nameof(VehicleSearchPageViewModel.GetriebeartPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterGetriebeart), showHighlightIndicator: false),
+                CreateFilterButton(nameof(VehicleSearchPageViewModel.AntriebsartPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterAntriebsart), nameof(VehicleSearchPageViewModel.HighlightAnzFilterAntriebsart)),
+                CreateFilterButton(nameof(VehicleSearchPageViewModel.MotorartPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterMotorart), nameof(VehicleSearchPageViewModel.HighlightAnzFilterMotorart)),
+                CreateFilterButton(nameof(VehicleSearchPageViewModel.LeistungPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterLeistung)),
+                CreateFilterButton(nameof(VehicleSearchPageViewModel.SchadstoffklassePopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterSchadstoffklasse), nameof(VehicleSearchPageViewModel.HighlightAnzFilterSchadstoffklasse)),
+                CreateFilterButton(nameof(VehicleSearchPageViewModel.AbgasreinigungPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterAbgasreinigung), nameof(VehicleSearchPageViewModel.HighlightAnzFilterAbgasreinigung)),
+                CreateFilterButton(nameof(VehicleSearchPageViewModel.Co2PopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterCo2)),
+                CreateFilterButton(nameof(VehicleSearchPageViewModel.TuerenPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterTueren), nameof(VehicleSearchPageViewModel.HighlightAnzFilterTueren)),
+                CreateFilterButton(nameof(VehicleSearchPageViewModel.SitzePopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterSitze), nameof(VehicleSearchPageViewModel.HighlightAnzFilterSitze)),
+                CreateFilterButton(nameof(VehicleSearchPageViewModel.AnhaengelastGebremstPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterAnhaengelastGebremst)),
+                CreateFilterButton(nameof(VehicleSearchPageViewModel.AnhaengelastUngebremstPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterAnhaengelastUngebremst)),
+                resetButton,
             }
         };
     }

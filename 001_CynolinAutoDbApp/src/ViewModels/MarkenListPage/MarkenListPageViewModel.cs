@@ -136,7 +136,7 @@ public class MarkenListPageViewModel : BaseViewModel
     /// </summary>
     private void Search(string value)
     {
-        ShowSpinner();
+        ShowSpinner(true);
         
         _searchText = value;
         ListMarken = _listAlleMarken?
@@ -165,7 +165,7 @@ public class MarkenListPageViewModel : BaseViewModel
 
     private async Task FetchMarken()
     {
-        ShowSpinner();
+        ShowSpinner(true);
         try
         {
             List<Marke> allBrands = [];
@@ -182,7 +182,7 @@ public class MarkenListPageViewModel : BaseViewModel
         }
         catch (InternetException)
         {
-            ShowOffline();
+            ShowOffline(true);
             ShowSpinner(false);
             return;
         }

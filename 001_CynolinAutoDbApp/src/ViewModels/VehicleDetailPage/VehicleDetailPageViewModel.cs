@@ -363,6 +363,13 @@ public class VehicleDetailPageViewModel : BaseViewModel, IQueryAttributable
 
     public bool IsNotParked => !_isParked;
 
+    /// <summary>
+    /// Address of the model line's article in the online car catalogue, i.e. the shared vehicle link
+    /// without generation and id; relative links in the test texts point into it.
+    /// </summary>
+    public string BaureiheArticle =>
+        $"https://www.autoclub.example/rund-ums-fahrzeug/autokatalog/marken-modelle/{_fahrzeug.Marke?.MarkeSlug}/{_fahrzeug.Details?.Eckdaten?.BaureiheSlug}/";
+
     public bool VrVisible
     {
         get => _vrVisible;
@@ -449,7 +456,7 @@ public class VehicleDetailPageViewModel : BaseViewModel, IQueryAttributable
             catch (InternetException)
             {
                 /*Internet Exception already handled here, because the method runs within its own task.*/
-                ShowOffline();
+                ShowOffline(true);
                 _failedMethod = FailedMethod.LoadAndShowRemainingData;
                 ShowSpinner(false);
             }
@@ -471,13 +478,13 @@ public class VehicleDetailPageViewModel : BaseViewModel, IQueryAttributable
     {
         try
         {
-            ShowSpinner();
+            ShowSpinner(true);
             Fahrzeug = await _fahrzeugService.FetchFahrzeugBaseData(id);
             FinalizeBaseDataLoading();
         }
         catch (InternetException)
         {
-            ShowOffline();
+            ShowOffline(true);
             _failedMethod = FailedMethod.TryToFetchData;
             // The id is kept because the retry path has no other way to recover which vehicle was
             // requested.
@@ -490,7 +497,7 @@ public class VehicleDetailPageViewModel : BaseViewModel, IQueryAttributable
     {
         try
         {
-            ShowSpinner();
+            ShowSpinner(true);
             // A model that is already fully loaded skips all fetching and only refreshes the
             // bindings.
             if (!_fahrzeug.FullyLoaded)
@@ -516,7 +523,7 @@ public class VehicleDetailPageViewModel : BaseViewModel, IQueryAttributable
         catch (InternetException)
         {
             ShowSpinner(false);
-            ShowOffline();
+            ShowOffline(true);
             _failedMethod = FailedMethod.LoadAndShowFahrzeug;
         }
     }
@@ -982,7 +989,7 @@ public class VehicleDetailPageViewModel : BaseViewModel, IQueryAttributable
         // data never loads (for example when offline) this loop does not end.
         if (!_fullyLoaded)
         {
-            ShowSpinner();
+            ShowSpinner(true);
             while (!_fullyLoaded) await Task.Delay(25);
             ShowSpinner(false);
         }
@@ -1017,16 +1024,16 @@ public class VehicleDetailPageViewModel : BaseViewModel, IQueryAttributable
             var result = _parkingSpotService.AddCar(_fahrzeug);
             switch (result)
             {
-                case AddCarResponse.Successful:
+                case AddCarResponse.CarParked:
                     IsParked = true;
                     break;
-                case AddCarResponse.AlreadyExist:
+                case AddCarResponse.CarAlreadyParked:
                     _alertService.ShowAlert("Hinweis", "Fahrzeug bereits im Parkplatz vorhanden");
                     IsParked = true;
                     break;
-                case AddCarResponse.ParkingLotFull:
+                case AddCarResponse.NoParkingSpacesLeft:
                     // The message states the limit of four cars; the limit itself is enforced by
-                    // the parking spot service, which returns ParkingLotFull.
+                    // the parking spot service, which returns NoParkingSpacesLeft.
                     _alertService.ShowConfirmation("MAXIMUM ERREICHT",
                         "Sie haben das Maximum von vier Fahrzeugen erreicht. Bitte entfernen Sie ein Fahrzeug aus dem Vergleich, um ein Neues hinzuzufügen.",
                         async void (show) => await ShowComparison(show), "Zum Autovergleich", "Verstanden");
@@ -1047,7 +1054,7 @@ public class VehicleDetailPageViewModel : BaseViewModel, IQueryAttributable
 
     private async Task LoadVehicleDetailPageByAutotest(object obj)
     {
-        ShowSpinner();
+        ShowSpinner(true);
         try
         {
             if (obj != null)
@@ -1070,7 +1077,7 @@ public class VehicleDetailPageViewModel : BaseViewModel, IQueryAttributable
         }
         catch (InternetException)
         {
-            ShowOffline();
+            ShowOffline(true);
             _failedMethod = FailedMethod.LoadVehicleDetailPageByAutotest;
             // The id is parsed again here for the retry; obj is non-null whenever the fetch
             // reached the network.

@@ -939,7 +939,7 @@ public class VehicleSearchPageViewModel : BaseViewModel, IQueryAttributable
                 await MopupService.Instance.PushAsync(new SliderPopup(apvm));
                 break;
             case PopupType.AnhaengelastUngebremst:
-                var avm3 = new AnhaengelastUngebremstSliderPopupViewModel(_suchfilter.AnhaengerlastGebremst, this);
+                var avm3 = new AnhaengelastUngebremstSliderPopupViewModel(_suchfilter.AnhaengerlastUngebremst, this);
                 await MopupService.Instance.PushAsync(new SliderPopup(avm3));
                 break;
             default:

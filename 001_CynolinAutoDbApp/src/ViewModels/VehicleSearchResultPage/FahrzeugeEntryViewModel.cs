@@ -117,16 +117,16 @@ namespace Cynolin.AutoDb.App.ViewModels.VehicleSearchResultPage
                 
                 switch (response)
                 {
-                    case AddCarResponse.ModelAdded:
+                    case AddCarResponse.CarParked:
                         IsParked = true;
                         break;
                     // A car that is already present still counts as parked, so the row matches the
                     // list.
-                    case AddCarResponse.ModelAlreadyPresent:
+                    case AddCarResponse.CarAlreadyParked:
                         _alertService.ShowAlert("Hinweis", "Fahrzeug bereits im Parkplatz vorhanden", "OK");
                         IsParked = true;
                         break;
-                    case AddCarResponse.MaximumReached:
+                    case AddCarResponse.NoParkingSpacesLeft:
                         // At most four cars fit, so this car stays unparked. The dialog can lead
                         // straight to the comparison.
                         _alertService.ShowConfirmation("MAXIMUM ERREICHT", "Sie haben das Maximum von vier Fahrzeugen erreicht. Bitte entfernen Sie ein Fahrzeug aus dem Vergleich, um ein Neues hinzuzufügen.", async (show) => await ShowComparison(show), "Zum Autovergleich", "Verstanden");

@@ -1,4 +1,4 @@
-using Cynolin.AutoDb.Models.Apil.BaseData.MarkeSingle;
+using Cynolin.AutoDb.Models.Apil.BaseData.Marken;
 using Cynolin.AutoDb.Models.Apil.Fahrzeug.Autotest;
 using Cynolin.AutoDb.Models.Apil.Fahrzeug.Crashtest;
 using Cynolin.AutoDb.Models.Apil.Fahrzeug.Details;

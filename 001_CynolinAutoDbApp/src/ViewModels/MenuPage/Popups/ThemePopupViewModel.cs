@@ -85,7 +85,7 @@ public class ThemePopupViewModel : BaseViewModel
 
     private async Task InheritAndClosePopup()
     {
-        ShowSpinner();
+        ShowSpinner(true);
         // The menu's theme name is refreshed only when some entry is selected.
         if (_entries.FirstOrDefault(e => e.Selected) != null)
         {

@@ -125,7 +125,7 @@ public class FahrzeugdatenAuswahlPopupViewModel : BaseViewModel
         if (!SelectedModule.Enabled)
             return;
 
-        ShowSpinner();
+        ShowSpinner(true);
         // Set before the popup is popped, so the value is in place once the detail page is visible
         // again.
         _vehicleDetailPageViewModel.TempSelectedModule = SelectedModule;

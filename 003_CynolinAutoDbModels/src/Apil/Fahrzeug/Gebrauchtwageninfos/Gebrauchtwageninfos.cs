@@ -48,4 +48,25 @@ namespace Cynolin.AutoDb.Models.Apil.Fahrzeug.Gebrauchtwageninfos
         [NotMapped] public bool StaerkenSchwaechenVisible => (Staerken != null && Staerken.Count > 0) || (Schwaechen != null && Schwaechen.Count > 0);
         
     }
+
+    /// <summary>
+    /// A known defect of the used car.
+    /// </summary>
+    public class GebrauchtwagenMaengel
+    {
+    }
+
+    /// <summary>
+    /// One change in the model history; SortDate orders the entries and gives the shown date.
+    /// </summary>
+    public class Modellgeschichte
+    {
+        public DateTime SortDate { get; set; }
+        public string AenderungArt { get; set; }
+
+        /// <summary>
+        /// Month and year only, e.g. "09/2019".
+        /// </summary>
+        [NotMapped] public string FormattedDisplayDate => SortDate.ToString("MM/yyyy");
+    }
 }

@@ -6,7 +6,7 @@ public static class SortOptionHelper
     /// Maps a sort option to its German label; any other value falls back to the placeholder
     /// "Sortieren nach".
     /// </summary>
-    public static string SortOptionText(SortOption sortOption)
+    public static string SortOptionText(this SortOption sortOption)
     {
         switch (sortOption)
         {

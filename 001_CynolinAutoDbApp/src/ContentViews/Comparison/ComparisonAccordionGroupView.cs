@@ -4,10 +4,19 @@ using Cynolin.AutoDb.App.ContentViews.Base;
 using Cynolin.AutoDb.App.ContentViews.Comparison;
 using Cynolin.AutoDb.Models.App.Comparison;
 
-namespace Cynolin.AutoDb.App.Pages.ComparisonPage;
+namespace Cynolin.AutoDb.App.ContentViews.Comparison;
 
-public partial class ComparisonPage : ContentPage
+/// <summary>
+/// One accordion of technical data on the comparison page; its binding context is the
+/// ComparisonDataGroup.
+/// </summary>
+public class ComparisonAccordionGroupView : ContentView
 {
+	public ComparisonAccordionGroupView()
+	{
+		Content = (View)new DataGroupTemplate().LoadDataTemplate();
+	}
+
 	private sealed partial class DataGroupTemplate
 	{
 		/// <summary>
@@ -22,7 +31,7 @@ public partial class ComparisonPage : ContentPage
 			var resources = Application.Current!.Resources;
 
 			var accordionView = new AccordionView();
-			accordionView.SetBinding(AccordionView.DataSourceProperty, new Binding(nameof(ComparisonDataGroup.LoadedData)));
+			accordionView.SetBinding(AccordionView.DataSourceProperty, new Binding("."));
 			// The first value applies in the light theme, the second in the dark theme.
 			accordionView.SetAppTheme(AccordionView.ItemFrameColorProperty, resources["Gray100"], resources["Gray500"]);
 			accordionView.SetAppTheme(AccordionView.HeaderBackgroundColorProperty, resources["White"], resources["DarkBackgroundElevated"]);
@@ -42,7 +51,7 @@ public partial class ComparisonPage : ContentPage
 			accordionView.SetValue(AccordionView.TitleViewProperty, titleLabel);
 
 			var technicalDataGrid = new TechnicalDataGrid();
-			technicalDataGrid.SetBinding(TechnicalDataGrid.TechnicalDataProperty, new Binding("LoadedData", source: _accordionView));
+			technicalDataGrid.SetBinding(TechnicalDataGrid.TechnicalDataProperty, new Binding("LoadedData", source: accordionView));
 			accordionView.SetValue(AccordionView.AccordionContentViewProperty, technicalDataGrid);
 
 			return accordionView;

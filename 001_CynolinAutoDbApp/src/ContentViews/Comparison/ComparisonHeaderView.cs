@@ -4,11 +4,20 @@ using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 
-namespace Cynolin.AutoDb.App.Pages.ComparisonPage;
+namespace Cynolin.AutoDb.App.ContentViews.Comparison;
 
 #nullable disable
-public partial class ComparisonPage : ContentPage
+/// <summary>
+/// Card of one parked car at the top of the comparison page; its binding context is the car's
+/// ParkedCarViewModel.
+/// </summary>
+public class ComparisonHeaderView : ContentView
 {
+    public ComparisonHeaderView()
+    {
+        Content = (View)new ParkedCarTemplate().LoadDataTemplate();
+    }
+
     private sealed class ParkedCarTemplate
     {
         /// <summary>
@@ -21,9 +30,9 @@ public partial class ComparisonPage : ContentPage
             {
                 RowDefinitions = new RowDefinitionCollection(new RowDefinition(new GridLength(230.0)))
             };
-            // Column definitions come from the page view model, so every card follows the same
-            // column layout as the comparison screen.
-            root.SetBinding(Grid.ColumnDefinitionsProperty, CreatePageBinding("ColumnDefinitions"));
+            // The width comes from the page view model, so every card is as wide as one column of
+            // the comparison screen.
+            root.SetBinding(VisualElement.WidthRequestProperty, CreatePageBinding("ColumnWidth"));
 
             var frame = new Frame();
             frame.SetValue(Grid.RowProperty, 0);

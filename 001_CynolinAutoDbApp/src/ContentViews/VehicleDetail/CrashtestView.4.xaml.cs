@@ -1,5 +1,0 @@
-namespace Cynolin.AutoDb.App.ContentViews.VehicleDetail;
-
-public partial class CrashtestView : ContentView
-{
-}
