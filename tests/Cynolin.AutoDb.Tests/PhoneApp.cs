@@ -1,0 +1,46 @@
+using Cynolin.AutoDb.App;
+using Cynolin.AutoDb.Models.Configuration;
+using Cynolin.AutoDb.Platform;
+using Microsoft.Extensions.Options;
+using Xunit;
+
+namespace Cynolin.AutoDb.Tests;
+
+/// <summary>
+/// The app on the phone stand-in: installs the platform over a data folder, builds the app through
+/// MauiProgram.CreateMauiApp() with its settings pointed at the backend stand-in, and opens its window.
+/// </summary>
+public sealed class PhoneApp
+{
+    private PhoneApp(MauiApp mauiApp, Window window)
+    {
+        MauiApp = mauiApp;
+        Shell = (Shell)window.Page;
+    }
+
+    public MauiApp MauiApp { get; }
+    public Shell Shell { get; }
+    public Page Page => Shell.CurrentPage;
+
+    public static PhoneApp Start(string dataFolder, string backendUrl, NetworkAccess network = NetworkAccess.Internet)
+    {
+        PlatformStandIn.Install(dataFolder);
+        PlatformStandIn.Connectivity.NetworkAccess = network;
+        var mauiApp = MauiProgram.CreateMauiApp();
+        mauiApp.Services.GetRequiredService<IOptions<BackendSettings>>().Value.Apil.Url = backendUrl;
+        mauiApp.Services.GetRequiredService<IOptions<AssetSettings>>().Value.Url = backendUrl + "assets/";
+        return new PhoneApp(mauiApp, PhoneWindow.Open(mauiApp));
+    }
+
+    public T ViewModel<T>() => Assert.IsType<T>(Page.BindingContext);
+
+    /// <summary>Waits, as a user would, until the app shows what is asked (5 s at most).</summary>
+    public static async Task Until(Func<bool> shown)
+    {
+        for (var i = 0; i < 100 && !shown(); i++)
+        {
+            await Task.Delay(50);
+        }
+        Assert.True(shown());
+    }
+}
