@@ -39,6 +39,7 @@ public static class PlatformStandIn
         Directory.CreateDirectory(DataFolder);
 
         DispatcherProvider.SetCurrent(new StandInDispatcherProvider());
+        DependencyService.Register<Microsoft.Maui.Controls.Internals.IFontNamedSizeService, StandInFontNamedSizes>();
 
         Connectivity = new StandInConnectivity();
         DeviceDisplay = new StandInDeviceDisplay();

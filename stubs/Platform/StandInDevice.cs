@@ -59,3 +59,18 @@ public sealed class StandInAppInfo : IAppInfo
         Console.WriteLine($"[device] Settings: {PackageName}");
     }
 }
+
+/// <summary>The phone's named font sizes (FontSize="Medium" in XAML), in device-independent units.</summary>
+public sealed class StandInFontNamedSizes : Microsoft.Maui.Controls.Internals.IFontNamedSizeService
+{
+    public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
+    {
+        NamedSize.Micro => 10,
+        NamedSize.Small or NamedSize.Caption => 12,
+        NamedSize.Medium => 16,
+        NamedSize.Large or NamedSize.Title => 20,
+        NamedSize.Subtitle => 18,
+        NamedSize.Header => 22,
+        _ => 14,
+    };
+}
