@@ -1,0 +1,153 @@
+using Cynolin.AutoDb.App.ContentViews.Base;
+using Cynolin.AutoDb.App.Pages.ComparisonPage;
+using Cynolin.AutoDb.App.Pages.ContactPage;
+using Cynolin.AutoDb.App.Pages.ImprintPage;
+using Cynolin.AutoDb.App.Pages.InfoPage;
+using Cynolin.AutoDb.App.Pages.MarkenListPage;
+using Cynolin.AutoDb.App.Pages.MenuPage.Popups;
+using Cynolin.AutoDb.App.ViewModels.Base;
+using Cynolin.AutoDb.App.ViewModels.MarkenListPage;
+using Cynolin.AutoDb.App.ViewModels.MenuPage;
+using Cynolin.AutoDb.App.ViewModels.MenuPage.Popups;
+using Cynolin.AutoDb.App.ViewModels.VehicleSearchPage;
+using Cynolin.AutoDb.Platform;
+using Cynolin.AutoDb.ViewModels.MainPage;
+using Microsoft.Maui.Networking;
+using Mopups.Services;
+using Xunit;
+
+namespace Cynolin.AutoDb.Tests;
+
+/// <summary>Brand list, menu, theme and info pages, reached from the main page as a user taps through them.</summary>
+[Collection(nameof(SpeicherCollection))]
+public class MenuJobsTests(BackendFixture backend) : IClassFixture<BackendFixture>, IDisposable
+{
+    private readonly string _phone = Path.Combine(Path.GetTempPath(), "autodb-tests", Guid.NewGuid().ToString("N"));
+
+    public void Dispose() => Directory.Delete(_phone, true);
+
+    /// <summary>Starts the app past the walkthrough and waits for the main page's brand tiles.</summary>
+    private async Task<PhoneApp> StartAufHauptseite(NetworkAccess network = NetworkAccess.Internet)
+    {
+        PhoneApp.Start(_phone, backend.Url).ViewModel<InfoPageViewModel>().BackToMainCommand.Execute(null);
+        var app = PhoneApp.Start(_phone, backend.Url, network);
+        await PhoneApp.Until(() => app.Page.BindingContext is MainPageViewModel { SpinnerVisible: false });
+        return app;
+    }
+
+    private static async Task<T> Tippe<T>(PhoneApp app, System.Windows.Input.ICommand command, object parameter = null)
+    {
+        command.Execute(parameter);
+        await PhoneApp.Until(() => app.Page.BindingContext is T { SpinnerVisible: false });
+        return app.ViewModel<T>();
+    }
+
+    [Fact]
+    public async Task Markenliste_AlleZeigen_SucheFiltert_MarkeOeffnetSucheMitMarke()
+    {
+        var app = await StartAufHauptseite();
+        var main = app.ViewModel<MainPageViewModel>();
+        var marken = await Tippe<MarkenListPageViewModel>(app, main.VehicleSearchWithMarkeCommand, main.SuggestedMarken[^1]);
+        Assert.IsType<MarkenListPage>(app.Page);
+        Assert.Equal(["Alvaro", "Brenner", "Corvin", "Dalmont"], marken.ListMarken.Select(m => m.Bezeichnung));
+
+        marken.SearchText = "AL";
+        Assert.Equal(["Alvaro", "Dalmont"], marken.ListMarken.Select(m => m.Bezeichnung));
+        marken.SearchText = "ALx";
+        Assert.True(marken.EmptyStateVisible && !marken.ListVisible);
+        marken.SearchText = "";
+        Assert.Equal(4, marken.ListMarken.Count);
+        Assert.True(marken.ListVisible && !marken.EmptyStateVisible);
+
+        var suche = await Tippe<VehicleSearchPageViewModel>(app, marken.VehicleSearchWithMarkeCommand, marken.ListMarken[2]);
+        Assert.Equal("Corvin", suche.SelectedMarke.Bezeichnung);
+    }
+
+    [Fact]
+    public async Task Markenliste_OhneInternet_ZeigtOfflineView_ErneutLadenHoltMarken()
+    {
+        var app = await StartAufHauptseite(NetworkAccess.None);
+        var marken = await Tippe<MarkenListPageViewModel>(app, app.ViewModel<MainPageViewModel>().ShowMarkenListCommand);
+        Assert.True(marken.OfflineVisible && !marken.ContentVisible);
+
+        PlatformStandIn.Connectivity.NetworkAccess = NetworkAccess.Internet;
+        var offlineView = app.Page.FindByName<OfflineView>("_offlineView");
+        ((IButtonController)offlineView.FindByName<Button>("ReloadButton")).SendClicked();
+        await PhoneApp.Until(() => marken.ListMarken?.Count == 4 && !marken.SpinnerVisible);
+        Assert.True(marken.ContentVisible && !marken.OfflineVisible);
+    }
+
+    [Fact]
+    public async Task Menue_ZeigtVersion_OeffnetSeitenUndLinks_ZurueckZurHauptseite()
+    {
+        var app = await StartAufHauptseite();
+        var menu = await Tippe<MenuPageViewModel>(app, app.ViewModel<MainPageViewModel>().MenuCommand);
+        Assert.Equal(AppInfo.Current.VersionString, menu.AppVersion);
+
+        var anfragen = PlatformStandIn.Requests.Count;
+        menu.ShowBecomeMemberCommand.Execute(null);
+        menu.ShowRoadsideAssistenceCommand.Execute(null);
+        await PhoneApp.Until(() => PlatformStandIn.Requests.Count == anfragen + 2 && !menu.SpinnerVisible);
+        Assert.Equal(["https://www.autoclub.example/mitgliedschaft/", "https://www.autoclub.example/pannenhilfe/"],
+            PlatformStandIn.Requests.Skip(anfragen).Where(r => r.Kind == "Browser").Select(r => r.Target));
+
+        foreach (var (zeige, seite) in new (Func<MenuPageViewModel, System.Windows.Input.ICommand>, Type)[]
+                 {
+                     (m => m.ShowComparisonCommand, typeof(ComparisonPage)), (m => m.ShowImprintCommand, typeof(ImprintPage)),
+                     (m => m.ShowInfoCommand, typeof(InfoPage)), (m => m.ShowContactCommand, typeof(ContactPage)),
+                 })
+        {
+            zeige(menu).Execute(null);
+            await PhoneApp.Until(() => app.Page.GetType() == seite && !menu.SpinnerVisible);
+            Assert.NotNull(app.Page.BindingContext);
+            var zurueck = app.Page.BindingContext.GetType().GetProperty("BackToMainCommand")!.GetValue(app.Page.BindingContext);
+            await Tippe<MainPageViewModel>(app, (System.Windows.Input.ICommand)zurueck);
+            menu = await Tippe<MenuPageViewModel>(app, app.ViewModel<MainPageViewModel>().MenuCommand);
+        }
+        await Tippe<MainPageViewModel>(app, menu.BackToMainCommand);
+    }
+
+    [Fact]
+    public async Task Erscheinungsbild_AuswahlGiltSofort_UndNachNeustart()
+    {
+        var app = await StartAufHauptseite();
+        var menu = await Tippe<MenuPageViewModel>(app, app.ViewModel<MainPageViewModel>().MenuCommand);
+        Assert.Equal("Systemeinstellung", menu.CurrentTheme);
+
+        menu.ShowThemePopupCommand.Execute(null);
+        var popup = Assert.IsType<ThemePopup>(Assert.Single(MopupService.Instance.PopupStack));
+        var auswahl = Assert.IsType<ThemePopupViewModel>(popup.BindingContext);
+        Assert.Equal(["Hell", "Dunkel", "Systemeinstellung"], auswahl.Entries.Select(e => e.Description));
+        Assert.Equal("Unspecified", Assert.Single(auswahl.Entries, e => e.Selected).Value);
+
+        auswahl.RadioButtonClicked.Execute("Dark");
+        await PhoneApp.Until(() => MopupService.Instance.PopupStack.Count == 0 && menu.CurrentTheme == "Dunkel");
+        Assert.Equal(AppTheme.Dark, Application.Current!.UserAppTheme);
+
+        app = PhoneApp.Start(_phone, backend.Url);
+        Assert.Equal(AppTheme.Dark, Application.Current!.UserAppTheme);
+        menu = await Tippe<MenuPageViewModel>(app, app.ViewModel<MainPageViewModel>().MenuCommand);
+        Assert.Equal("Dunkel", menu.CurrentTheme);
+    }
+
+    [Fact]
+    public async Task Infoseiten_OeffnenUndFuehrenZurueck_KontaktSchreibtMail()
+    {
+        var app = await StartAufHauptseite();
+        var menu = await Tippe<MenuPageViewModel>(app, app.ViewModel<MainPageViewModel>().MenuCommand);
+        var kontakt = await Tippe<InfoPageViewModel>(app, menu.ShowContactCommand);
+        var mailTipp = app.Page.GetVisualTreeDescendants().OfType<View>().SelectMany(v => v.GestureRecognizers)
+            .OfType<TapGestureRecognizer>().Single(t => t.Command == kontakt.EmailCommand);
+        mailTipp.Command.Execute(mailTipp.CommandParameter);
+        await PhoneApp.Until(() => PlatformStandIn.Requests[^1].Kind == "Email");
+        Assert.Equal(new DeviceRequest("Email", "feedback@contact.example", "CYNOLIN Autodatenbank App"), PlatformStandIn.Requests[^1]);
+
+        // Reached from the vehicle detail page by route; each loads its XAML and leads back to the main page.
+        foreach (var route in new[] { "TestInfoPage", "BerechnenInfoPage" })
+        {
+            await app.Shell.GoToAsync(route);
+            Assert.Equal(route, app.Page.GetType().Name);
+            await Tippe<MainPageViewModel>(app, app.ViewModel<InfoPageViewModel>().BackToMainCommand);
+        }
+    }
+}
