@@ -9,7 +9,9 @@ using Cynolin.AutoDb.App.ViewModels.Base;
 using Cynolin.AutoDb.App.ViewModels.MarkenListPage;
 using Cynolin.AutoDb.App.ViewModels.MenuPage;
 using Cynolin.AutoDb.App.ViewModels.MenuPage.Popups;
+using Cynolin.AutoDb.App.ViewModels.VehicleDetailPage;
 using Cynolin.AutoDb.App.ViewModels.VehicleSearchPage;
+using Cynolin.AutoDb.Models.Apil.BaseData.Suche;
 using Cynolin.AutoDb.Platform;
 using Cynolin.AutoDb.ViewModels.MainPage;
 using Microsoft.Maui.Networking;
@@ -27,15 +29,19 @@ public class MenuJobsTests(BackendFixture backend) : IClassFixture<BackendFixtur
     public void Dispose() => Directory.Delete(_phone, true);
 
     /// <summary>Starts the app past the walkthrough and waits for the main page's brand tiles.</summary>
-    private async Task<PhoneApp> StartAufHauptseite(NetworkAccess network = NetworkAccess.Internet)
+    private async Task<PhoneApp> StartAufHauptseite(NetworkAccess network = NetworkAccess.Internet, bool ersterStart = true)
     {
-        PhoneApp.Start(_phone, backend.Url).ViewModel<InfoPageViewModel>().BackToMainCommand.Execute(null);
+        if (ersterStart)
+        {
+            PhoneApp.Start(_phone, backend.Url).ViewModel<InfoPageViewModel>().BackToMainCommand.Execute(null);
+        }
         var app = PhoneApp.Start(_phone, backend.Url, network);
         await PhoneApp.Until(() => app.Page.BindingContext is MainPageViewModel { SpinnerVisible: false });
         return app;
     }
 
     private static async Task<T> Tippe<T>(PhoneApp app, System.Windows.Input.ICommand command, object parameter = null)
+        where T : BaseViewModel
     {
         command.Execute(parameter);
         await PhoneApp.Until(() => app.Page.BindingContext is T { SpinnerVisible: false });
@@ -120,11 +126,11 @@ public class MenuJobsTests(BackendFixture backend) : IClassFixture<BackendFixtur
         Assert.Equal(["Hell", "Dunkel", "Systemeinstellung"], auswahl.Entries.Select(e => e.Description));
         Assert.Equal("Unspecified", Assert.Single(auswahl.Entries, e => e.Selected).Value);
 
-        auswahl.RadioButtonClicked.Execute("Dark");
+        auswahl.RadioButtonClicked.Execute(auswahl.Entries.Single(e => e.Description == "Dunkel").Value);
         await PhoneApp.Until(() => MopupService.Instance.PopupStack.Count == 0 && menu.CurrentTheme == "Dunkel");
         Assert.Equal(AppTheme.Dark, Application.Current!.UserAppTheme);
 
-        app = PhoneApp.Start(_phone, backend.Url);
+        app = await StartAufHauptseite(ersterStart: false);
         Assert.Equal(AppTheme.Dark, Application.Current!.UserAppTheme);
         menu = await Tippe<MenuPageViewModel>(app, app.ViewModel<MainPageViewModel>().MenuCommand);
         Assert.Equal("Dunkel", menu.CurrentTheme);
@@ -142,12 +148,15 @@ public class MenuJobsTests(BackendFixture backend) : IClassFixture<BackendFixtur
         await PhoneApp.Until(() => PlatformStandIn.Requests[^1].Kind == "Email");
         Assert.Equal(new DeviceRequest("Email", "feedback@contact.example", "CYNOLIN Autodatenbank App"), PlatformStandIn.Requests[^1]);
 
-        // Reached from the vehicle detail page by route; each loads its XAML and leads back to the main page.
-        foreach (var route in new[] { "TestInfoPage", "BerechnenInfoPage" })
-        {
-            await app.Shell.GoToAsync(route);
-            Assert.Equal(route, app.Page.GetType().Name);
-            await Tippe<MainPageViewModel>(app, app.ViewModel<InfoPageViewModel>().BackToMainCommand);
-        }
+        // From the vehicle detail page: "weitere Infos" of the Autotest and of the cost calculation.
+        await app.Shell.GoToAsync("VehicleDetailPage", new Dictionary<string, object> { { "Fahrzeuge", new Fahrzeuge { Id = 1001 } } });
+        var detail = app.ViewModel<VehicleDetailPageViewModel>();
+        await PhoneApp.Until(() => detail.Fahrzeug.FullyLoaded && !detail.SpinnerVisible);
+        await Tippe<InfoPageViewModel>(app, detail.AutotestWeitereInfosCommand);
+        Assert.IsType<TestInfoPage>(app.Page);
+        await app.Shell.GoToAsync("..");
+        await Tippe<InfoPageViewModel>(app, detail.BerechnungWeitereInfosCommand);
+        Assert.IsType<BerechnenInfoPage>(app.Page);
+        await Tippe<MainPageViewModel>(app, app.ViewModel<InfoPageViewModel>().BackToMainCommand);
     }
 }
