@@ -1,5 +1,6 @@
 // Stand-in for the app's asset server: answers HEAD and GET for the vehicle, 360°, brand and crash test images and
 // the PDFs that the data file names (404 for any other file); GET returns a small placeholder made at run time.
+// Like an asset server it lets pages of any origin load them (the 360° view loads its panorama from a local page).
 using System.Buffers.Binary;
 using System.IO.Compression;
 using System.Text;
@@ -15,8 +16,9 @@ public static class Assets
     public static void Map(RouteGroupBuilder group, Fahrzeugdaten daten, IConfiguration ordner)
     {
         var dateien = daten.Dateien();
-        group.MapMethods("{**pfad}", [HttpMethods.Get, HttpMethods.Head], (string pfad) =>
+        group.MapMethods("{**pfad}", [HttpMethods.Get, HttpMethods.Head], (string pfad, HttpResponse antwort) =>
         {
+            antwort.Headers.AccessControlAllowOrigin = "*";
             var teile = pfad.Split('/', StringSplitOptions.RemoveEmptyEntries);
             var art = teile.Length > 1 ? ordner[teile[^2]] : null;
             if (art == null || !dateien.TryGetValue(art, out var namen) || !namen.Contains(teile[^1]))

@@ -1,127 +1,202 @@
-using Cynolin.AutoDb.App.Pages.VehicleDetailPage;
+using System.Text.RegularExpressions;
+using Cynolin.AutoDb.App.Pages.ComparisonPage;
+using Cynolin.AutoDb.App.Pages.VehicleDetailPage.Popups;
 using Cynolin.AutoDb.App.ViewModels.Base;
 using Cynolin.AutoDb.App.ViewModels.VehicleDetailPage;
 using Cynolin.AutoDb.App.ViewModels.VehicleDetailPage.Popups;
+using Cynolin.AutoDb.App.ViewModels.VrPage;
 using Cynolin.AutoDb.Models.Apil.BaseData.Suche;
 using Cynolin.AutoDb.Platform;
+using Cynolin.AutoDb.Services.Comparison;
+using Cynolin.AutoDb.Services.Storage;
+using Cynolin.AutoDb.ViewModels.MainPage;
 using Mopups.Services;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Cynolin.AutoDb.Tests;
 
+/// <summary>
+/// Vehicle detail (by id or by model, modules, parking, options, PDFs, offline) and the 360° view through the app.
+/// </summary>
 [Collection(nameof(SpeicherCollection))]
-public class DetailJobsTests(BackendFixture backend, ITestOutputHelper output) : IClassFixture<BackendFixture>, IDisposable
+public class DetailJobsTests(BackendFixture backend) : IClassFixture<BackendFixture>, IDisposable
 {
     private readonly string _phone = Path.Combine(Path.GetTempPath(), "autodb-tests", Guid.NewGuid().ToString("N"));
+    private PhoneApp _app;
 
-    public void Dispose() => Directory.Delete(_phone, true);
+    public void Dispose()
+    {
+        while (MopupService.Instance.PopupStack.Count > 0) MopupService.Instance.PopAsync();
+        Directory.Delete(_phone, true);
+    }
 
+    /// <summary>Opens the vehicle as the result page does (its id under "Fahrzeuge") and waits for all its data.</summary>
     private async Task<VehicleDetailPageViewModel> Oeffne(int id)
     {
-        var app = PhoneApp.Start(_phone, backend.Url);
-        app.ViewModel<InfoPageViewModel>().BackToMainCommand.Execute(null);
-        await Shell.Current.GoToAsync("VehicleDetailPage", new Dictionary<string, object> { { "Fahrzeuge", new Fahrzeuge { Id = id } } });
-        var detail = app.ViewModel<VehicleDetailPageViewModel>();
+        _app = PhoneApp.Start(_phone, backend.Url);
+        _app.ViewModel<InfoPageViewModel>().BackToMainCommand.Execute(null);
+        await PhoneApp.Until(() => _app.Page.BindingContext is MainPageViewModel);
+        await Shell.Current.GoToAsync("VehicleDetailPage", new Dictionary<string, object> { ["Fahrzeuge"] = new Fahrzeuge { Id = id } });
+        var detail = _app.ViewModel<VehicleDetailPageViewModel>();
         await PhoneApp.Until(() => detail.Fahrzeug.FullyLoaded && !detail.SpinnerVisible);
         return detail;
     }
 
-    private static async Task Waehle(VehicleDetailPageViewModel detail, string modul)
+    private static T Popup<T>() => (T)MopupService.Instance.PopupStack[^1].BindingContext;
+
+    /// <summary>Taps the module field, waits for the popup and picks the module as its list does.</summary>
+    private static async Task<FahrzeugdatenAuswahlPopupViewModel> Waehle(VehicleDetailPageViewModel detail, string modul)
     {
         detail.FahrzeugdatenAuswahlPopupCommand.Execute(null);
         await PhoneApp.Until(() => MopupService.Instance.PopupStack.Count == 1);
-        var popup = (FahrzeugdatenAuswahlPopupViewModel)MopupService.Instance.PopupStack[0].BindingContext;
+        var popup = Popup<FahrzeugdatenAuswahlPopupViewModel>();
         popup.SelectedModule = popup.ListModules.Single(m => m.Name == modul);
         popup.InheritCommand.Execute(null);
+        return popup;
     }
 
     [Fact]
-    public async Task Erkunden2()
+    public async Task FahrzeugPerId_BilderModuleParken_UndZuletztAngesehen()
     {
         var detail = await Oeffne(1001);
-        var n = PlatformStandIn.Requests.Count;
+        Assert.True(detail.MultiImageMode);
+        Assert.Equal(3, detail.Fahrzeug.Assets.ImageUrls.Count);
+        Assert.Equal(1001, detail.Autotests.LoadedAutotest.KfzId);
+        detail.LargeViewCommand.Execute(detail.Fahrzeug.Assets.ImageUrls[1].Url);
+        Assert.IsType<ImageLargeViewPopup>(MopupService.Instance.PopupStack.Single());
+        Assert.EndsWith("alvaro-lumen-2-heck.jpg", detail.VehicleImgLargeViewUrl);
+        await MopupService.Instance.PopAsync();
+
+        var popup = await Waehle(detail, "Technische Daten");
+        Assert.All(popup.ListModules, m => Assert.True(m.Enabled));
+        await PhoneApp.Until(() => detail.DisplayState.TechnischeDaten && detail.TechnischeDatenListe?.Count > 0);
+        Assert.False(detail.DisplayState.Allgemeinedaten || MopupService.Instance.PopupStack.Any());
+
+        detail.ParkCommand.Execute(null);
+        Assert.True(detail.IsParked);
+        detail.RemoveCarCommand.Execute(null);
+        Assert.True(detail.IsNotParked);
+
+        detail.BackToMainCommand.Execute(null);
+        await PhoneApp.Until(() => _app.Page.BindingContext is MainPageViewModel { LastViewedCars.Count: 1, ParkedCars.Count: 0 });
+        Assert.Equal(1001, _app.ViewModel<MainPageViewModel>().LastViewedCars[0].Fahrzeug.Id);
+    }
+
+    [Fact]
+    public async Task ZuletztAngesehenNachNeustart_Offline_ErneutLadenZeigtFahrzeugUndReichweite()
+    {
+        await Oeffne(1004);
+        var app = PhoneApp.Start(_phone, backend.Url);
+        var main = app.ViewModel<MainPageViewModel>();
+        await PhoneApp.Until(() => main.LastViewedCars?.Count == 1);
+        PlatformStandIn.Connectivity.NetworkAccess = NetworkAccess.None;
+        main.LastViewedCars[0].ShowCarCommand.Execute(main.LastViewedCars[0].Fahrzeug);
+        await PhoneApp.Until(() => app.Page.BindingContext is VehicleDetailPageViewModel { OfflineVisible: true, SpinnerVisible: false });
+
+        var detail = app.ViewModel<VehicleDetailPageViewModel>();
+        PlatformStandIn.Connectivity.NetworkAccess = NetworkAccess.Internet;
+        await detail.RecoverAfterInternetException();
+        Assert.False(detail.OfflineVisible);
+        Assert.Equal(3, detail.Fahrzeug.Assets.ImageUrls.Count);
+        Assert.True(detail.VrVisible);
+
+        await Waehle(detail, "Technische Daten");
+        await PhoneApp.Until(() => detail.VisibleReichweitenrechner);
+        Assert.Equal(420, detail.ReichweiteElektrisch);
+        detail.ReichweitenrechnerCommand.Execute(null);
+        Assert.IsType<ReichweitenrechnerPopup>(MopupService.Instance.PopupStack.Single());
+    }
+
+    [Fact]
+    public async Task FahrzeugOhneModule_LeereGesperrt_EinBild_Kein360()
+    {
+        var detail = await Oeffne(1010);
+        Assert.True(detail.SingleImageMode);
+        Assert.EndsWith("dalmont-rondo-1-front.jpg", detail.SingleImageUrl);
+        Assert.False(detail.VrVisible);
+
+        var popup = await Waehle(detail, "Ecotest");
+        Assert.Equal(["Gebrauchtwageninfo", "Ecotest", "Laufende Kosten", "Crashtest"],
+            popup.ListModules.Where(m => !m.Enabled).Select(m => m.Name));
+        Assert.Single(MopupService.Instance.PopupStack);
+
+        popup.SelectedModule = popup.ListModules.Single(m => m.Name == "Rückrufe & Mängel");
+        popup.InheritCommand.Execute(null);
+        await PhoneApp.Until(() => detail.DisplayState.PannenMaengelUndRueckrufe);
+        Assert.True(detail.PanneRueckruf is { RecallsNotVisible: true, MaengelNotVisible: true, PannenStatistikVisible: false });
+    }
+
+    [Fact]
+    public async Task OhneEigenenAutotest_AehnlicherTestOeffnetGetestetesFahrzeug()
+    {
+        var detail = await Oeffne(1002);
+        Assert.Null(detail.Autotests.LoadedAutotest);
+        Assert.Equal([1001, 1003], detail.Autotests.SimilarAutotests.Select(t => t.KfzId));
+        Assert.False(detail.Autotests.SimilarAutotests[^1].IsNotLast);
+
+        detail.GoToCarDetailsCommand.Execute(1001);
+        await PhoneApp.Until(() => _app.Page.BindingContext is VehicleDetailPageViewModel { Autotests.LoadedAutotest.KfzId: 1001 });
+        Assert.Equal(1001, _app.ViewModel<VehicleDetailPageViewModel>().Fahrzeug.Id);
+        var zuletzt = await _app.MauiApp.Services.GetRequiredService<ILastViewedCarsService>().LastViewedCars();
+        Assert.Equal([1001, 1002], zuletzt.Select(f => f.Id));
+    }
+
+    [Fact]
+    public async Task ParkenBeiVierBelegten_HinweisUndZumVergleich()
+    {
+        var detail = await Oeffne(1001);
+        var parkplatz = _app.MauiApp.Services.GetRequiredService<IParkingSpotService>();
+        foreach (var id in new[] { 1002, 1003, 1004, 1005 }) await parkplatz.AddCar(id);
+
+        detail.ParkCommand.Execute(null);
+        await PhoneApp.Until(() => _app.Page is ComparisonPage);
+        Assert.False(detail.IsParked);
+        Assert.Equal("MAXIMUM ERREICHT", PlatformStandIn.Requests.Last(r => r.Kind == "Alert").Target);
+    }
+
+    [Fact]
+    public async Task Optionen_TeilenUndMail_PdfsAusDemCacheGeoeffnet()
+    {
+        var detail = await Oeffne(1001);
+        var vorher = PlatformStandIn.Requests.Count;
+        detail.OptionsCommand.Execute(null);
+        Popup<OptionsPopupViewModel>().ShareUriCommand.Execute(null);
+        await PhoneApp.Until(() => MopupService.Instance.PopupStack.Count == 0);
+        detail.OptionsCommand.Execute(null);
+        Popup<OptionsPopupViewModel>().DefectReportCommand.Execute(null);
+        await PhoneApp.Until(() => MopupService.Instance.PopupStack.Count == 0);
         detail.AutotestPdfTestberichtCommand.Execute(null);
-        await PhoneApp.Until(() => PlatformStandIn.Requests.Count >= n + 1);
+        await PhoneApp.Until(() => PlatformStandIn.Requests.Count == vorher + 3);
         await Waehle(detail, "Gebrauchtwageninfo");
         await PhoneApp.Until(() => detail.Gebrauchtwageninfo.PdfUrl != null);
         detail.GebrauchtwageninfoPdfCommand.Execute(null);
-        await PhoneApp.Until(() => PlatformStandIn.Requests.Count >= n + 2);
-        detail.OptionsCommand.Execute(null);
-        await PhoneApp.Until(() => MopupService.Instance.PopupStack.Count == 1);
-        var opt = (OptionsPopupViewModel)MopupService.Instance.PopupStack[0].BindingContext;
-        opt.ShareUriCommand.Execute(null);
-        await PhoneApp.Until(() => MopupService.Instance.PopupStack.Count == 0);
-        detail.OptionsCommand.Execute(null);
-        await PhoneApp.Until(() => MopupService.Instance.PopupStack.Count == 1);
-        ((OptionsPopupViewModel)MopupService.Instance.PopupStack[0].BindingContext).DefectReportCommand.Execute(null);
-        await PhoneApp.Until(() => MopupService.Instance.PopupStack.Count == 0);
-        foreach (var r in PlatformStandIn.Requests.Skip(n)) output.WriteLine(r.ToString());
-        detail.LargeViewCommand.Execute(detail.Fahrzeug.Assets.ImageUrls[1].Url);
-        await PhoneApp.Until(() => MopupService.Instance.PopupStack.Count == 1);
-        output.WriteLine(MopupService.Instance.PopupStack[0].GetType().Name + " " + detail.VehicleImgLargeViewUrl);
-        await MopupService.Instance.PopAsync();
-        detail.ShowVrCommand.Execute(null);
-        await PhoneApp.Until(() => Shell.Current.CurrentPage.BindingContext is Cynolin.AutoDb.App.ViewModels.VrPage.VrPageViewModel);
-        var vr = (Cynolin.AutoDb.App.ViewModels.VrPage.VrPageViewModel)Shell.Current.CurrentPage.BindingContext;
-        output.WriteLine(vr.WebViewSource);
-        vr.BackCommand.Execute(null);
-        await PhoneApp.Until(() => Shell.Current.CurrentPage.BindingContext == detail);
-        detail.BackToMainCommand.Execute(null);
-        await PhoneApp.Until(() => Shell.Current.CurrentPage.BindingContext is Cynolin.AutoDb.ViewModels.MainPage.MainPageViewModel { LastViewedCars.Count: > 0 });
-        var main = (Cynolin.AutoDb.ViewModels.MainPage.MainPageViewModel)Shell.Current.CurrentPage.BindingContext;
-        output.WriteLine("last: " + string.Join(",", main.LastViewedCars.Select(c => c.Fahrzeug.Id + ":" + c.Fahrzeug.FullyLoaded)));
-        // restart, offline, open last viewed
-        var app = PhoneApp.Start(_phone, backend.Url);
-        main = app.ViewModel<Cynolin.AutoDb.ViewModels.MainPage.MainPageViewModel>();
-        await PhoneApp.Until(() => main.LastViewedCars?.Count > 0);
-        output.WriteLine("last after restart: " + string.Join(",", main.LastViewedCars.Select(c => c.Fahrzeug.Id + ":" + c.Fahrzeug.FullyLoaded + ":" + (c.Fahrzeug.Kosten != null))));
-        PlatformStandIn.Connectivity.NetworkAccess = NetworkAccess.None;
-        main.LastViewedCars[0].ShowCarCommand.Execute(main.LastViewedCars[0].Fahrzeug);
-        await PhoneApp.Until(() => app.Page.BindingContext is VehicleDetailPageViewModel { OfflineVisible: true });
-        var d2 = app.ViewModel<VehicleDetailPageViewModel>();
-        await Task.Delay(500);
-        output.WriteLine($"offline={d2.OfflineVisible} spinner={d2.SpinnerVisible} failed={typeof(VehicleDetailPageViewModel).GetField("_failedMethod", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(d2)}");
-        PlatformStandIn.Connectivity.NetworkAccess = NetworkAccess.Internet;
-        await d2.RecoverAfterInternetException();
-        await Task.Delay(1000);
-        output.WriteLine($"after retry offline={d2.OfflineVisible} spinner={d2.SpinnerVisible} full={d2.Fahrzeug.FullyLoaded} imgs={d2.Fahrzeug.Assets?.ImageUrls?.Count} vr={d2.VrVisible} multi={d2.MultiImageMode} autotest={d2.Autotests.LoadedAutotest?.KfzId}");
+        await PhoneApp.Until(() => PlatformStandIn.Requests.Count == vorher + 4);
+
+        var cache = FileSystem.CacheDirectory;
+        Assert.Equal([
+            ("Share", "https://www.autoclub.example/rund-ums-fahrzeug/autokatalog/marken-modelle/alvaro/lumen/lumen-ii/1001/"),
+            ("Email", "feedback@autoclub.example"),
+            ("Launcher", Path.Combine(cache, "autotest-alvaro-lumen-1001.pdf")),
+            ("Launcher", Path.Combine(cache, "gw-alvaro-lumen-ii.pdf"))
+        ], PlatformStandIn.Requests.Skip(vorher).Select(r => (r.Kind, r.Target)));
+        Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(cache, "gw-alvaro-lumen-ii.pdf")));
     }
 
     [Fact]
-    public async Task Erkunden()
+    public async Task Ansicht360_PanoramaMitSeinenDateienAusDemPaket_SchliessenZurueck()
     {
         var detail = await Oeffne(1001);
-        output.WriteLine($"{detail.Fahrzeug.Id} multi={detail.MultiImageMode} single={detail.SingleImageUrl} vr={detail.VrVisible} {detail.Fahrzeug.Assets.ImageUrl360}");
-        output.WriteLine($"imgs={string.Join(",", detail.Fahrzeug.Assets.ImageUrls.Select(u => u.Url))}");
-        output.WriteLine($"autotest={detail.Autotests.LoadedAutotest?.KfzId} similar={detail.Autotests.SimilarAutotests.Count} fazit={detail.Fazit?.ShowMehrLesen}");
-        detail.FahrzeugdatenAuswahlPopupCommand.Execute(null);
-        await PhoneApp.Until(() => MopupService.Instance.PopupStack.Count == 1);
-        var popup = (FahrzeugdatenAuswahlPopupViewModel)MopupService.Instance.PopupStack[0].BindingContext;
-        output.WriteLine(string.Join(", ", popup.ListModules.Select(m => $"{m.Name}={m.Enabled}")));
-        while (MopupService.Instance.PopupStack.Count > 0) await MopupService.Instance.PopAsync();
-        foreach (var name in new[] { "Technische Daten", "Gebrauchtwageninfo", "Ecotest", "Laufende Kosten", "Rückrufe & Mängel", "Crashtest", "Allgemeine Daten" })
-        {
-            detail.FahrzeugdatenAuswahlPopupCommand.Execute(null);
-            await PhoneApp.Until(() => MopupService.Instance.PopupStack.Count == 1);
-            var p = (FahrzeugdatenAuswahlPopupViewModel)MopupService.Instance.PopupStack[0].BindingContext;
-            p.SelectedModule = p.ListModules.Single(m => m.Name == name);
-            p.InheritCommand.Execute(null);
-            await PhoneApp.Until(() => detail.SelectedModule.Name == name.ToUpper());
-            var d = detail.DisplayState;
-            output.WriteLine($"{name}: {d.Allgemeinedaten}{d.TechnischeDaten}{d.Gebrauchtwageninfo}{d.Ecotest}{d.LaufendeKosten}{d.PannenMaengelUndRueckrufe}{d.Crashtest} fazit={detail.Fazit?.FazitShort?[..Math.Min(30, detail.Fazit.FazitShort.Length)]} tech={detail.TechnischeDatenListe?.Count} rw={detail.ReichweiteElektrisch} gw={detail.Gebrauchtwageninfo?.PdfUrl} eco={detail.BaureiheEcoTest?.TestObjekt?.Datenblatt?.CynolinVerbrauchAutobahn} kosten={detail.KostenLaufzeit?.Monate} recalls={detail.PanneRueckruf.RecallsVisible}/{detail.PanneRueckruf.MaengelVisible}/{detail.PanneRueckruf.PannenStatistikVisible} crash={detail.Crashtest?.Count}:{string.Join("|", detail.Crashtest?.Select(c => c.Bezeichnung) ?? [])}");
-        }
-        foreach (var id in new[] { 1002, 1010, 1004 })
-        {
-            await Shell.Current.GoToAsync("VehicleDetailPage", new Dictionary<string, object> { { "Fahrzeuge", new Fahrzeuge { Id = id } } });
-            var v = (VehicleDetailPageViewModel)Shell.Current.CurrentPage.BindingContext;
-            await PhoneApp.Until(() => v.Fahrzeug.FullyLoaded && !v.SpinnerVisible);
-            output.WriteLine($"{id}: multi={v.MultiImageMode} single={v.SingleImageUrl} vr={v.VrVisible} autotest={v.Autotests.LoadedAutotest?.KfzId} similar={string.Join(",", v.Autotests.SimilarAutotests.Select(a => a.KfzId))} rw={v.ReichweiteElektrisch}");
-            v.FahrzeugdatenAuswahlPopupCommand.Execute(null);
-            await PhoneApp.Until(() => MopupService.Instance.PopupStack.Count == 1);
-            var pp = (FahrzeugdatenAuswahlPopupViewModel)MopupService.Instance.PopupStack[0].BindingContext;
-            output.WriteLine(string.Join(", ", pp.ListModules.Select(m => $"{m.Name}={m.Enabled}")));
-            await MopupService.Instance.PopAsync();
-        }
+        Assert.True(detail.VrVisible);
+        detail.ShowVrCommand.Execute(null);
+        await PhoneApp.Until(() => _app.Page.BindingContext is VrPageViewModel);
+
+        var vr = _app.ViewModel<VrPageViewModel>();
+        Assert.Contains($"ImagePanorama('{detail.Fahrzeug.Assets.ImageUrl360}')", vr.WebViewSource);
+        var dateien = Regex.Matches(vr.WebViewSource, "(?:src|href)=\"([^\"]+)\"").Select(m => m.Groups[1].Value).ToList();
+        Assert.Equal(["three.min.js", "panolens.min.js", "permission.js", "style.css"], dateien);
+        foreach (var datei in dateien) Assert.True(await FileSystem.AppPackageFileExistsAsync(datei), datei);
+
+        vr.BackCommand.Execute(null);
+        await PhoneApp.Until(() => _app.Page.BindingContext == detail);
     }
 }
