@@ -1,3 +1,4 @@
+using Cynolin.AutoDb.App.ContentViews.Base;
 using Cynolin.AutoDb.App.Pages.Walkthrough;
 using Cynolin.AutoDb.App.ViewModels.Base;
 using Cynolin.AutoDb.Platform;
@@ -38,8 +39,9 @@ public class AppStartTests(BackendFixture backend) : IClassFixture<BackendFixtur
         await PhoneApp.Until(() => main.OfflineVisible && !main.SpinnerVisible);
 
         PlatformStandIn.Connectivity.NetworkAccess = NetworkAccess.Internet;
-        await main.InitializeView();
+        var offlineView = app.Page.GetVisualTreeDescendants().OfType<OfflineView>().Single();
+        ((IButtonController)offlineView.FindByName<Button>("ReloadButton")).SendClicked();
+        await PhoneApp.Until(() => main.SuggestedMarken?.Count == 4 && !main.SpinnerVisible);
         Assert.False(main.OfflineVisible);
-        Assert.Equal(4, main.SuggestedMarken.Count);
     }
 }

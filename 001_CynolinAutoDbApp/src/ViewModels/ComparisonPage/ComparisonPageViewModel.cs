@@ -67,9 +67,11 @@ namespace Cynolin.AutoDb.App.ViewModels.ComparisonPage
         private void Current_MainDisplayInfoChanged(object? sender, DisplayInfoChangedEventArgs e)
         {
             // Only the top page of the navigation stack counts, so a comparison page lower in the
-            // stack is not rebuilt.
+            // stack is not rebuilt; and only the view model it shows rebuilds it, not one left
+            // behind by an earlier page.
             var isOnComparisonPage = Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault();
-            if (isOnComparisonPage != null && isOnComparisonPage.GetType() == typeof(Pages.ComparisonPage.ComparisonPage))
+            if (isOnComparisonPage != null && isOnComparisonPage.GetType() == typeof(Pages.ComparisonPage.ComparisonPage)
+                && isOnComparisonPage.BindingContext == this)
             {
                 // Pushes a fresh comparison page and then removes the old instance, so only one
                 // copy stays on the stack; the call is not awaited because event handlers return
