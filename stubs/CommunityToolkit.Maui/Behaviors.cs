@@ -13,7 +13,7 @@ public class StatusBarBehavior : Behavior<Page>
         BindableProperty.Create(nameof(StatusBarColor), typeof(Color), typeof(StatusBarBehavior), Colors.Transparent);
 
     public static readonly BindableProperty StatusBarStyleProperty =
-        BindableProperty.Create(nameof(StatusBarStyle), typeof(StatusBarStyle), typeof(StatusBarBehavior), StatusBarStyle.Default);
+        BindableProperty.Create(nameof(StatusBarStyle), typeof(StatusBarStyle), typeof(StatusBarBehavior));
 
     public Color StatusBarColor
     {
@@ -42,13 +42,13 @@ public class IconTintColorBehavior : Behavior<View>
 }
 
 /// <summary>
-/// Runs Command whenever the view's event named EventName fires. The behavior takes the binding
-/// context of the view it is attached to, so its Command binding resolves against the view's.
+/// Runs Command whenever the view's event named EventName (set before it is attached) fires. The behavior
+/// takes the binding context of the view it is attached to, so its Command binding resolves against the view's.
 /// </summary>
 public class EventToCommandBehavior : Behavior<VisualElement>
 {
     public static readonly BindableProperty EventNameProperty =
-        BindableProperty.Create(nameof(EventName), typeof(string), typeof(EventToCommandBehavior), propertyChanged: OnEventNameChanged);
+        BindableProperty.Create(nameof(EventName), typeof(string), typeof(EventToCommandBehavior));
 
     public static readonly BindableProperty CommandProperty =
         BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(EventToCommandBehavior));
@@ -87,16 +87,6 @@ public class EventToCommandBehavior : Behavior<VisualElement>
         bindable.BindingContextChanged -= OnViewBindingContextChanged;
         _view = null;
         base.OnDetachingFrom(bindable);
-    }
-
-    private static void OnEventNameChanged(BindableObject bindable, object oldValue, object newValue)
-    {
-        var behavior = (EventToCommandBehavior)bindable;
-        if (behavior._view != null)
-        {
-            behavior.Unsubscribe();
-            behavior.Subscribe();
-        }
     }
 
     private void OnViewBindingContextChanged(object sender, EventArgs e)

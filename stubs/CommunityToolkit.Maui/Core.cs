@@ -6,9 +6,7 @@ namespace CommunityToolkit.Maui.Core
 {
     public enum StatusBarStyle
     {
-        Default = 0,
-        LightContent = 1,
-        DarkContent = 2
+        DarkContent
     }
 }
 

@@ -21,10 +21,6 @@ namespace Mopups.Enums
     /// <summary>The side a popup moves in from or out to.</summary>
     public enum MoveAnimationOptions
     {
-        Center,
-        Left,
-        Right,
-        Top,
         Bottom
     }
 }

@@ -9,13 +9,7 @@ namespace Cynolin.AutoDb.Platform;
 /// </summary>
 public static class PlatformStandIn
 {
-    /// <summary>Environment variable naming the data folder when Install gets none.</summary>
-    public const string DataFolderVariable = "AUTODB_PLATFORM_DATA";
-
     private static readonly List<DeviceRequest> _requests = [];
-
-    /// <summary>The folder that holds the preferences file and the app's data and cache folders.</summary>
-    public static string DataFolder { get; private set; }
 
     public static StandInConnectivity Connectivity { get; private set; }
     public static StandInDeviceDisplay DeviceDisplay { get; private set; }
@@ -27,16 +21,14 @@ public static class PlatformStandIn
     }
 
     /// <summary>
-    /// Installs the dispatcher and fresh Essentials implementations over the data folder
-    /// (argument, else the environment variable, else a folder under the temp folder). Calling it
-    /// again with the same folder acts like a restart of the phone: stored preferences stay.
+    /// Installs the dispatcher and fresh Essentials implementations over the data folder, which holds the
+    /// preferences file and the app's data and cache folders (argument, else a folder under the temp folder).
+    /// Calling it again with the same folder acts like a restart of the phone: stored preferences stay.
     /// </summary>
     public static void Install(string dataFolder = null)
     {
-        DataFolder = Path.GetFullPath(dataFolder
-            ?? Environment.GetEnvironmentVariable(DataFolderVariable)
-            ?? Path.Combine(Path.GetTempPath(), "Cynolin.AutoDb.Platform"));
-        Directory.CreateDirectory(DataFolder);
+        var folder = Path.GetFullPath(dataFolder ?? Path.Combine(Path.GetTempPath(), "Cynolin.AutoDb.Platform"));
+        Directory.CreateDirectory(folder);
 
         DispatcherProvider.SetCurrent(new StandInDispatcherProvider());
         DependencyService.Register<Microsoft.Maui.Controls.Internals.IFontNamedSizeService, StandInFontNamedSizes>();
@@ -45,12 +37,12 @@ public static class PlatformStandIn
         DeviceDisplay = new StandInDeviceDisplay();
         var deviceRequests = new StandInDeviceRequests(Record);
 
-        Hook(typeof(Preferences), "SetDefault", new StandInPreferences(Path.Combine(DataFolder, "preferences.json")));
+        Hook(typeof(Preferences), "SetDefault", new StandInPreferences(Path.Combine(folder, "preferences.json")));
         Hook(typeof(Microsoft.Maui.Networking.Connectivity), "SetCurrent", Connectivity);
         Hook(typeof(Microsoft.Maui.Devices.DeviceDisplay), "SetCurrent", DeviceDisplay);
         Hook(typeof(DeviceInfo), "SetCurrent", new StandInDeviceInfo());
         Hook(typeof(AppInfo), "SetCurrent", new StandInAppInfo());
-        Hook(typeof(FileSystem), "SetCurrent", new StandInFileSystem(DataFolder));
+        Hook(typeof(FileSystem), "SetCurrent", new StandInFileSystem(folder));
         Hook(typeof(Browser), "SetDefault", deviceRequests);
         Hook(typeof(Launcher), "SetDefault", deviceRequests);
         Hook(typeof(Email), "SetDefault", deviceRequests);

@@ -26,9 +26,9 @@ public sealed class StandInDeviceDisplay : IDeviceDisplay
 
 public sealed class StandInDeviceInfo : IDeviceInfo
 {
-    public string Model => "Pixel 8";
-    public string Manufacturer => "Google";
-    public string Name => "Pixel 8";
+    public string Model => "Phone";
+    public string Manufacturer => "Stand-in";
+    public string Name => "Phone";
     public string VersionString => "14";
     public Version Version => new(14, 0);
     public DevicePlatform Platform => DevicePlatform.Android;
@@ -60,17 +60,10 @@ public sealed class StandInAppInfo : IAppInfo
     }
 }
 
-/// <summary>The phone's named font sizes (FontSize="Medium" in XAML), in device-independent units.</summary>
+/// <summary>
+/// The phone's named font sizes in device-independent units; the app names only FontSize="Medium", others get the default.
+/// </summary>
 public sealed class StandInFontNamedSizes : Microsoft.Maui.Controls.Internals.IFontNamedSizeService
 {
-    public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
-    {
-        NamedSize.Micro => 10,
-        NamedSize.Small or NamedSize.Caption => 12,
-        NamedSize.Medium => 16,
-        NamedSize.Large or NamedSize.Title => 20,
-        NamedSize.Subtitle => 18,
-        NamedSize.Header => 22,
-        _ => 14,
-    };
+    public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size == NamedSize.Medium ? 16 : 14;
 }

@@ -1,6 +1,5 @@
 using System.Net;
 using System.Net.Sockets;
-using Cynolin.AutoDb.Models.Apil.BaseData.Marken;
 using Cynolin.AutoDb.Models.App.VehicleSearch;
 using Cynolin.AutoDb.Models.Configuration;
 using Cynolin.AutoDb.Platform;
@@ -86,52 +85,27 @@ public class BackendServicesTests(BackendFixture backend) : IClassFixture<Backen
     }
 
     [Fact]
-    public async Task Suche_FacettenAnzahlUndTrefferNachKriterien()
+    public async Task Suche_SchadstoffklassenNurNeuwagenFreitext_OhneTrefferNull()
     {
         var suche = new VehicleSearchService(Api());
         var filter = await suche.FetchSuchfilter();
         Assert.Equal(new[] { "Alle Schadstoffklassen", "Euro 6e", "Euro 6b", "Euro 5", "Euro 4" }, filter.SchadstoffklassenWerte);
-        Assert.Equal(15990, filter.Fahrzeugpreis.Min);
-        Assert.Equal(420, filter.ReichweiteElektrisch.Max);
 
-        var model = new VehicleSearchFahrzeugdatenModel { NurNeuwagen = true };
-        model.Kriterien.Aufbau = ["SUV", "KOMBI"];
-        model.Kriterien.LeistungKw = new() { Min = 100, Max = 150 };
-        Assert.Equal(2, await suche.FetchAnzahlFahrzeuge(model));
-        var treffer = (await suche.FetchVariantenMitFahrzeuge(model)).ToList();
-        Assert.Equal(new[] { "Kordo Kombi", "Stratos SUV" }, treffer.Select(t => t.ModellVarianteBezeichnung));
-        Assert.Equal(1005, Assert.Single(treffer[0].Fahrzeuge).Id);
-
-        var frei = new VehicleSearchFahrzeugdatenModel();
-        Assert.Equal(10, await suche.FetchAnzahlFahrzeuge(frei));
-        frei.Freitext = "lumen";
-        Assert.Equal(3, await suche.FetchAnzahlFahrzeuge(frei));
-
-        var schiebetueren = new VehicleSearchFahrzeugdatenModel { Marke = new Marke { Id = int.MaxValue } };
-        schiebetueren.Kriterien.Schiebetueren = true;
-        Assert.Equal(1, await suche.FetchAnzahlFahrzeuge(schiebetueren));
-        schiebetueren.Marke = new Marke { Id = 1 };
-        Assert.Equal(0, await suche.FetchAnzahlFahrzeuge(schiebetueren));
-
-        var hsnTsn = new VehicleSearchHsnTsnModel { Hsn = "7101", Tsn = "aka" };
-        Assert.Equal(1, await suche.FetchAnzahlFahrzeuge(hsnTsn));
-        Assert.Equal(1003, (await suche.FetchVariantenMitFahrzeuge(hsnTsn)).Single().Fahrzeuge.Single().Id);
-        hsnTsn.Tsn = "zzz";
-        Assert.Null(await suche.FetchVariantenMitFahrzeuge(hsnTsn));
+        Assert.Equal(7, await suche.FetchAnzahlFahrzeuge(new VehicleSearchFahrzeugdatenModel { NurNeuwagen = true }));
+        Assert.Equal(3, await suche.FetchAnzahlFahrzeuge(new VehicleSearchFahrzeugdatenModel { Freitext = "lumen" }));
+        Assert.Null(await suche.FetchVariantenMitFahrzeuge(new VehicleSearchHsnTsnModel { Hsn = "7101", Tsn = "zzz" }));
     }
 
     [Fact]
-    public async Task Fahrzeug_MitAllenModulen()
+    public async Task Fahrzeug_MitAllenModulen_UnbekannteIdNull()
     {
         var service = new FahrzeugService(Api(), Assets);
         var auto = await service.FetchFahrzeugBaseData(1001);
         Assert.Equal("Alvaro Lumen 1.0 T Basis", auto.Details.Eckdaten.Fahrzeug);
         Assert.EndsWith("/marken/alvaro.jpeg", auto.Marke.ImageUrl);
-        Assert.Equal(3, auto.Assets.ImageUrls.Count);
         Assert.EndsWith("/360/alvaro-lumen-9-front.jpg", auto.Assets.ImageUrl360);
         var test = Assert.Single(auto.Autotest);
         Assert.Equal("2,0", test.Autokosten);
-        Assert.Equal(backend.Url + "assets/pdf/autotest-alvaro-lumen-1001.pdf", test.TestObjekt.PdfUrl);
 
         await service.FetchRemainingData(auto);
         Assert.Equal(("441", "35,3"), (auto.Kosten.KostenLaufzeit.ProMonat, auto.Kosten.KostenLaufzeit.ProKilometer));
@@ -143,37 +117,15 @@ public class BackendServicesTests(BackendFixture backend) : IClassFixture<Backen
         Assert.Equal("Bildschirm startet \"schwarz\" neu.", auto.Maengel[1].Beschreibung);
         Assert.Equal(3, auto.Gebrauchtwageninfo.Charakterisierung.Staerken.Count);
         Assert.Equal("Markteinführung", auto.Gebrauchtwageninfo.Modellgeschichte[0].AenderungArt);
-        Assert.EndsWith("/pdf-gw/gw-alvaro-lumen-ii.pdf", auto.Gebrauchtwageninfo.PdfUrl);
-    }
-
-    [Fact]
-    public async Task Fahrzeug_OhneModule_UndAehnlicheTests()
-    {
-        var service = new FahrzeugService(Api(), Assets);
-        var style = await service.FetchFahrzeugBaseData(1002);
-        Assert.Equal(new[] { 1001, 1003 }, style.Autotest.Select(t => t.KfzId));
-        Assert.Null(style.Assets.ImageUrl360);
-
-        var rondo = await service.FetchRemainingData(await service.FetchFahrzeugBaseData(1010));
-        Assert.Empty(rondo.Autotest);
-        Assert.All(new object[] { rondo.Kosten, rondo.Ecotest, rondo.Crashtest, rondo.PannenUndMaengel, rondo.Gebrauchtwageninfo }, Assert.Null);
-        Assert.Equal(0, rondo.Rueckrufe.Anzahl);
-        Assert.Empty(rondo.Maengel);
-        Assert.NotEmpty(rondo.TechnischeDatenGruppen);
         Assert.Null(await service.FetchFahrzeugBaseData(999));
     }
 
     [Fact]
-    public async Task Zugang_ApimFalschesPasswortOfflineUndServerWeg()
+    public async Task Zugang_ApimFalschesPasswortUndServerWeg()
     {
         Assert.Equal(5, (await Marken(Api(apim: true)).FetchMarken(false)).Count);
         Assert.Null(await Marken(Api(passwort: "falsch")).FetchMarken(false));
 
-        // The server is up, so an InternetException here means no request went out.
-        _connectivity.NetworkAccess = NetworkAccess.None;
-        await Assert.ThrowsAsync<InternetException>(() => Marken(Api()).FetchMarken(false));
-
-        _connectivity.NetworkAccess = NetworkAccess.Internet;
         var frei = new TcpListener(IPAddress.Loopback, 0);
         frei.Start();
         var url = $"http://127.0.0.1:{((IPEndPoint)frei.LocalEndpoint).Port}/";

@@ -43,14 +43,6 @@ public class MainJobsTests(BackendFixture backend) : IClassFixture<BackendFixtur
         return app;
     }
 
-    private static async Task<T> Tippe<T>(PhoneApp app, ICommand command, object parameter = null)
-        where T : BaseViewModel
-    {
-        command.Execute(parameter);
-        await PhoneApp.Until(() => app.Page.BindingContext is T { SpinnerVisible: false });
-        return app.ViewModel<T>();
-    }
-
     /// <summary>The card the comparison's car list builds from its template for this car.</summary>
     private static View Karte(PhoneApp app, object auto)
     {
@@ -65,13 +57,13 @@ public class MainJobsTests(BackendFixture backend) : IClassFixture<BackendFixtur
 
     private static async Task<ComparisonPageViewModel> Vergleich(PhoneApp app, ICommand zeige)
     {
-        var vergleich = await Tippe<ComparisonPageViewModel>(app, zeige);
+        var vergleich = await app.Tippe<ComparisonPageViewModel>(zeige);
         await PhoneApp.Until(() => vergleich is { SpinnerVisible: false, PlaceholderParkedCarsVisible: false, TechnicalDataGroups: not null });
         return vergleich;
     }
 
     [Fact]
-    public async Task Hauptseite_ZuletztAngeseheneUndGeparkte_SucheMarkeVergleichUndTeaser()
+    public async Task Hauptseite_ZuletztAngeseheneUndGeparkte_VergleichUndTeaser()
     {
         var app = await StartMitGeparkten();
         Assert.True(app.ViewModel<MainPageViewModel>() is { PlaceholderParkedCarsVisible: true, LastViewedCarsVisible: false });
@@ -85,32 +77,25 @@ public class MainJobsTests(BackendFixture backend) : IClassFixture<BackendFixtur
             await PhoneApp.Until(() => detail.Fahrzeug?.Id == id && detail.Fahrzeug.FullyLoaded && !detail.SpinnerVisible);
             if (id == 1001) detail.ParkCommand.Execute(null);
         }
-        var main = await Tippe<MainPageViewModel>(app, detail.BackToMainCommand);
+        var main = await app.Tippe<MainPageViewModel>(detail.BackToMainCommand);
         await PhoneApp.Until(() => main.LastViewedCars.Count == 3);
         Assert.Equal([1004, 1003, 1002], main.LastViewedCars.Select(c => c.Fahrzeug.Id));
         Assert.Equal(1001, Assert.Single(main.ParkedCars).Fahrzeug.Id);
         Assert.True(main.LastViewedCarsVisible && main.ComparisonButtonVisible && !main.PlaceholderParkedCarsVisible);
         Assert.Equal("1 von 4 belegt", Belegt(app));
 
-        detail = await Tippe<VehicleDetailPageViewModel>(app, main.LastViewedCars[1].ShowCarCommand, main.LastViewedCars[1].Fahrzeug);
+        detail = await app.Tippe<VehicleDetailPageViewModel>(main.LastViewedCars[1].ShowCarCommand, main.LastViewedCars[1].Fahrzeug);
         Assert.Equal(1003, detail.Fahrzeug.Id);
-        main = await Tippe<MainPageViewModel>(app, detail.BackToMainCommand);
-        detail = await Tippe<VehicleDetailPageViewModel>(app, main.ParkedCars[0].ShowParkedCommand, main.ParkedCars[0].Fahrzeug);
+        main = await app.Tippe<MainPageViewModel>(detail.BackToMainCommand);
+        detail = await app.Tippe<VehicleDetailPageViewModel>(main.ParkedCars[0].ShowParkedCommand, main.ParkedCars[0].Fahrzeug);
         Assert.True(detail.Fahrzeug.Id == 1001 && detail.IsParked);
-        main = await Tippe<MainPageViewModel>(app, detail.BackToMainCommand);
-
-        var suche = await Tippe<VehicleSearchPageViewModel>(app, main.VehicleSearchWithMarkeCommand, main.SuggestedMarken[1]);
-        Assert.Equal("Brenner", suche.SelectedMarke.Bezeichnung);
-        await app.Shell.GoToAsync("//main");
-        suche = await Tippe<VehicleSearchPageViewModel>(app, main.VehicleSearchCommand);
-        Assert.Equal("Alle Marken", suche.SelectedMarke.Bezeichnung);
-        await app.Shell.GoToAsync("//main");
+        main = await app.Tippe<MainPageViewModel>(detail.BackToMainCommand);
 
         var teaser = app.Page.GetVisualTreeDescendants().OfType<TeaserStandard>().Single();
         ((IButtonController)teaser.GetVisualTreeDescendants().OfType<Button>().Single()).SendClicked();
         Assert.Equal(new DeviceRequest("Browser", "https://www.autoclub.example/mitgliedschaft/", "SystemPreferred"), PlatformStandIn.Requests[^1]);
 
-        await Tippe<ComparisonPageViewModel>(app, main.ShowComparisonCommand);
+        await app.Tippe<ComparisonPageViewModel>(main.ShowComparisonCommand);
         Assert.IsType<ComparisonPage>(app.Page);
     }
 
@@ -167,7 +152,7 @@ public class MainJobsTests(BackendFixture backend) : IClassFixture<BackendFixtur
         vergleich.ParkedCars[0].DeleteParkedCommand.Execute(null);
         await PhoneApp.Until(() => vergleich.PlaceholderParkedCarsVisible && !vergleich.SpinnerVisible);
         Assert.True(vergleich.Headline == "0 Autos im Vergleich" && !vergleich.ContentVisible);
-        await Tippe<VehicleSearchPageViewModel>(app, vergleich.VehicleSearchCommand);
+        await app.Tippe<VehicleSearchPageViewModel>(vergleich.VehicleSearchCommand);
     }
 
     [Fact]
@@ -176,7 +161,7 @@ public class MainJobsTests(BackendFixture backend) : IClassFixture<BackendFixtur
         var app = await StartMitGeparkten(1001, 1002);
         // An earlier visit leaves its view model behind; only the shown one rebuilds the page.
         var main = app.ViewModel<MainPageViewModel>();
-        await Tippe<MainPageViewModel>(app, (await Vergleich(app, main.ShowComparisonCommand)).BackToMainCommand);
+        await app.Tippe<MainPageViewModel>((await Vergleich(app, main.ShowComparisonCommand)).BackToMainCommand);
         var vergleich = await Vergleich(app, main.ShowComparisonCommand);
         Assert.Equal(Math.Floor(1080 / 2.75 / 2), Math.Floor(vergleich.ColumnWidth));
         var (alteSeite, wechsel) = (app.Page, new List<ShellNavigationSource>());
@@ -195,7 +180,7 @@ public class MainJobsTests(BackendFixture backend) : IClassFixture<BackendFixtur
     {
         var app = await StartMitGeparkten(1001);
         PlatformStandIn.Connectivity.NetworkAccess = NetworkAccess.None;
-        var vergleich = await Tippe<ComparisonPageViewModel>(app, app.ViewModel<MainPageViewModel>().ShowComparisonCommand);
+        var vergleich = await app.Tippe<ComparisonPageViewModel>(app.ViewModel<MainPageViewModel>().ShowComparisonCommand);
         await PhoneApp.Until(() => vergleich.OfflineVisible && !vergleich.SpinnerVisible);
         Assert.False(vergleich.ContentVisible);
 

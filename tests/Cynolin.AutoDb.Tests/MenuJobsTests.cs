@@ -40,20 +40,12 @@ public class MenuJobsTests(BackendFixture backend) : IClassFixture<BackendFixtur
         return app;
     }
 
-    private static async Task<T> Tippe<T>(PhoneApp app, System.Windows.Input.ICommand command, object parameter = null)
-        where T : BaseViewModel
-    {
-        command.Execute(parameter);
-        await PhoneApp.Until(() => app.Page.BindingContext is T { SpinnerVisible: false });
-        return app.ViewModel<T>();
-    }
-
     [Fact]
     public async Task Markenliste_AlleZeigen_SucheFiltert_MarkeOeffnetSucheMitMarke()
     {
         var app = await StartAufHauptseite();
         var main = app.ViewModel<MainPageViewModel>();
-        var marken = await Tippe<MarkenListPageViewModel>(app, main.VehicleSearchWithMarkeCommand, main.SuggestedMarken[^1]);
+        var marken = await app.Tippe<MarkenListPageViewModel>(main.VehicleSearchWithMarkeCommand, main.SuggestedMarken[^1]);
         Assert.IsType<MarkenListPage>(app.Page);
         Assert.Equal(["Alvaro", "Brenner", "Corvin", "Dalmont"], marken.ListMarken.Select(m => m.Bezeichnung));
 
@@ -65,7 +57,7 @@ public class MenuJobsTests(BackendFixture backend) : IClassFixture<BackendFixtur
         Assert.Equal(4, marken.ListMarken.Count);
         Assert.True(marken.ListVisible && !marken.EmptyStateVisible);
 
-        var suche = await Tippe<VehicleSearchPageViewModel>(app, marken.VehicleSearchWithMarkeCommand, marken.ListMarken[2]);
+        var suche = await app.Tippe<VehicleSearchPageViewModel>(marken.VehicleSearchWithMarkeCommand, marken.ListMarken[2]);
         Assert.Equal("Corvin", suche.SelectedMarke.Bezeichnung);
     }
 
@@ -73,7 +65,7 @@ public class MenuJobsTests(BackendFixture backend) : IClassFixture<BackendFixtur
     public async Task Markenliste_OhneInternet_ZeigtOfflineView_ErneutLadenHoltMarken()
     {
         var app = await StartAufHauptseite(NetworkAccess.None);
-        var marken = await Tippe<MarkenListPageViewModel>(app, app.ViewModel<MainPageViewModel>().ShowMarkenListCommand);
+        var marken = await app.Tippe<MarkenListPageViewModel>(app.ViewModel<MainPageViewModel>().ShowMarkenListCommand);
         Assert.True(marken.OfflineVisible && !marken.ContentVisible);
 
         PlatformStandIn.Connectivity.NetworkAccess = NetworkAccess.Internet;
@@ -87,7 +79,7 @@ public class MenuJobsTests(BackendFixture backend) : IClassFixture<BackendFixtur
     public async Task Menue_ZeigtVersion_OeffnetSeitenUndLinks_ZurueckZurHauptseite()
     {
         var app = await StartAufHauptseite();
-        var menu = await Tippe<MenuPageViewModel>(app, app.ViewModel<MainPageViewModel>().MenuCommand);
+        var menu = await app.Tippe<MenuPageViewModel>(app.ViewModel<MainPageViewModel>().MenuCommand);
         Assert.Equal(AppInfo.Current.VersionString, menu.AppVersion);
 
         var anfragen = PlatformStandIn.Requests.Count;
@@ -107,17 +99,17 @@ public class MenuJobsTests(BackendFixture backend) : IClassFixture<BackendFixtur
             await PhoneApp.Until(() => app.Page.GetType() == seite && !menu.SpinnerVisible);
             Assert.NotNull(app.Page.BindingContext);
             var zurueck = app.Page.BindingContext.GetType().GetProperty("BackToMainCommand")!.GetValue(app.Page.BindingContext);
-            await Tippe<MainPageViewModel>(app, (System.Windows.Input.ICommand)zurueck);
-            menu = await Tippe<MenuPageViewModel>(app, app.ViewModel<MainPageViewModel>().MenuCommand);
+            await app.Tippe<MainPageViewModel>((System.Windows.Input.ICommand)zurueck);
+            menu = await app.Tippe<MenuPageViewModel>(app.ViewModel<MainPageViewModel>().MenuCommand);
         }
-        await Tippe<MainPageViewModel>(app, menu.BackToMainCommand);
+        await app.Tippe<MainPageViewModel>(menu.BackToMainCommand);
     }
 
     [Fact]
     public async Task Erscheinungsbild_AuswahlGiltSofort_UndNachNeustart()
     {
         var app = await StartAufHauptseite();
-        var menu = await Tippe<MenuPageViewModel>(app, app.ViewModel<MainPageViewModel>().MenuCommand);
+        var menu = await app.Tippe<MenuPageViewModel>(app.ViewModel<MainPageViewModel>().MenuCommand);
         Assert.Equal("Systemeinstellung", menu.CurrentTheme);
 
         menu.ShowThemePopupCommand.Execute(null);
@@ -132,7 +124,7 @@ public class MenuJobsTests(BackendFixture backend) : IClassFixture<BackendFixtur
 
         app = await StartAufHauptseite(ersterStart: false);
         Assert.Equal(AppTheme.Dark, Application.Current!.UserAppTheme);
-        menu = await Tippe<MenuPageViewModel>(app, app.ViewModel<MainPageViewModel>().MenuCommand);
+        menu = await app.Tippe<MenuPageViewModel>(app.ViewModel<MainPageViewModel>().MenuCommand);
         Assert.Equal("Dunkel", menu.CurrentTheme);
     }
 
@@ -140,8 +132,8 @@ public class MenuJobsTests(BackendFixture backend) : IClassFixture<BackendFixtur
     public async Task Infoseiten_OeffnenUndFuehrenZurueck_KontaktSchreibtMail()
     {
         var app = await StartAufHauptseite();
-        var menu = await Tippe<MenuPageViewModel>(app, app.ViewModel<MainPageViewModel>().MenuCommand);
-        var kontakt = await Tippe<InfoPageViewModel>(app, menu.ShowContactCommand);
+        var menu = await app.Tippe<MenuPageViewModel>(app.ViewModel<MainPageViewModel>().MenuCommand);
+        var kontakt = await app.Tippe<InfoPageViewModel>(menu.ShowContactCommand);
         var mailTipp = app.Page.GetVisualTreeDescendants().OfType<View>().SelectMany(v => v.GestureRecognizers)
             .OfType<TapGestureRecognizer>().Single(t => t.Command == kontakt.EmailCommand);
         mailTipp.Command.Execute(mailTipp.CommandParameter);
@@ -152,11 +144,11 @@ public class MenuJobsTests(BackendFixture backend) : IClassFixture<BackendFixtur
         await app.Shell.GoToAsync("VehicleDetailPage", new Dictionary<string, object> { { "Fahrzeuge", new Fahrzeuge { Id = 1001 } } });
         var detail = app.ViewModel<VehicleDetailPageViewModel>();
         await PhoneApp.Until(() => detail.Fahrzeug.FullyLoaded && !detail.SpinnerVisible);
-        await Tippe<InfoPageViewModel>(app, detail.AutotestWeitereInfosCommand);
+        await app.Tippe<InfoPageViewModel>(detail.AutotestWeitereInfosCommand);
         Assert.IsType<TestInfoPage>(app.Page);
         await app.Shell.GoToAsync("..");
-        await Tippe<InfoPageViewModel>(app, detail.BerechnungWeitereInfosCommand);
+        await app.Tippe<InfoPageViewModel>(detail.BerechnungWeitereInfosCommand);
         Assert.IsType<BerechnenInfoPage>(app.Page);
-        await Tippe<MainPageViewModel>(app, app.ViewModel<InfoPageViewModel>().BackToMainCommand);
+        await app.Tippe<MainPageViewModel>(app.ViewModel<InfoPageViewModel>().BackToMainCommand);
     }
 }

@@ -1,4 +1,5 @@
 using Cynolin.AutoDb.App;
+using Cynolin.AutoDb.App.ViewModels.Base;
 using Cynolin.AutoDb.Models.Configuration;
 using Cynolin.AutoDb.Platform;
 using Microsoft.Extensions.Options;
@@ -33,6 +34,14 @@ public sealed class PhoneApp
     }
 
     public T ViewModel<T>() => Assert.IsType<T>(Page.BindingContext);
+
+    /// <summary>Taps the command and waits until the page it leads to has loaded (view model T).</summary>
+    public async Task<T> Tippe<T>(System.Windows.Input.ICommand command, object parameter = null) where T : BaseViewModel
+    {
+        command.Execute(parameter);
+        await Until(() => Page.BindingContext is T { SpinnerVisible: false });
+        return ViewModel<T>();
+    }
 
     /// <summary>Waits, as a user would, until the app shows what is asked (5 s at most).</summary>
     public static async Task Until(Func<bool> shown)

@@ -41,15 +41,10 @@ public class SearchJobsTests(BackendFixture backend) : IClassFixture<BackendFixt
         _app.ViewModel<InfoPageViewModel>().BackToMainCommand.Execute(null);
         await PhoneApp.Until(() => _app.Page.BindingContext is MainPageViewModel { SuggestedMarken: not null, SpinnerVisible: false });
         (tippe ?? (main => main.VehicleSearchCommand.Execute(null)))(_app.ViewModel<MainPageViewModel>());
-        var suche = await Seite<VehicleSearchPageViewModel>();
+        await PhoneApp.Until(() => _app.Page.BindingContext is VehicleSearchPageViewModel { SpinnerVisible: false });
+        var suche = _app.ViewModel<VehicleSearchPageViewModel>();
         await Treffer(suche, treffer);
         return suche;
-    }
-
-    private async Task<T> Seite<T>() where T : BaseViewModel
-    {
-        await PhoneApp.Until(() => _app.Page.BindingContext is T { SpinnerVisible: false });
-        return (T)_app.Page.BindingContext;
     }
 
     private static Task Treffer(VehicleSearchPageViewModel suche, int anzahl) =>
@@ -71,8 +66,7 @@ public class SearchJobsTests(BackendFixture backend) : IClassFixture<BackendFixt
 
     private async Task<VehicleSearchResultPageViewModel> Ergebnis(VehicleSearchPageViewModel suche, int varianten)
     {
-        suche.SucheCommand.Execute(null);
-        var ergebnis = await Seite<VehicleSearchResultPageViewModel>();
+        var ergebnis = await _app.Tippe<VehicleSearchResultPageViewModel>(suche.SucheCommand);
         await PhoneApp.Until(() => ergebnis.ListViewDataByBaureihe.Count == varianten && !ergebnis.SpinnerVisible);
         return ergebnis;
     }
@@ -95,8 +89,7 @@ public class SearchJobsTests(BackendFixture backend) : IClassFixture<BackendFixt
         Assert.Equal(("Alvaro Lumen 5-Türer", "1 Fahrzeug"), (gruppe.Bezeichnung, gruppe.AnzahlFahrzeuge));
         Assert.Equal("Alvaro Lumen 1.5 T Style", gruppe.Fahrzeuge.Single().Fahrzeug.FahrzeugName);
 
-        ergebnis.BackToSearchCommand.Execute(null);
-        Assert.Same(suche, await Seite<VehicleSearchPageViewModel>());
+        Assert.Same(suche, await _app.Tippe<VehicleSearchPageViewModel>(ergebnis.BackToSearchCommand));
         await Treffer(suche, 1);
         var marken = await Popup<MarkenPopupViewModel>(suche.MarkenPopupCommand);
         marken.SearchText = "BREN";
@@ -205,8 +198,7 @@ public class SearchJobsTests(BackendFixture backend) : IClassFixture<BackendFixt
         zeile.RemoveCarCommand.Execute(null);
         Assert.True(zeile.IsNotParked);
 
-        zeile.GoToCarDetailsCommand.Execute(null);
-        var detail = await Seite<VehicleDetailPageViewModel>();
+        var detail = await _app.Tippe<VehicleDetailPageViewModel>(zeile.GoToCarDetailsCommand);
         await PhoneApp.Until(() => detail.Fahrzeug?.Id == 1008);
     }
 
@@ -230,8 +222,7 @@ public class SearchJobsTests(BackendFixture backend) : IClassFixture<BackendFixt
         }
 
         var alerts = PlatformStandIn.Requests.Count;
-        zeilen[4].ParkCarCommand.Execute(null);
-        await Seite<ComparisonPageViewModel>();
+        await _app.Tippe<ComparisonPageViewModel>(zeilen[4].ParkCarCommand);
         Assert.Equal("MAXIMUM ERREICHT", PlatformStandIn.Requests.Skip(alerts).Single(r => r.Kind == "Alert").Target);
         Assert.False(zeilen[4].IsParked);
     }

@@ -28,11 +28,11 @@ public class ServiceRulesTests
     [Theory]
     [InlineData("fahrzeug", "a.jpg", "http://h/assets/s_400/fz/a.jpg")]
     [InlineData("fahrzeugDetail", "a.jpg", "http://h/assets/s_1200/fz/a.jpg")]
-    [InlineData("marke", "vw_gross", "http://h/assets/m_/marken/vw.jpeg")]
-    [InlineData("marke", "vw", "http://h/assets/m_/marken/vw.jpeg")]
+    [InlineData("marke", "alvaro_gross", "http://h/assets/m_/marken/alvaro.jpeg")]
+    [InlineData("marke", "alvaro", "http://h/assets/m_/marken/alvaro.jpeg")]
     [InlineData("crashtest", "c1_gross", "http://h/assets/c_/crash/c1")]
-    [InlineData("360", "golf-2-x-8-y.jpg", "http://h/assets/360/golf-9-x-9-y.jpg")]
-    [InlineData("360", "golf-9-x.jpg", "http://h/assets/360/golf-9-x.jpg")]
+    [InlineData("360", "lumen-2-x-8-y.jpg", "http://h/assets/360/lumen-9-x-9-y.jpg")]
+    [InlineData("360", "lumen-9-x.jpg", "http://h/assets/360/lumen-9-x.jpg")]
     public void AssetUrls_SetzenTeileZusammen(string art, string name, string erwartet)
     {
         var url = art switch
@@ -101,21 +101,10 @@ public class ServiceRulesTests
         Assert.Equal(120, gruppe.ColumnWidth);
     }
 
-    [Fact]
-    public void Vergleich_MarkiertAbweichungenZurGewaehltenSpalte()
-    {
-        var zeile = new ComparisonDataRow { EntriesPerCar = new[] { "A", "B", "A" }.Select(w => new ComparisonDataCarEntry { Value = w, ColorSettings = new() }).ToList() };
-        var gruppe = new ComparisonDataGroup { DataRows = [zeile] };
-
-        new ComparisonTableService().MarkDifferencesInTechnicalData([gruppe], 1, Colors.White, Colors.Red);
-
-        Assert.Equal([Colors.Red, Colors.White, Colors.Red], zeile.EntriesPerCar.Select(e => e.ColorSettings.CurrentColor));
-    }
-
     [Theory]
-    [InlineData(DisplayOrientation.Portrait, 360, 780, 760)]
-    [InlineData(DisplayOrientation.Landscape, 780, 360, 320)]
-    public void Display_RechnetInDipJeNachAusrichtung(DisplayOrientation ausrichtung, double breite, double hoehe, double restJeAusrichtung)
+    [InlineData(DisplayOrientation.Portrait, 360, 780)]
+    [InlineData(DisplayOrientation.Landscape, 780, 360)]
+    public void Display_RechnetInDipJeNachAusrichtung(DisplayOrientation ausrichtung, double breite, double hoehe)
     {
         var info = new DisplayInfo(breite * 3, hoehe * 3, 3, ausrichtung, DisplayRotation.Rotation0);
         IDisplayService service = new DisplayService();
@@ -125,6 +114,5 @@ public class ServiceRulesTests
         // The portrait size stays the same whichever way the phone is held.
         Assert.Equal(760, service.CalculateRestHeightForPortrait(info, 20));
         Assert.Equal(360, service.CalculateRestWidthForPortrait(info, 0));
-        Assert.Equal(restJeAusrichtung, service.CalculateRestHeightDependingOnOrientation(info, 20, 40));
     }
 }

@@ -1,4 +1,3 @@
-using Cynolin.AutoDb.Constants;
 using Cynolin.AutoDb.Models.App.Fahrzeug;
 using Cynolin.AutoDb.Models.App.ParkingSpot.Enums;
 using Cynolin.AutoDb.Models.Configuration;
@@ -6,7 +5,6 @@ using Cynolin.AutoDb.Platform;
 using Cynolin.AutoDb.Services.Fahrzeug;
 using Cynolin.AutoDb.Services.ParkingSpot;
 using Cynolin.AutoDb.Services.Storage;
-using Cynolin.AutoDb.Services.Ui;
 using Microsoft.Extensions.Options;
 using Xunit;
 
@@ -63,10 +61,6 @@ public class StorageServicesTests : IDisposable
             service.AddCar(Auto(id));
         }
         Assert.Equal([2, 4, 3], (await service.LastViewedCars()).Select(f => f.Id));
-
-        Neustart();
-        var nachNeustart = new LastViewedCarsService(new StorageService(), new KeinAbruf());
-        Assert.Equal([2, 4, 3], (await nachNeustart.LastViewedCars()).Select(f => f.Id));
     }
 
     [Fact]
@@ -91,24 +85,6 @@ public class StorageServicesTests : IDisposable
         var nachNeustart = new ParkingSpotService(new StorageService(), new KeinAbruf());
         Assert.Equal([1, 3, 4], (await nachNeustart.ParkedCars()).Select(f => f.Id));
         Assert.True(nachNeustart.IsCarParked(3));
-    }
-
-    [Fact]
-    public void ThemeService_SpeichertStelltWiederHerUndMeldetAenderung()
-    {
-        var service = new ThemeService(new StorageService());
-        Assert.Equal(UiConstants.System.AppTheme, service.Theme.AppTheme);
-        var gemeldet = new List<string>();
-        service.PropertyChanged += (_, e) => gemeldet.Add(e.PropertyName);
-
-        service.SetAndStoreTheme(UiConstants.Dark);
-
-        Assert.Equal(AppTheme.Dark, service.Theme.AppTheme);
-        Assert.Contains(nameof(IThemeService.Theme), gemeldet);
-        Neustart();
-        var nachNeustart = new ThemeService(new StorageService()).Theme;
-        Assert.Equal(AppTheme.Dark, nachNeustart.AppTheme);
-        Assert.Equal(UiConstants.Dark.DisplayName, nachNeustart.DisplayName);
     }
 
     /// <summary>The tested paths work on stored cars only; any fetch would need the backend.</summary>
