@@ -10,11 +10,9 @@ namespace Cynolin.AutoDb.Tests;
 
 /// <summary>The start through MauiProgram: first run, main page data, offline view and reload.</summary>
 [Collection(nameof(SpeicherCollection))]
-public class AppStartTests(BackendFixture backend) : IClassFixture<BackendFixture>, IDisposable
+public class AppStartTests(BackendFixture backend) : IClassFixture<BackendFixture>
 {
     private readonly string _phone = Path.Combine(Path.GetTempPath(), "autodb-tests", Guid.NewGuid().ToString("N"));
-
-    public void Dispose() => Directory.Delete(_phone, true);
 
     [Fact]
     public async Task ErsterStart_ZeigtWalkthroughDannMarken_ZweiterStartNicht()

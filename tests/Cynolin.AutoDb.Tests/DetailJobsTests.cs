@@ -27,7 +27,6 @@ public class DetailJobsTests(BackendFixture backend) : IClassFixture<BackendFixt
     public void Dispose()
     {
         while (MopupService.Instance.PopupStack.Count > 0) MopupService.Instance.PopAsync();
-        Directory.Delete(_phone, true);
     }
 
     /// <summary>Opens the vehicle as the result page does (its id under "Fahrzeuge") and waits for all its data.</summary>

@@ -26,7 +26,6 @@ public class MainJobsTests(BackendFixture backend) : IClassFixture<BackendFixtur
     public void Dispose()
     {
         PhoneWindow.AlertAnswer = true;
-        Directory.Delete(_phone, true);
     }
 
     /// <summary>First start past the walkthrough, cars parked by id (as a result row does), restart on the main page.</summary>
@@ -135,7 +134,7 @@ public class MainJobsTests(BackendFixture backend) : IClassFixture<BackendFixtur
         var umwelt = app.Page.GetVisualTreeDescendants().OfType<AccordionView>().Single(a => ((ComparisonDataGroup)a.DataSource).Name == "Umwelt");
         umwelt.IsOpen = true;
         var grid = umwelt.GetVisualTreeDescendants().OfType<TechnicalDataGrid>().Single();
-        await PhoneApp.Until(() => grid.GetVisualTreeDescendants().OfType<Frame>().Any());
+        await PhoneApp.Until(() => umwelt.ContentIsLoaded);
         var zellen = grid.GetVisualTreeDescendants().OfType<Frame>().Select(f => f.GetVisualTreeDescendants().OfType<Label>().Select(l => l.Text)).ToList();
         Assert.Equal(["Verbrauch kombiniert", "5,4 l/100 km"], zellen[0]);
         Assert.Equal(["Stromverbrauch kombiniert", "16,2 kWh/100 km"], zellen[3]);

@@ -22,11 +22,9 @@ namespace Cynolin.AutoDb.Tests;
 
 /// <summary>Brand list, menu, theme and info pages, reached from the main page as a user taps through them.</summary>
 [Collection(nameof(SpeicherCollection))]
-public class MenuJobsTests(BackendFixture backend) : IClassFixture<BackendFixture>, IDisposable
+public class MenuJobsTests(BackendFixture backend) : IClassFixture<BackendFixture>
 {
     private readonly string _phone = Path.Combine(Path.GetTempPath(), "autodb-tests", Guid.NewGuid().ToString("N"));
-
-    public void Dispose() => Directory.Delete(_phone, true);
 
     /// <summary>Starts the app past the walkthrough and waits for the main page's brand tiles.</summary>
     private async Task<PhoneApp> StartAufHauptseite(NetworkAccess network = NetworkAccess.Internet, bool ersterStart = true)

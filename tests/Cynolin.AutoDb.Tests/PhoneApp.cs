@@ -10,6 +10,7 @@ namespace Cynolin.AutoDb.Tests;
 /// <summary>
 /// The app on the phone stand-in: installs the platform over a data folder, builds the app through
 /// MauiProgram.CreateMauiApp() with its settings pointed at the backend stand-in, and opens its window.
+/// A test leaves its data folder in place: the app's work may still store into it after the test ends.
 /// </summary>
 public sealed class PhoneApp
 {
@@ -46,10 +47,23 @@ public sealed class PhoneApp
     /// <summary>Waits, as a user would, until the app shows what is asked (5 s at most).</summary>
     public static async Task Until(Func<bool> shown)
     {
-        for (var i = 0; i < 100 && !shown(); i++)
+        for (var i = 0; i < 100 && !Shown(shown); i++)
         {
             await Task.Delay(50);
         }
         Assert.True(shown());
+    }
+
+    /// <summary>The app's background work may still be changing what is read: then it is not shown yet.</summary>
+    private static bool Shown(Func<bool> shown)
+    {
+        try
+        {
+            return shown();
+        }
+        catch (InvalidOperationException)
+        {
+            return false;
+        }
     }
 }

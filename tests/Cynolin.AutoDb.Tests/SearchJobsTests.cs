@@ -30,7 +30,6 @@ public class SearchJobsTests(BackendFixture backend) : IClassFixture<BackendFixt
     public void Dispose()
     {
         while (MopupService.Instance.PopupStack.Count > 0) MopupService.Instance.PopAsync();
-        Directory.Delete(_phone, true);
     }
 
     /// <summary>Main page, then its command to the search page, once the count is shown.</summary>
