@@ -1,5 +1,6 @@
 using System.Text.RegularExpressions;
 using Cynolin.AutoDb.App.Pages.ComparisonPage;
+using Cynolin.AutoDb.App.ViewModels.ComparisonPage;
 using Cynolin.AutoDb.App.Pages.VehicleDetailPage.Popups;
 using Cynolin.AutoDb.App.ViewModels.Base;
 using Cynolin.AutoDb.App.ViewModels.VehicleDetailPage;
@@ -147,8 +148,8 @@ public class DetailJobsTests(BackendFixture backend) : IClassFixture<BackendFixt
         var parkplatz = _app.MauiApp.Services.GetRequiredService<IParkingSpotService>();
         foreach (var id in new[] { 1002, 1003, 1004, 1005 }) await parkplatz.AddCar(id);
 
-        detail.ParkCommand.Execute(null);
-        await PhoneApp.Until(() => _app.Page is ComparisonPage);
+        await _app.Tippe<ComparisonPageViewModel>(detail.ParkCommand);
+        Assert.IsType<ComparisonPage>(_app.Page);
         Assert.False(detail.IsParked);
         Assert.Equal("MAXIMUM ERREICHT", PlatformStandIn.Requests.Last(r => r.Kind == "Alert").Target);
     }

@@ -166,8 +166,9 @@ public class MainJobsTests(BackendFixture backend) : IClassFixture<BackendFixtur
         var (alteSeite, wechsel) = (app.Page, new List<ShellNavigationSource>());
         app.Shell.Navigated += (_, e) => wechsel.Add(e.Source);
 
-        PlatformStandIn.DeviceDisplay.MainDisplayInfo = new DisplayInfo(2400, 1080, 2.75, DisplayOrientation.Landscape, DisplayRotation.Rotation90);
-        await PhoneApp.Until(() => app.Page != alteSeite && app.Page.BindingContext is ComparisonPageViewModel { TechnicalDataGroups: not null });
+        await app.Warte<ComparisonPageViewModel>(() => PlatformStandIn.DeviceDisplay.MainDisplayInfo =
+            new DisplayInfo(2400, 1080, 2.75, DisplayOrientation.Landscape, DisplayRotation.Rotation90));
+        Assert.NotEqual(alteSeite, app.Page);
         await Task.Delay(300);
         Assert.Equal([ShellNavigationSource.Push, ShellNavigationSource.Remove], wechsel);
         Assert.Equal([typeof(ComparisonPage)], app.Shell.Navigation.NavigationStack.Skip(1).Select(p => p.GetType()));

@@ -14,10 +14,16 @@ namespace Cynolin.AutoDb.Tests;
 /// </summary>
 public sealed class PhoneApp
 {
+    private readonly List<Page> _erschienen = [];
+
     private PhoneApp(MauiApp mauiApp, Window window)
     {
         MauiApp = mauiApp;
         Shell = (Shell)window.Page;
+        ((Application)mauiApp.Services.GetRequiredService<IApplication>()).PageAppearing += (_, seite) =>
+        {
+            lock (_erschienen) _erschienen.Add(seite);
+        };
     }
 
     public MauiApp MauiApp { get; }
@@ -37,11 +43,22 @@ public sealed class PhoneApp
     public T ViewModel<T>() => Assert.IsType<T>(Page.BindingContext);
 
     /// <summary>Taps the command and waits until the page it leads to has loaded (view model T).</summary>
-    public async Task<T> Tippe<T>(System.Windows.Input.ICommand command, object parameter = null) where T : BaseViewModel
+    public Task<T> Tippe<T>(System.Windows.Input.ICommand command, object parameter = null) where T : BaseViewModel =>
+        Warte<T>(() => command.Execute(parameter));
+
+    /// <summary>Acts and waits until a page with view model T has appeared since and has loaded.</summary>
+    public async Task<T> Warte<T>(Action handlung) where T : BaseViewModel
     {
-        command.Execute(parameter);
-        await Until(() => Page.BindingContext is T { SpinnerVisible: false });
+        int vorher;
+        lock (_erschienen) vorher = _erschienen.Count;
+        handlung();
+        await Until(() => Page.BindingContext is T { SpinnerVisible: false } && Erschienen(vorher).Contains(Page));
         return ViewModel<T>();
+    }
+
+    private List<Page> Erschienen(int seit)
+    {
+        lock (_erschienen) return _erschienen.Skip(seit).ToList();
     }
 
     /// <summary>Waits, as a user would, until the app shows what is asked (5 s at most).</summary>
