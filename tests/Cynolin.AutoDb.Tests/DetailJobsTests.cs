@@ -1,3 +1,4 @@
+using System.Reflection;
 using System.Text.RegularExpressions;
 using Cynolin.AutoDb.App.Pages.ComparisonPage;
 using Cynolin.AutoDb.App.ViewModels.ComparisonPage;
@@ -38,7 +39,9 @@ public class DetailJobsTests(BackendFixture backend) : IClassFixture<BackendFixt
         await PhoneApp.Until(() => _app.Page.BindingContext is MainPageViewModel);
         await Shell.Current.GoToAsync("VehicleDetailPage", new Dictionary<string, object> { ["Fahrzeuge"] = new Fahrzeuge { Id = id } });
         var detail = _app.ViewModel<VehicleDetailPageViewModel>();
-        await PhoneApp.Until(() => detail.Fahrzeug.FullyLoaded && !detail.SpinnerVisible);
+        // The model is marked loaded before the view model has shown its sections; its own flag follows them.
+        var alleAbschnitte = typeof(VehicleDetailPageViewModel).GetField("_fullyLoaded", BindingFlags.NonPublic | BindingFlags.Instance)!;
+        await PhoneApp.Until(() => (bool)alleAbschnitte.GetValue(detail)! && !detail.SpinnerVisible);
         return detail;
     }
 
