@@ -114,7 +114,12 @@ public class SearchJobsTests(BackendFixture backend) : IClassFixture<BackendFixt
         suche.FilterResetFahrzeugdatenCommand.Execute(null);
         await Treffer(suche, 10);
 
+        // Applied with nothing chosen, the popup leaves the filter unset.
         var klasse = await Popup<RadioPopupViewModel>(suche.SchadstoffklassePopupCommand);
+        klasse.InheritCommand.Execute(null);
+        await Treffer(suche, 10);
+        Assert.Null(suche.Schadstoffklasse);
+        klasse = await Popup<RadioPopupViewModel>(suche.SchadstoffklassePopupCommand);
         klasse.RadioButtonClicked.Execute("Euro 6b");
         klasse.InheritCommand.Execute(null);
         await Treffer(suche, 1);

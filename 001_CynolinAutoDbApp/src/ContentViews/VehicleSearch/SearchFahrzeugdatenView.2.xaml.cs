@@ -14,7 +14,7 @@ public partial class SearchFahrzeugdatenView : ContentView
     {
         #region Freitext
 
-        var freitextEntry = new Entry();
+        var freitextEntry = new Entry { Placeholder = VehicleSearchContentView.PlaceholderString };
         freitextEntry.SetBinding(Entry.TextProperty, new Binding(nameof(VehicleSearchPageViewModel.Freitext), BindingMode.TwoWay));
 
         var textEntryChangedBehavior = new EventToCommandBehavior { EventName = nameof(Entry.TextChanged) };
@@ -35,7 +35,7 @@ public partial class SearchFahrzeugdatenView : ContentView
 
         var baureiheButton = new Button();
         baureiheButton.SetBinding(Button.CommandProperty, nameof(VehicleSearchPageViewModel.BaureihenPopupCommand));
-        baureiheButton.SetBinding(Button.TextProperty, "SelectedBaureihe.Bezeichnung");
+        baureiheButton.SetBinding(Button.TextProperty, new Binding("SelectedBaureihe.Bezeichnung") { TargetNullValue = "Alle Baureihen" });
 
         #endregion
 
@@ -43,7 +43,7 @@ public partial class SearchFahrzeugdatenView : ContentView
 
         var generationButton = new Button();
         generationButton.SetBinding(Button.CommandProperty, nameof(VehicleSearchPageViewModel.BaureiheGenerationenPopupCommand));
-        generationButton.SetBinding(Button.TextProperty, "SelectedBaureiheGeneration.DisplayName");
+        generationButton.SetBinding(Button.TextProperty, new Binding("SelectedBaureiheGeneration.DisplayName") { TargetNullValue = "Alle Baureihengenerationen" });
 
         #endregion
 
@@ -51,6 +51,11 @@ public partial class SearchFahrzeugdatenView : ContentView
 
         var aktuelleModelleCheckBox = new CheckBox();
         aktuelleModelleCheckBox.SetBinding(CheckBox.IsCheckedProperty, new Binding(nameof(VehicleSearchPageViewModel.AktuelleModelle), BindingMode.TwoWay));
+
+        var aktuelleModelleLayout = new HorizontalStackLayout
+        {
+            Children = { aktuelleModelleCheckBox, new Label { Text = "Aktuelle Modelle", VerticalOptions = LayoutOptions.Center } }
+        };
 
         #endregion
 
@@ -69,36 +74,37 @@ public partial class SearchFahrzeugdatenView : ContentView
                 markeButton,
                 baureiheButton,
                 generationButton,
-                aktuelleModelleCheckBox,
-                CreateFilterButton(nameof(VehicleSearchPageViewModel.PreisPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterPreis)),
-                CreateFilterButton(nameof(VehicleSearchPageViewModel.KostenProMonatPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterKostenProMonat)),
-                CreateFilterButton(nameof(VehicleSearchPageViewModel.AufbauPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterAufbau), nameof(VehicleSearchPageViewModel.HighlightAnzFilterAufbau)),
-                CreateFilterButton(nameof(VehicleSearchPageViewModel.FahrzeugklassePopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterFahrzeugklasse), nameof(VehicleSearchPageViewModel.HighlightAnzFilterFahrzeugklasse)),
-                CreateFilterButton(nameof(VehicleSearchPageViewModel.VerbrauchPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterVerbrauch)),
-                CreateFilterButton(nameof(VehicleSearchPageViewModel.ReichweitePopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterReichweite)),
-                CreateFilterButton(nameof(VehicleSearchPageViewModel.GetriebeartPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterGetriebeart), showHighlightIndicator: false),
-                CreateFilterButton(nameof(VehicleSearchPageViewModel.AntriebsartPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterAntriebsart), nameof(VehicleSearchPageViewModel.HighlightAnzFilterAntriebsart)),
-                CreateFilterButton(nameof(VehicleSearchPageViewModel.MotorartPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterMotorart), nameof(VehicleSearchPageViewModel.HighlightAnzFilterMotorart)),
-                CreateFilterButton(nameof(VehicleSearchPageViewModel.LeistungPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterLeistung)),
-                CreateFilterButton(nameof(VehicleSearchPageViewModel.SchadstoffklassePopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterSchadstoffklasse), nameof(VehicleSearchPageViewModel.HighlightAnzFilterSchadstoffklasse)),
-                CreateFilterButton(nameof(VehicleSearchPageViewModel.AbgasreinigungPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterAbgasreinigung), nameof(VehicleSearchPageViewModel.HighlightAnzFilterAbgasreinigung)),
-                CreateFilterButton(nameof(VehicleSearchPageViewModel.Co2PopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterCo2)),
-                CreateFilterButton(nameof(VehicleSearchPageViewModel.TuerenPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterTueren), nameof(VehicleSearchPageViewModel.HighlightAnzFilterTueren)),
-                CreateFilterButton(nameof(VehicleSearchPageViewModel.SitzePopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterSitze), nameof(VehicleSearchPageViewModel.HighlightAnzFilterSitze)),
-                CreateFilterButton(nameof(VehicleSearchPageViewModel.AnhaengelastGebremstPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterAnhaengelastGebremst)),
-                CreateFilterButton(nameof(VehicleSearchPageViewModel.AnhaengelastUngebremstPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterAnhaengelastUngebremst)),
+                aktuelleModelleLayout,
+                CreateFilterButton("Preis", nameof(VehicleSearchPageViewModel.PreisPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterPreis)),
+                CreateFilterButton("Kosten pro Monat", nameof(VehicleSearchPageViewModel.KostenProMonatPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterKostenProMonat)),
+                CreateFilterButton("Aufbau", nameof(VehicleSearchPageViewModel.AufbauPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterAufbau), nameof(VehicleSearchPageViewModel.HighlightAnzFilterAufbau)),
+                CreateFilterButton("Fahrzeugklasse", nameof(VehicleSearchPageViewModel.FahrzeugklassePopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterFahrzeugklasse), nameof(VehicleSearchPageViewModel.HighlightAnzFilterFahrzeugklasse)),
+                CreateFilterButton("Verbrauch", nameof(VehicleSearchPageViewModel.VerbrauchPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterVerbrauch)),
+                CreateFilterButton("Reichweite", nameof(VehicleSearchPageViewModel.ReichweitePopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterReichweite)),
+                CreateFilterButton("Getriebeart", nameof(VehicleSearchPageViewModel.GetriebeartPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterGetriebeart), showHighlightIndicator: false),
+                CreateFilterButton("Antriebsart", nameof(VehicleSearchPageViewModel.AntriebsartPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterAntriebsart), nameof(VehicleSearchPageViewModel.HighlightAnzFilterAntriebsart)),
+                CreateFilterButton("Motorart", nameof(VehicleSearchPageViewModel.MotorartPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterMotorart), nameof(VehicleSearchPageViewModel.HighlightAnzFilterMotorart)),
+                CreateFilterButton("Leistung", nameof(VehicleSearchPageViewModel.LeistungPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterLeistung)),
+                CreateFilterButton("Schadstoffklasse", nameof(VehicleSearchPageViewModel.SchadstoffklassePopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterSchadstoffklasse), nameof(VehicleSearchPageViewModel.HighlightAnzFilterSchadstoffklasse)),
+                CreateFilterButton("Abgasreinigung", nameof(VehicleSearchPageViewModel.AbgasreinigungPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterAbgasreinigung), nameof(VehicleSearchPageViewModel.HighlightAnzFilterAbgasreinigung)),
+                CreateFilterButton("CO²", nameof(VehicleSearchPageViewModel.Co2PopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterCo2)),
+                CreateFilterButton("Türen", nameof(VehicleSearchPageViewModel.TuerenPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterTueren), nameof(VehicleSearchPageViewModel.HighlightAnzFilterTueren)),
+                CreateFilterButton("Sitze", nameof(VehicleSearchPageViewModel.SitzePopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterSitze), nameof(VehicleSearchPageViewModel.HighlightAnzFilterSitze)),
+                CreateFilterButton("Anhängelast gebremst", nameof(VehicleSearchPageViewModel.AnhaengelastGebremstPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterAnhaengelastGebremst)),
+                CreateFilterButton("Anhängelast ungebremst", nameof(VehicleSearchPageViewModel.AnhaengelastUngebremstPopupCommand), nameof(VehicleSearchPageViewModel.HighlightFilterAnhaengelastUngebremst)),
                 resetButton,
             }
         };
     }
 
     /// <summary>
-    /// Builds one filter row: a button bound to the popup command, bold while the highlight
-    /// property is true, then an optional count label and an optional dot indicator, in that order.
+    /// Builds one filter row: a button with the popup's name, bound to the popup command, bold while
+    /// the highlight property is true, then an optional count label and an optional dot indicator, in
+    /// that order.
     /// </summary>
-    private static View CreateFilterButton(string commandPath, string highlightPath, string? highlightCountPath = null, bool showHighlightIndicator = true)
+    private static View CreateFilterButton(string text, string commandPath, string highlightPath, string? highlightCountPath = null, bool showHighlightIndicator = true)
     {
-        var button = new Button();
+        var button = new Button { Text = text };
         button.SetBinding(Button.CommandProperty, commandPath);
 
         var highlightTrigger = new DataTrigger(typeof(Button))

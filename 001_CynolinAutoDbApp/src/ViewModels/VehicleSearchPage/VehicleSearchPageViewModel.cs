@@ -574,9 +574,10 @@ public class VehicleSearchPageViewModel : BaseViewModel, IQueryAttributable
 
         set
         {
-            // A list whose first entry is the service's "all emission classes" value clears the
-            // filter, just as null does, instead of sending that value as a criterion.
-            if (value == null || (value.Count > 0 && value.First().Equals(_searchService.AllSchadstoffklassen)))
+            // A list whose first entry is empty (nothing chosen in the popup) or the service's "all
+            // emission classes" value clears the filter, just as null does, instead of sending that
+            // value as a criterion.
+            if (value == null || (value.Count > 0 && (value.First() == null || value.First().Equals(_searchService.AllSchadstoffklassen))))
             {
                 _searchModelFahrzeugdaten.Kriterien.Schadstoffklassen = null;
             }
