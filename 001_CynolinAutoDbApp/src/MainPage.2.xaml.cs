@@ -19,12 +19,15 @@ public partial class MainPage : ContentPage
     {
     }
 
-    void OnConnectivityChanged(object? sender, Microsoft.Maui.Networking.ConnectivityChangedEventArgs e)
+    async void OnConnectivityChanged(object? sender, Microsoft.Maui.Networking.ConnectivityChangedEventArgs e)
     {
         var vm = BindingContext as MainPageViewModel;
         // Anything short of full Internet access, including constrained or local-only access,
-        // counts as offline and shows the notice.
-        vm?.ShowOffline(e.NetworkAccess != Microsoft.Maui.Networking.NetworkAccess.Internet);
+        // counts as offline and shows the notice; full access again reloads the page's data.
+        if (vm != null && e.NetworkAccess == Microsoft.Maui.Networking.NetworkAccess.Internet)
+            await vm.InitializeView();
+        else
+            vm?.ShowOffline(true);
     }
 
     object FindResource(string key)

@@ -1,4 +1,3 @@
-using Cynolin.AutoDb.App.ContentViews.Base;
 using Cynolin.AutoDb.App.Pages.Walkthrough;
 using Cynolin.AutoDb.App.ViewModels.Base;
 using Cynolin.AutoDb.Platform;
@@ -8,7 +7,7 @@ using Xunit;
 
 namespace Cynolin.AutoDb.Tests;
 
-/// <summary>The start through MauiProgram: first run, main page data, offline view and reload.</summary>
+/// <summary>The start through MauiProgram: first run, main page data, offline view and the network coming back.</summary>
 [Collection(nameof(SpeicherCollection))]
 public class AppStartTests(BackendFixture backend) : IClassFixture<BackendFixture>
 {
@@ -29,7 +28,7 @@ public class AppStartTests(BackendFixture backend) : IClassFixture<BackendFixtur
     }
 
     [Fact]
-    public async Task OhneInternet_ZeigtOfflineView_NeuLadenHoltDieDaten()
+    public async Task OhneInternet_ZeigtOfflineView_NetzZurueckHoltDieDaten()
     {
         PhoneApp.Start(_phone, backend.Url).ViewModel<InfoPageViewModel>().BackToMainCommand.Execute(null);
         var app = PhoneApp.Start(_phone, backend.Url, NetworkAccess.None);
@@ -37,9 +36,10 @@ public class AppStartTests(BackendFixture backend) : IClassFixture<BackendFixtur
         await PhoneApp.Until(() => main.OfflineVisible && !main.SpinnerVisible);
 
         PlatformStandIn.Connectivity.NetworkAccess = NetworkAccess.Internet;
-        var offlineView = app.Page.GetVisualTreeDescendants().OfType<OfflineView>().Single();
-        ((IButtonController)offlineView.FindByName<Button>("ReloadButton")).SendClicked();
         await PhoneApp.Until(() => main.SuggestedMarken?.Count == 4 && !main.SpinnerVisible);
         Assert.False(main.OfflineVisible);
+
+        PlatformStandIn.Connectivity.NetworkAccess = NetworkAccess.None;
+        Assert.True(main.OfflineVisible);
     }
 }
