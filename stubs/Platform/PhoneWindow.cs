@@ -1,5 +1,5 @@
 // Stand-in for the phone's window: what the platform does after MauiProgram.CreateMauiApp() to show the app
-// (create the window of the App, give it the app's MauiContext, let Shell realize and show its first page) and
+// (give the App and its window the app's MauiContext, let Shell realize and show its first page) and
 // the phone's alert dialogs, answered by the user standing in front of it.
 using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Handlers;
@@ -18,8 +18,12 @@ public static class PhoneWindow
     public static Window Open(MauiApp mauiApp)
     {
         var application = mauiApp.Services.GetRequiredService<IApplication>();
+        // Views not yet in the window, such as a template's view being built, animate through the App's context.
+        var applicationHandler = new StandInHandler<IApplication>();
+        applicationHandler.SetMauiContext(new MauiContext(mauiApp.Services));
+        ((Application)application).Handler = applicationHandler;
         var window = (Window)application.CreateWindow(null);
-        var handler = new WindowStandInHandler();
+        var handler = new StandInHandler<IWindow>();
         handler.SetMauiContext(new MauiContext(new PhoneServices(mauiApp.Services)));
         window.Handler = handler;
         // A page with a handler counts as shown on the platform, so its alerts reach the window.
@@ -54,8 +58,9 @@ public static class PhoneWindow
             GetKeyedService(serviceType, serviceKey) ?? throw new InvalidOperationException($"No service {serviceType} {serviceKey}");
     }
 
-    /// <summary>A window handler without a native view: it only hands the MauiContext to the pages.</summary>
-    private sealed class WindowStandInHandler() : ElementHandler<IWindow, object>(new PropertyMapper<IWindow>())
+    /// <summary>An app or window handler without a native view: it only hands the MauiContext on.</summary>
+    private sealed class StandInHandler<TElement>() : ElementHandler<TElement, object>(new PropertyMapper<TElement>())
+        where TElement : class, IElement
     {
         protected override object CreatePlatformElement() => new();
     }

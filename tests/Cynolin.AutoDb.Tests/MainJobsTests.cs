@@ -130,14 +130,18 @@ public class MainJobsTests(BackendFixture backend) : IClassFixture<BackendFixtur
         Assert.Equal("Alvaro Volta e-Drive 58 kWh", karte.GetVisualTreeDescendants().OfType<Label>().Single().Text);
         Assert.Equal(vergleich.ColumnWidth, ((ContentView)karte).Content.WidthRequest);
 
-        // Opening a group fills its grid: name and value per car, one column per car.
+        // A group starts closed; opening it fills its grid (name and value per car, one column per car).
         var umwelt = app.Page.GetVisualTreeDescendants().OfType<AccordionView>().Single(a => ((ComparisonDataGroup)a.DataSource).Name == "Umwelt");
+        var inhalt = umwelt.FindByName<ContentView>("_accContent");
+        await PhoneApp.Until(() => !inhalt.IsVisible);
         umwelt.IsOpen = true;
         var grid = umwelt.GetVisualTreeDescendants().OfType<TechnicalDataGrid>().Single();
         await PhoneApp.Until(() => umwelt.ContentIsLoaded);
         var zellen = grid.GetVisualTreeDescendants().OfType<Frame>().Select(f => f.GetVisualTreeDescendants().OfType<Label>().Select(l => l.Text)).ToList();
         Assert.Equal(["Verbrauch kombiniert", "5,4 l/100 km"], zellen[0]);
         Assert.Equal(["Stromverbrauch kombiniert", "16,2 kWh/100 km"], zellen[3]);
+        umwelt.IsOpen = false;
+        await PhoneApp.Until(() => !inhalt.IsVisible);
 
         ((IButtonController)karte.GetVisualTreeDescendants().OfType<ImageButton>().Single()).SendClicked();
         await PhoneApp.Until(() => app.Page.BindingContext is VehicleDetailPageViewModel { Fahrzeug.Id: 1004 });
