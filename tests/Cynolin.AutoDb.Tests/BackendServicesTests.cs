@@ -1,5 +1,6 @@
 using System.Net;
 using System.Net.Sockets;
+using Cynolin.AutoDb.Models.Apil.Fahrzeug.Details;
 using Cynolin.AutoDb.Models.App.VehicleSearch;
 using Cynolin.AutoDb.Models.Configuration;
 using Cynolin.AutoDb.Platform;
@@ -72,12 +73,16 @@ public class BackendServicesTests(BackendFixture backend) : IClassFixture<Backen
         Assert.DoesNotContain(await marken.FetchMarken(true), m => m.Bezeichnung == "Dalmont");
         Assert.Equal(new[] { "Corvin", "Alvaro", "Alle zeigen" }, (await marken.FetchSuggestedMarken()).Select(m => m.Bezeichnung));
 
-        var baureihen = await new BaureiheService(api, Cache).FetchBaureihen(alle[1], true);
+        var baureiheService = new BaureiheService(api, Cache);
+        var baureihen = await baureiheService.FetchBaureihen(alle[1], true);
         Assert.Equal(new[] { "Alle Baureihen", "Lumen", "Volta" }, baureihen.Select(b => b.Bezeichnung));
         var generationen = new BaureiheGenerationService(api, Cache);
         Assert.Equal(new[] { "Alle Baureihengenerationen", "Lumen II", "Lumen I" },
             (await generationen.FetchBaureiheGeneration(alle[1], baureihen[1], false)).Select(g => g.Bezeichnung));
         Assert.Equal(2, (await generationen.FetchBaureiheGeneration(alle[1], baureihen[1], true)).Count);
+        // A make or series the backend does not know gives no list, not the previous one.
+        Assert.Null(await baureiheService.FetchBaureihen(new() { MarkeSlug = "unbekannt" }, true));
+        Assert.Null(await generationen.FetchBaureiheGeneration(alle[1], new() { BaureiheSlug = "unbekannt" }, true));
 
         var tessa = await new BaureiheService(api, Cache).FetchBaureihe("corvin", "tessa");
         Assert.False(tessa.IstAktuell);
@@ -118,6 +123,9 @@ public class BackendServicesTests(BackendFixture backend) : IClassFixture<Backen
         Assert.Equal(3, auto.Gebrauchtwageninfo.Charakterisierung.Staerken.Count);
         Assert.Equal("Markteinführung", auto.Gebrauchtwageninfo.Modellgeschichte[0].AenderungArt);
         Assert.Null(await service.FetchFahrzeugBaseData(999));
+        Assert.Null(await Api().GetAsync<DetailsResult>("fahrzeugdaten/fahrzeuge/details", "999"));
+        // A road test with grades but no test object still loads.
+        Assert.Null(Assert.Single((await service.FetchFahrzeugBaseData(1009)).Autotest).TestObjekt);
     }
 
     [Fact]
@@ -125,6 +133,7 @@ public class BackendServicesTests(BackendFixture backend) : IClassFixture<Backen
     {
         Assert.Equal(5, (await Marken(Api(apim: true)).FetchMarken(false)).Count);
         Assert.Null(await Marken(Api(passwort: "falsch")).FetchMarken(false));
+        Assert.Null(await Marken(Api(passwort: "falsch")).FetchSuggestedMarken());
 
         var frei = new TcpListener(IPAddress.Loopback, 0);
         frei.Start();

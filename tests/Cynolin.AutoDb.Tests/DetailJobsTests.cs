@@ -145,6 +145,14 @@ public class DetailJobsTests(BackendFixture backend) : IClassFixture<BackendFixt
     }
 
     [Fact]
+    public async Task AutotestOhneTestobjekt_NotenOhneFazit()
+    {
+        var detail = await Oeffne(1009);
+        Assert.Equal(1009, detail.Autotests.LoadedAutotest.KfzId);
+        Assert.Null(detail.Autotests.LoadedAutotest.TestObjekt);
+    }
+
+    [Fact]
     public async Task ParkenBeiVierBelegten_HinweisUndZumVergleich()
     {
         var detail = await Oeffne(1001);

@@ -79,6 +79,9 @@ public class ServiceRulesTests
         var service = new ComparisonTableService();
         Assert.Throws<ArgumentNullException>(() => service.MapFahrzeugModelToComparisonData([]));
         Assert.Throws<ArgumentNullException>(() => service.MapFahrzeugModelToComparisonData([new FahrzeugModel(), Auto(("M", "L", "1"))]));
+        // A later vehicle without technical data only gets empty entries.
+        var zeile = service.MapFahrzeugModelToComparisonData([Auto(("M", "L", "1")), new FahrzeugModel()]).Single().DataRows.Single();
+        Assert.Equal(["1", null], zeile.EntriesPerCar.Select(e => e.Value));
     }
 
     [Fact]

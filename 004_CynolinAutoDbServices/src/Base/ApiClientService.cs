@@ -150,8 +150,8 @@ public class ApiClientService : IApiClientService
     }
 
     /// <summary>
-    /// Reads the body even on error statuses; an error body that is not valid JSON for T is logged
-    /// and gives default, not an exception.
+    /// Returns default for any non-success status, like GetEnumerableAsync; a body that is not
+    /// valid JSON for T is logged and gives default, not an exception.
     /// </summary>
     private async Task<T?> GetAsyncInternal<T>(string url)
     {
@@ -160,6 +160,11 @@ public class ApiClientService : IApiClientService
         try
         {
             var response = await _client.GetAsync(url);
+
+            if (!response.IsSuccessStatusCode)
+            {
+                return default;
+            }
 
             return await response.Content.ReadFromJsonAsync<T>();
         }

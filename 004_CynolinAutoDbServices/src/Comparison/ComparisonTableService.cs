@@ -146,7 +146,7 @@ namespace Cynolin.AutoDb.Services.Comparison
             };
 
             // Groups and entries are matched by name, so the first match wins when names repeat.
-            TechnischeDatenGruppen? techDataGroup = fahrzeug.TechnischeDatenGruppen.FirstOrDefault(g => g.Name == group);
+            TechnischeDatenGruppen? techDataGroup = fahrzeug.TechnischeDatenGruppen?.FirstOrDefault(g => g.Name == group);
             if (techDataGroup == null)
             {
                 return outEntry;

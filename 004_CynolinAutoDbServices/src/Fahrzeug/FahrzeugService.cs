@@ -300,14 +300,11 @@ namespace Cynolin.AutoDb.Services.Fahrzeug
 
             var result = await _apiService.GetAsync<RueckrufeResult>("fahrzeugrueckrufe/rueckrufdetail", queryParams);
 
-            // An empty RueckrufeData is always set first, even when the request fails, so
-            // FetchRemainingData never asks again. A zero-recall response is also replaced by this
-            // empty object.
-            fahrzeug.Rueckrufe = new RueckrufeData();
-
-            if (result != null && result.Data != null && result.Data.Anzahl != 0)
+            // A zero-recall response is replaced by an empty RueckrufeData. A failed request leaves
+            // Rueckrufe null, so the next FetchRemainingData call tries again.
+            if (result != null && result.Data != null)
             {
-                fahrzeug.Rueckrufe = result.Data;
+                fahrzeug.Rueckrufe = result.Data.Anzahl != 0 ? result.Data : new RueckrufeData();
             }
         }
 
@@ -348,8 +345,11 @@ namespace Cynolin.AutoDb.Services.Fahrzeug
                         });
                     });
 
-                    // Set color for test object grade
-                    autotest.TestObjekt.FarbeGesamtnote = UiHelper.GetGradeColor(autotest.TestObjekt.Gesamtnote);
+                    // Set color for test object grade, if the test has a test object
+                    if (autotest.TestObjekt != null)
+                    {
+                        autotest.TestObjekt.FarbeGesamtnote = UiHelper.GetGradeColor(autotest.TestObjekt.Gesamtnote);
+                    }
 
                     // Set colors for target group ratings
                     autotest.Zielgruppenbewertung.NoteFarbeSportlichkeit = UiHelper.GetGradeColor(autotest.Zielgruppenbewertung.Sportlichkeit);

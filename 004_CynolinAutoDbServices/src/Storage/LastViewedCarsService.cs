@@ -80,7 +80,8 @@ public class LastViewedCarsService : ILastViewedCarsService
         {
             var cars = _storageService.RetrieveJsonItem<List<Models.App.Fahrzeug.Basic.FahrzeugModel>>(
                 "LastSearchedVehicles");
-            foreach (var basicCar in cars)
+            // Oldest first, because AddCar puts each car at the front of the newest-first list.
+            foreach (var basicCar in Enumerable.Reverse(cars))
             {
                 var newCar = await _fahrzeugService.FetchFahrzeugBaseData(basicCar.Id);
                 if (newCar != null)

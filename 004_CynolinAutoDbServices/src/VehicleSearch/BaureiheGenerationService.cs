@@ -41,8 +41,9 @@ public class BaureiheGenerationService : IBaureiheGenerationService
             _marke = marke;
             _baureihe = baureihe;
             _current = current;
-            // If the fetch returns no data the keys are already updated but the old list stays, so
-            // the previous series' generations are returned for the new key.
+            // The previous series' list is dropped first, so a fetch without data gives null and
+            // the next call tries again.
+            _listBaureiheGeneration = null;
             await FetchBaureiheGenerationInternal();
         }
                 

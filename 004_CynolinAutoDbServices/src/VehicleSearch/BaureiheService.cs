@@ -53,8 +53,9 @@ public class BaureiheService : IBaureiheService
         {
             _marke = marke;
             _current = current;
-            // An empty or failed response leaves the previous make's list in place while _marke
-            // already points to the new make.
+            // The previous make's list is dropped first, so an empty or failed response gives null
+            // and the next call tries again.
+            _listBaureihen = null;
             await FetchBaureihen();
         }
                 

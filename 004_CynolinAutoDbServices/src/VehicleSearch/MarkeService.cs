@@ -83,12 +83,13 @@ public class MarkeService : IMarkeService
         if (_listMarkenSuggested != null) return _listMarkenSuggested;
         
         var markeSlugs = _generalSettings.SuggestedMarkenSlugs.ToList();
-        // This fetches directly instead of using the current-makes cache. A null result makes the
-        // ! dereference throw.
+        // This fetches directly instead of using the current-makes cache. A null result is returned
+        // uncached, so the next call tries again.
         var allMarken = await FetchMarkenInternal(true);
+        if (allMarken == null) return null;
         // Slugs missing from the current makes are dropped. The leading "all" entry is dropped too
         // unless its slug matches.
-        _listMarkenSuggested = [..allMarken!.Where(x => markeSlugs.Contains(x.MarkeSlug))];
+        _listMarkenSuggested = [..allMarken.Where(x => markeSlugs.Contains(x.MarkeSlug))];
         // Reorders to follow the configured slug order, for example slugs [b, a] give b before a.
         _listMarkenSuggested = [.._listMarkenSuggested.OrderBy(x => markeSlugs.IndexOf(x.MarkeSlug))];
         // "Alle zeigen" goes last, and it shares Id int.MaxValue with AllMarken.

@@ -702,7 +702,7 @@ public class VehicleDetailPageViewModel : BaseViewModel, IQueryAttributable
         {
             TechnischeDatenListe = new ObservableCollection<TechnischeDatenGruppen>();
 
-            Fahrzeug.TechnischeDatenGruppen.ForEach(group =>
+            Fahrzeug.TechnischeDatenGruppen?.ForEach(group =>
             {
                 var data = new List<TechnischeDaten>();
                 group.TechnischeDaten.ForEach(item =>
@@ -748,7 +748,7 @@ public class VehicleDetailPageViewModel : BaseViewModel, IQueryAttributable
                 {
                     Autotests.Autotest = entry;
                     Autotests.LoadedAutotest = entry;
-                    LoadFazit(entry.TestObjekt.Fazit);
+                    LoadFazit(entry.TestObjekt?.Fazit);
                 }
                 else
                 {
@@ -849,7 +849,7 @@ public class VehicleDetailPageViewModel : BaseViewModel, IQueryAttributable
     {
         if (DisplayState.TechnischeDaten)
         {
-            Fahrzeug.TechnischeDatenGruppen.ForEach(group =>
+            Fahrzeug.TechnischeDatenGruppen?.ForEach(group =>
             {
                 // Looks for the WLTP electric range entry; a value such as "350 km" gives 350, and
                 // a value without "km" gives 0.

@@ -100,7 +100,7 @@ public class BaureiheGenerationenPopupViewModel : BaseViewModel
     /// </summary>
     private void ToggleEmptyState()
     {
-        if(ListBaureiheGenerationen.Any())
+        if(ListBaureiheGenerationen?.Any() == true)
         {
             ListVisible = true;
             EmptyStateVisible = false;

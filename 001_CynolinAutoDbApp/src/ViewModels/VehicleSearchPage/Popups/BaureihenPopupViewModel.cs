@@ -98,7 +98,7 @@ public class BaureihenPopupViewModel : BaseViewModel
     /// </summary>
     private void ToggleEmptyState()
     {
-        if(ListBaureihen.Any())
+        if(ListBaureihen?.Any() == true)
         {
             ListVisible = true;
             EmptyStateVisible = false;
