@@ -191,6 +191,18 @@ public class DetailJobsTests(BackendFixture backend) : IClassFixture<BackendFixt
             ("Launcher", Path.Combine(cache, "gw-alvaro-lumen-ii.pdf"))
         ], PlatformStandIn.Requests.Skip(vorher).Select(r => (r.Kind, r.Target)));
         Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(cache, "gw-alvaro-lumen-ii.pdf")));
+
+        // A PDF the server lacks is neither saved nor opened; one that can't be reached shows the offline view.
+        detail.Gebrauchtwageninfo.PdfUrl = backend.Url + "assets/pdf-gw/fehlt.pdf";
+        detail.GebrauchtwageninfoPdfCommand.Execute(null);
+        var frei = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        frei.Start();
+        detail.Gebrauchtwageninfo.PdfUrl = $"http://127.0.0.1:{((System.Net.IPEndPoint)frei.LocalEndpoint).Port}/weg.pdf";
+        frei.Stop();
+        detail.GebrauchtwageninfoPdfCommand.Execute(null);
+        await PhoneApp.Until(() => detail.OfflineVisible);
+        Assert.Equal(vorher + 4, PlatformStandIn.Requests.Count);
+        Assert.False(File.Exists(Path.Combine(cache, "fehlt.pdf")));
     }
 
     [Fact]

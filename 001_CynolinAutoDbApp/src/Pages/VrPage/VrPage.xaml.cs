@@ -17,5 +17,10 @@ public partial class VrPage : ContentPage
 
         // The injected view model supplies the close command, background colour and HTML.
         BindingContext = viewModel;
+
+        // The view model follows display changes only while the page is loaded, so the display
+        // object does not keep a page that has been left alive.
+        Loaded += (_, _) => viewModel.FollowDisplay(true);
+        Unloaded += (_, _) => viewModel.FollowDisplay(false);
     }
 }

@@ -179,8 +179,10 @@ public class MarkenListPageViewModel : BaseViewModel
             _listAlleMarken = allBrands;
             ListMarken = _listAlleMarken;
             OnPropertyChanged(nameof(ListMarken));
+            ToggleEmptyState();
         }
-        catch (InternetException)
+        // Any failed load, a lost connection or a missing brand list, shows the offline view.
+        catch (Exception)
         {
             ShowOffline(true);
             ShowSpinner(false);

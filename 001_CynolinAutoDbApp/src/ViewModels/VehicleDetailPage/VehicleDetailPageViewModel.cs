@@ -437,10 +437,11 @@ public class VehicleDetailPageViewModel : BaseViewModel, IQueryAttributable
         else if (query.ContainsKey("FahrzeugModel"))
         {
             _fahrzeug = query["FahrzeugModel"] as FahrzeugModel;
+            var fullyLoaded = _fahrzeug.FullyLoaded;
             LoadAndShowFahrzeug();
-            // Runs on a worker task without being awaited, so LoadAndShowFahrzeug and this call
-            // can both be fetching remaining data at the same time.
-            Task.Run(LoadAndShowRemainingData);
+            // A model that still lacks data gets its remaining data inside LoadAndShowFahrzeug; a
+            // fully loaded one only has it shown here, on a worker task that is not awaited.
+            if (fullyLoaded) Task.Run(LoadAndShowRemainingData);
         }
     }
 
@@ -664,9 +665,8 @@ public class VehicleDetailPageViewModel : BaseViewModel, IQueryAttributable
 
     private void LoadEcotest()
     {
-        // First() throws if the list exists but is empty; it yields null only when Ecotest is
-        // null.
-        BaureiheEcoTest = _fahrzeug.Ecotest?.First();
+        // Null when Ecotest is null or empty.
+        BaureiheEcoTest = _fahrzeug.Ecotest?.FirstOrDefault();
 
         if (DisplayState.Ecotest)
             if (BaureiheEcoTest != null)
@@ -875,7 +875,7 @@ public class VehicleDetailPageViewModel : BaseViewModel, IQueryAttributable
         OnPropertyChanged(nameof(Autotests));
     }
 
-    private static async Task ShowPdf(string pdfUrl)
+    private async Task ShowPdf(string pdfUrl)
     {
         if (pdfUrl != null)
         {
@@ -892,17 +892,32 @@ public class VehicleDetailPageViewModel : BaseViewModel, IQueryAttributable
                 // FileMode.CreateNew fails if the file exists.
                 if (File.Exists(localFileUrl))
                     File.Delete(localFileUrl);
-                var httpClient = new HttpClient();
+                using var httpClient = new HttpClient();
 
-                // Hole die Datei
-                var response = await httpClient.GetAsync(uri);
-
-                // Schreibe die Datei in das Speicherdirectory
-                using (var fs = new FileStream(
-                           localFileUrl,
-                           FileMode.CreateNew))
+                // Hole die Datei; ohne Verbindung zeigt die Seite den Offline-Hinweis.
+                HttpResponseMessage response;
+                try
                 {
-                    await response.Content.CopyToAsync(fs);
+                    response = await httpClient.GetAsync(uri);
+                }
+                catch (HttpRequestException)
+                {
+                    ShowOffline(true);
+                    return;
+                }
+
+                using (response)
+                {
+                    // Eine Fehlerantwort wird weder gespeichert noch geöffnet.
+                    if (!response.IsSuccessStatusCode) return;
+
+                    // Schreibe die Datei in das Speicherdirectory
+                    using (var fs = new FileStream(
+                               localFileUrl,
+                               FileMode.CreateNew))
+                    {
+                        await response.Content.CopyToAsync(fs);
+                    }
                 }
 
                 // Öffne die PDF
@@ -986,12 +1001,13 @@ public class VehicleDetailPageViewModel : BaseViewModel, IQueryAttributable
     private async Task ShowFahrzeugdatenAuswahlPopup()
     {
         // Waits by polling every 25 ms until LoadRemainingData has set the flag; if the remaining
-        // data never loads (for example when offline) this loop does not end.
+        // data fails to load and the offline view shows instead, the wait ends without a popup.
         if (!_fullyLoaded)
         {
             ShowSpinner(true);
-            while (!_fullyLoaded) await Task.Delay(25);
+            while (!_fullyLoaded && !OfflineVisible) await Task.Delay(25);
             ShowSpinner(false);
+            if (!_fullyLoaded) return;
         }
 
         var vm = new FahrzeugdatenAuswahlPopupViewModel(this, _displayService);

@@ -679,7 +679,7 @@ public class VehicleSearchPageViewModel : BaseViewModel, IQueryAttributable
     /// <summary>
     /// The badge adds one for the sliding-door option on top of the chosen door counts.
     /// </summary>
-    public int? HighlightAnzFilterTueren => Tueren?.Count + (Schiebetueren.GetValueOrDefault() ? 1 : 0);
+    public int? HighlightAnzFilterTueren => Schiebetueren.GetValueOrDefault() ? (Tueren?.Count ?? 0) + 1 : Tueren?.Count;
 
     public List<string> Sitze
     {

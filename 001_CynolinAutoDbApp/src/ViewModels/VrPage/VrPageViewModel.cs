@@ -18,7 +18,7 @@ namespace Cynolin.AutoDb.App.ViewModels.VrPage
             BackCommand = new Command(async () => await Back());
 
             // Rotation and other display changes rebuild the page so the panorama is redrawn for
-            // the new size.
+            // the new size, while the page is loaded (FollowDisplay).
             DeviceDisplay.Current.MainDisplayInfoChanged += Current_MainDisplayInfoChanged;
         }
 
@@ -28,6 +28,12 @@ namespace Cynolin.AutoDb.App.ViewModels.VrPage
             // the web view reloads.
             WebViewSource = "";
             WebViewSource = Html(_url);
+        }
+
+        public void FollowDisplay(bool follow)
+        {
+            DeviceDisplay.Current.MainDisplayInfoChanged -= Current_MainDisplayInfoChanged;
+            if (follow) DeviceDisplay.Current.MainDisplayInfoChanged += Current_MainDisplayInfoChanged;
         }
 
         public ICommand BackCommand { get; private set; }

@@ -17,6 +17,7 @@ public class ThemePopupViewModel : BaseViewModel
     private readonly MenuPageViewModel _menuPageViewModel;
     private readonly IThemeService _themeService;
     private ObservableCollection<RadioButtonEntry> _entries = [];
+    private bool _closed;
 
     #endregion
     
@@ -42,7 +43,7 @@ public class ThemePopupViewModel : BaseViewModel
 
         CloseCommand = new Command(async () => await ClosePopup());
         InheritCommand = new Command(async () => await InheritAndClosePopup());
-        RadioButtonClicked = new Command(RadioSelect);
+        RadioButtonClicked = new Command(async obj => await RadioSelect(obj));
     }
     
     #endregion
@@ -66,7 +67,7 @@ public class ThemePopupViewModel : BaseViewModel
 
     #region Private Methods
 
-    private void RadioSelect(object obj)
+    private async Task RadioSelect(object obj)
     {
         // The command parameter is expected to be the entry's Value string.
         string? value = (string)obj;
@@ -80,7 +81,7 @@ public class ThemePopupViewModel : BaseViewModel
         _themeService.SetAndStoreTheme(UiConstants.AvailableThemes.Find(theme =>
             Enum.GetName(typeof(AppTheme), theme.AppTheme) == value)!);
         OnPropertyChanged(nameof(Entries));
-        InheritAndClosePopup();
+        await InheritAndClosePopup();
     }
 
     private async Task InheritAndClosePopup()
@@ -95,8 +96,11 @@ public class ThemePopupViewModel : BaseViewModel
         ShowSpinner(false);
     }
 
-    private static async Task ClosePopup()
+    private async Task ClosePopup()
     {
+        // The popup leaves the stack once, whichever of selection, inherit and close comes first.
+        if (_closed) return;
+        _closed = true;
         await MopupService.Instance.PopAsync();
     }
     

@@ -127,8 +127,8 @@ public class MainPageViewModel : BaseViewModel, IQueryAttributable
     public ICommand MenuCommand { get; private set; }
 
     /// <summary>
-    /// Every navigation to this page reloads it; the returned task is not awaited, so its
-    /// exceptions are not observed here.
+    /// Every navigation to this page reloads it; the returned task is not awaited, and
+    /// InitializeView handles its own failures.
     /// </summary>
     public void ApplyQueryAttributes(IDictionary<string, object> query)
     {
@@ -164,10 +164,10 @@ public class MainPageViewModel : BaseViewModel, IQueryAttributable
                 _comparisonButtonVisible = !_placeHolderParkedCarsVisible;
                 _lastViewedCarsVisible = _lastViewedCars.Count > 0;
             }
-            catch (InternetException)
+            catch (Exception)
             {
-                // If a fetch fails offline, fields keep whatever values they had before;
-                // notifications below still fire for them.
+                // If a fetch fails, offline or otherwise, fields keep whatever values they had
+                // before; notifications below still fire for them.
                 ShowOffline(true);
             }
 
