@@ -151,6 +151,26 @@ public class SearchJobsTests(BackendFixture backend) : IClassFixture<BackendFixt
         ungebremst.InheritCommand.Execute(null);
         await Treffer(suche, 10);
         Assert.False(suche.HighlightFilterAnhaengelastUngebremst);
+
+        // The left handle dragged a fifth along a 250 px track counts up from the lower bound,
+        // and the popup opened again puts it back there.
+        var (regler, links) = await Regler(suche.AnhaengelastUngebremstPopupCommand);
+        ((IPanGestureController)links.GestureRecognizers.Single()).SendPan(links, 50, 0, 1);
+        Assert.Equal(550, ((SliderPopupViewModel)regler.BindingContext).SelectedMin);
+        ((SliderPopupViewModel)regler.BindingContext).InheritCommand.Execute(null);
+        await Treffer(suche, 8);
+        (regler, links) = await Regler(suche.AnhaengelastUngebremstPopupCommand);
+        regler.InitializeRangeSlider();
+        Assert.Equal(50, links.TranslationX);
+    }
+
+    /// <summary>Opens the slider popup and lays its track out 250 px long.</summary>
+    private static async Task<(RangeSliderView, View)> Regler(ICommand oeffnen)
+    {
+        await Popup<SliderPopupViewModel>(oeffnen);
+        var regler = MopupService.Instance.PopupStack[^1].FindByName<RangeSliderView>("RangeSlider");
+        regler.FindByName<VisualElement>("RightEllipse").Layout(new Rect(250, 0, 20, 20));
+        return (regler, regler.FindByName<View>("LeftEllipse"));
     }
 
     [Fact]

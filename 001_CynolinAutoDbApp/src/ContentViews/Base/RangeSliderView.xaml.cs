@@ -166,19 +166,16 @@ namespace Cynolin.AutoDb.App.ContentViews.Base
                 AktivLine.WidthRequest = rightEllipseAX - LeftEllipse.TranslationX;
             }
 
-            // Here moveX stays 0 when x is 0. So on completion the last nonzero position kept in
-            // _moveX becomes the new drag origin. During initialization the computed position is
-            // used instead.
+            // Every update of the drag keeps this handle's position, a clamped 0 included, in
+            // _moveX, so on completion, where x is 0, it becomes the new drag origin. During
+            // initialization the computed position is used instead.
             if (completed)
             {
                 _translationXLeft = initialize ? moveX : _moveX;
             }
             else
             {
-                if (moveX != 0)
-                {
-                    _moveX = moveX;
-                }
+                _moveX = LeftEllipse.TranslationX;
             }
         }
 
@@ -204,19 +201,17 @@ namespace Cynolin.AutoDb.App.ContentViews.Base
             }
             else
             {
-                if (moveX != 0)
-                {
-                    _moveX = moveX;
-                }
+                _moveX = RightEllipse.TranslationX;
             }
         }
 
         private void CalculateSliderMinMaxValue()
         {
             // Value units per pixel of track. For example, with SliderMin 0, SliderMax 100000 and
-            // RightEllipse.X 250, this is 400, so a left handle at 50 px gives 20000.
+            // RightEllipse.X 250, this is 400, so a left handle at 50 px gives 20000; the left
+            // handle counts up from SliderMin.
             var divisor = (SliderMax - SliderMin) / RightEllipse.X;
-            var minValue = divisor * LeftEllipse.TranslationX;
+            var minValue = SliderMin + divisor * LeftEllipse.TranslationX;
             // The right handle sits at HorizontalOptions End, so its TranslationX is zero or
             // negative, and its value counts down from SliderMax.
             var maxValue = SliderMax + divisor * RightEllipse.TranslationX;
@@ -273,7 +268,7 @@ namespace Cynolin.AutoDb.App.ContentViews.Base
                 {
                     if (centerX > SliderMin)
                     {
-                        MoveLeftEllipse(centerX / divisor);
+                        MoveLeftEllipse((centerX - SliderMin) / divisor);
                     }
                     if (centerY < SliderMax)
                     {
@@ -287,7 +282,7 @@ namespace Cynolin.AutoDb.App.ContentViews.Base
                     {
                         // With initialize set to true, the computed position becomes the drag
                         // origin directly.
-                        MoveLeftEllipseIOS(centerX / divisor, AktivLineX, true, true);
+                        MoveLeftEllipseIOS((centerX - SliderMin) / divisor, AktivLineX, true, true);
                     }
                     if (centerY < SliderMax)
                     {
