@@ -1,3 +1,4 @@
+using System.Reflection;
 using System.Windows.Input;
 using Cynolin.AutoDb.App.ContentViews.Base;
 using Cynolin.AutoDb.App.ContentViews.Comparison;
@@ -177,6 +178,13 @@ public class MainJobsTests(BackendFixture backend) : IClassFixture<BackendFixtur
         Assert.Equal([ShellNavigationSource.Push, ShellNavigationSource.Remove], wechsel);
         Assert.Equal([typeof(ComparisonPage)], app.Shell.Navigation.NavigationStack.Skip(1).Select(p => p.GetType()));
         Assert.Equal(Math.Floor((2400 / 2.75 - 100) / 2), Math.Floor(app.ViewModel<ComparisonPageViewModel>().ColumnWidth));
+
+        // Only the shown page's accordions still listen to the display; the closed pages' are let go.
+        var hoerer = (Delegate)typeof(StandInDeviceDisplay).GetField(nameof(StandInDeviceDisplay.MainDisplayInfoChanged),
+            BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(PlatformStandIn.DeviceDisplay);
+        var akkordeons = hoerer.GetInvocationList().Select(h => h.Target).OfType<AccordionView>().ToHashSet();
+        Assert.Equal(app.ViewModel<ComparisonPageViewModel>().TechnicalDataGroups.Count, akkordeons.Count);
+        Assert.Equal(app.Page.GetVisualTreeDescendants().OfType<AccordionView>().ToHashSet(), akkordeons);
     }
 
     [Fact]

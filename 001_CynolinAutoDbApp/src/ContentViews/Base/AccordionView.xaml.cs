@@ -183,9 +183,10 @@ public partial class AccordionView : ContentView
         Close();
         AnimationDuration = 250;
         IsOpen = false;
-        // The handler is attached to the app-wide display object, which holds a reference to this
-        // view from then on.
-        DeviceDisplay.Current.MainDisplayInfoChanged += Current_MainDisplayInfoChanged;
+        // The handler is attached to the app-wide display object only while the view is loaded, so
+        // the display object does not keep a closed page's accordions alive.
+        Loaded += (_, _) => DeviceDisplay.Current.MainDisplayInfoChanged += Current_MainDisplayInfoChanged;
+        Unloaded += (_, _) => DeviceDisplay.Current.MainDisplayInfoChanged -= Current_MainDisplayInfoChanged;
     }
 
     /// <summary>
@@ -221,6 +222,12 @@ public partial class AccordionView : ContentView
                 // The short delay lets the header spinner render before LoadedData is assigned and
                 // the body is shown.
                 await Task.Delay(100);
+                // A close within the delay wins, so the body stays hidden.
+                if (!control.IsOpen)
+                {
+                    control.ShowSpinner(false);
+                    return;
+                }
                 control.LoadedData = control.DataSource;
                 control.ContentIsLoaded = true;
                 control.Open();
@@ -267,7 +274,7 @@ public partial class AccordionView : ContentView
         _indicatorContainer.Source = "chevronup";
         await Task.WhenAll(
             _accContent.TranslateTo(0, 10, length: AnimationDuration),
-            _accContent.FadeTo(30, 50, Easing.SinIn)
+            _accContent.FadeTo(1, 50, Easing.SinIn)
             );
     }
 
