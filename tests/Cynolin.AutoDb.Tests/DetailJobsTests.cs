@@ -1,5 +1,6 @@
 using System.Reflection;
 using System.Text.RegularExpressions;
+using Cynolin.AutoDb.App.Controls;
 using Cynolin.AutoDb.App.Pages.ComparisonPage;
 using Cynolin.AutoDb.App.ViewModels.ComparisonPage;
 using Cynolin.AutoDb.App.Pages.VehicleDetailPage.Popups;
@@ -142,6 +143,25 @@ public class DetailJobsTests(BackendFixture backend) : IClassFixture<BackendFixt
         Assert.Equal(1001, _app.ViewModel<VehicleDetailPageViewModel>().Fahrzeug.Id);
         var zuletzt = await _app.MauiApp.Services.GetRequiredService<ILastViewedCarsService>().LastViewedCars();
         Assert.Equal([1001, 1002], zuletzt.Select(f => f.Id));
+    }
+
+    [Fact]
+    public async Task AutotestOhneZielgruppenUndFazit_UrteilAlsTextOhneFazit()
+    {
+        var detail = await Oeffne(1007);
+        Assert.Equal(1007, detail.Autotests.LoadedAutotest.KfzId);
+        Assert.True(detail.Autotests is { UrteilVisible: true, TestergebnisZielgruppencheckBtnVisible: false, TestergebnisLabelVisible: true, FazitVisible: false });
+    }
+
+    [Fact]
+    public void FahrzeugInformationButton_BefehlNachDemBau_TippenFuehrtIhnAus()
+    {
+        object erhalten = null;
+        var knopf = new FahrzeugInformationButton { BindingContext = 1001 };
+        knopf.SetValue(FahrzeugInformationButton.Command, new Command(p => erhalten = p));
+        var tippen = (TapGestureRecognizer)knopf.Content.GestureRecognizers.Single();
+        tippen.Command.Execute(tippen.CommandParameter);
+        Assert.Equal(1001, erhalten);
     }
 
     [Fact]

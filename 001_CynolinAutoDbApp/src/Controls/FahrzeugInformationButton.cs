@@ -14,10 +14,15 @@ public partial class FahrzeugInformationButton : ContentView
     public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(FahrzeugInformationButton));
     /// <summary>
     /// This field is the BindableProperty itself and has no CLR wrapper, so its value is read with
-    /// GetValue(Command).
+    /// GetValue(Command). Each new value is handed on to the tap.
     /// </summary>
-    public static readonly BindableProperty Command = BindableProperty.Create(nameof(Command), typeof(System.Windows.Input.ICommand), typeof(FahrzeugInformationButton));
+    public static readonly BindableProperty Command = BindableProperty.Create(nameof(Command), typeof(System.Windows.Input.ICommand), typeof(FahrzeugInformationButton),
+        propertyChanged: (bindable, _, newValue) => ((FahrzeugInformationButton)bindable)._tap.Command = (System.Windows.Input.ICommand)newValue);
 
+    /// <summary>
+    /// The tap's parameter is bound to the BindingContext, so a later context reaches it too.
+    /// </summary>
+    private readonly TapGestureRecognizer _tap = new TapGestureRecognizer().Bind(TapGestureRecognizer.CommandParameterProperty);
 
     public FahrzeugInformationButton()
     {
@@ -71,11 +76,7 @@ public partial class FahrzeugInformationButton : ContentView
                     .Column(1)
             } 
         }
-       .Apply(g=>  g.GestureRecognizer(new TapGestureRecognizer
-        {
-            Command = this.GetValue(Command) as System.Windows.Input.ICommand,
-            CommandParameter = this.BindingContext,
-        }));
+       .Apply(g=>  g.GestureRecognizer(_tap));
     }
 
     /// <summary>

@@ -351,14 +351,17 @@ namespace Cynolin.AutoDb.Services.Fahrzeug
                     // Set color for test object grade
                     autotest.TestObjekt.FarbeGesamtnote = UiHelper.GetGradeColor(autotest.TestObjekt.Gesamtnote);
 
-                    // Set colors for target group ratings
-                    autotest.Zielgruppenbewertung.NoteFarbeSportlichkeit = UiHelper.GetGradeColor(autotest.Zielgruppenbewertung.Sportlichkeit);
-                    autotest.Zielgruppenbewertung.NoteFarbeFamilien = UiHelper.GetGradeColor(autotest.Zielgruppenbewertung.Familien);
-                    autotest.Zielgruppenbewertung.NoteFarbeSenioren = UiHelper.GetGradeColor(autotest.Zielgruppenbewertung.Senioren);
-                    autotest.Zielgruppenbewertung.NoteFarbePreisleistung = UiHelper.GetGradeColor(autotest.Zielgruppenbewertung.Preisleistung);
-                    autotest.Zielgruppenbewertung.NoteFarbeCity = UiHelper.GetGradeColor(autotest.Zielgruppenbewertung.City);
-                    autotest.Zielgruppenbewertung.NoteFarbeTransport = UiHelper.GetGradeColor(autotest.Zielgruppenbewertung.Transport);
-                    autotest.Zielgruppenbewertung.NoteFarbeLangstrecken = UiHelper.GetGradeColor(autotest.Zielgruppenbewertung.Langstrecken);
+                    // Set colors for target group ratings; a test may come without them
+                    if (autotest.Zielgruppenbewertung != null)
+                    {
+                        autotest.Zielgruppenbewertung.NoteFarbeSportlichkeit = UiHelper.GetGradeColor(autotest.Zielgruppenbewertung.Sportlichkeit);
+                        autotest.Zielgruppenbewertung.NoteFarbeFamilien = UiHelper.GetGradeColor(autotest.Zielgruppenbewertung.Familien);
+                        autotest.Zielgruppenbewertung.NoteFarbeSenioren = UiHelper.GetGradeColor(autotest.Zielgruppenbewertung.Senioren);
+                        autotest.Zielgruppenbewertung.NoteFarbePreisleistung = UiHelper.GetGradeColor(autotest.Zielgruppenbewertung.Preisleistung);
+                        autotest.Zielgruppenbewertung.NoteFarbeCity = UiHelper.GetGradeColor(autotest.Zielgruppenbewertung.City);
+                        autotest.Zielgruppenbewertung.NoteFarbeTransport = UiHelper.GetGradeColor(autotest.Zielgruppenbewertung.Transport);
+                        autotest.Zielgruppenbewertung.NoteFarbeLangstrecken = UiHelper.GetGradeColor(autotest.Zielgruppenbewertung.Langstrecken);
+                    }
                 }
             });
 

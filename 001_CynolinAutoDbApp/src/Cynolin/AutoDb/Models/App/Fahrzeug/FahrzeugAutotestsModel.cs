@@ -54,11 +54,11 @@ public class FahrzeugAutotestsModel
                                  LoadedAutotest.Noten.Count > 0;
 
     /// <summary>
-    /// Relies on UrteilVisible being checked first, so LoadedAutotest is non-null here;
-    /// Zielgruppenbewertung itself is dereferenced without a null check.
+    /// Relies on UrteilVisible being checked first, so LoadedAutotest is non-null here; a test
+    /// without Zielgruppenbewertung shows no button.
     /// </summary>
     public bool TestergebnisZielgruppencheckBtnVisible => UrteilVisible &&
-                                                          LoadedAutotest.Zielgruppenbewertung.Familien != null;
+                                                          LoadedAutotest.Zielgruppenbewertung?.Familien != null;
 
     /// <summary>
     /// Exactly one of the button and the plain label shows whenever a verdict exists; neither shows
@@ -67,10 +67,10 @@ public class FahrzeugAutotestsModel
     public bool TestergebnisLabelVisible => !TestergebnisZielgruppencheckBtnVisible && UrteilVisible;
 
     /// <summary>
-    /// Fazit is read without a null check, so a test object with a null Fazit throws here.
+    /// False when the test object has no or an empty Fazit.
     /// </summary>
     public bool FazitVisible =>
         LoadedAutotest != null &&
         LoadedAutotest.TestObjekt != null &&
-        LoadedAutotest.TestObjekt.Fazit.Length > 0;
+        LoadedAutotest.TestObjekt.Fazit?.Length > 0;
 }
