@@ -24,7 +24,7 @@ public partial class EcotestView
 		// caller gets no signal that the value was discarded.
 		if (datenblatt != null)
 		{
-			datenblatt.CynolinVerbrauchAutobahn = value;
+			datenblatt.TextCo2Ausstoss = value;
 		}
 	}
 	#endregion Methods

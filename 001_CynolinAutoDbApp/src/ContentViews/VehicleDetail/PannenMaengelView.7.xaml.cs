@@ -29,9 +29,10 @@ public partial class PannenMaengelView : ContentView
         // The factory runs once per legend item, so every item gets its own grid and labels.
         return new DataTemplate(() =>
         {
+            // Six 30-unit labels plus 15 padding above and below.
             var grid = new Grid
             {
-                HeightRequest = 195,
+                HeightRequest = 210,
                 Padding = new Thickness(15),
             };
 
