@@ -1,5 +1,6 @@
 using System.Reflection;
 using System.Text.RegularExpressions;
+using Cynolin.AutoDb.App.Controls;
 using Cynolin.AutoDb.App.Pages.ComparisonPage;
 using Cynolin.AutoDb.App.ViewModels.ComparisonPage;
 using Cynolin.AutoDb.App.Pages.VehicleDetailPage.Popups;
@@ -31,12 +32,18 @@ public class DetailJobsTests(BackendFixture backend) : IClassFixture<BackendFixt
         while (MopupService.Instance.PopupStack.Count > 0) MopupService.Instance.PopAsync();
     }
 
-    /// <summary>Opens the vehicle as the result page does (its id under "Fahrzeuge") and waits for all its data.</summary>
+    /// <summary>
+    /// Opens the vehicle as the result page does (its id under "Fahrzeuge") and waits for all its data;
+    /// the first call starts the app.
+    /// </summary>
     private async Task<VehicleDetailPageViewModel> Oeffne(int id)
     {
-        _app = PhoneApp.Start(_phone, backend.Url);
-        _app.ViewModel<InfoPageViewModel>().BackToMainCommand.Execute(null);
-        await PhoneApp.Until(() => _app.Page.BindingContext is MainPageViewModel);
+        if (_app == null)
+        {
+            _app = PhoneApp.Start(_phone, backend.Url);
+            _app.ViewModel<InfoPageViewModel>().BackToMainCommand.Execute(null);
+            await PhoneApp.Until(() => _app.Page.BindingContext is MainPageViewModel);
+        }
         await Shell.Current.GoToAsync("VehicleDetailPage", new Dictionary<string, object> { ["Fahrzeuge"] = new Fahrzeuge { Id = id } });
         var detail = _app.ViewModel<VehicleDetailPageViewModel>();
         // The model is marked loaded before the view model has shown its sections; its own flag follows them.
@@ -145,11 +152,26 @@ public class DetailJobsTests(BackendFixture backend) : IClassFixture<BackendFixt
     }
 
     [Fact]
-    public async Task AutotestOhneTestobjekt_NotenOhneFazit()
+    public async Task AutotestOhneZielgruppenFazitOderTestobjekt_UrteilAlsTextOhneFazit()
     {
-        var detail = await Oeffne(1009);
+        var detail = await Oeffne(1007);
+        Assert.Equal(1007, detail.Autotests.LoadedAutotest.KfzId);
+        Assert.True(detail.Autotests is { UrteilVisible: true, TestergebnisZielgruppencheckBtnVisible: false, TestergebnisLabelVisible: true, FazitVisible: false });
+
+        detail = await Oeffne(1009);
         Assert.Equal(1009, detail.Autotests.LoadedAutotest.KfzId);
         Assert.Null(detail.Autotests.LoadedAutotest.TestObjekt);
+    }
+
+    [Fact]
+    public void FahrzeugInformationButton_BefehlNachDemBau_TippenFuehrtIhnAus()
+    {
+        object erhalten = null;
+        var knopf = new FahrzeugInformationButton { BindingContext = 1001 };
+        knopf.SetValue(FahrzeugInformationButton.Command, new Command(p => erhalten = p));
+        var tippen = (TapGestureRecognizer)knopf.Content.GestureRecognizers.Single();
+        tippen.Command.Execute(tippen.CommandParameter);
+        Assert.Equal(1001, erhalten);
     }
 
     [Fact]
