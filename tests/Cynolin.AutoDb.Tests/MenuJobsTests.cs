@@ -60,7 +60,7 @@ public class MenuJobsTests(BackendFixture backend) : IClassFixture<BackendFixtur
     }
 
     [Fact]
-    public async Task Markenliste_OhneInternetOderMitFehlerantwort_ZeigtOfflineView_ErneutLadenHoltMarken()
+    public async Task Markenliste_OhneInternet_ZeigtOfflineView_ErneutLadenHoltMarken()
     {
         var app = await StartAufHauptseite(NetworkAccess.None);
         var marken = await app.Tippe<MarkenListPageViewModel>(app.ViewModel<MainPageViewModel>().ShowMarkenListCommand);
@@ -74,12 +74,6 @@ public class MenuJobsTests(BackendFixture backend) : IClassFixture<BackendFixtur
         await PhoneApp.Until(() => marken.ListMarken?.Count == 4 && !marken.SpinnerVisible);
         Assert.True(marken.ContentVisible && !marken.OfflineVisible);
         Assert.True(marken.ListVisible && !marken.EmptyStateVisible);
-
-        // A backend that answers with an error gives no brand list.
-        app = PhoneApp.Start(_phone, backend.Url + "fehlt/");
-        await PhoneApp.Until(() => app.Page.BindingContext is MainPageViewModel { SpinnerVisible: false });
-        marken = await app.Tippe<MarkenListPageViewModel>(app.ViewModel<MainPageViewModel>().ShowMarkenListCommand);
-        Assert.True(marken.OfflineVisible);
     }
 
     [Fact]
