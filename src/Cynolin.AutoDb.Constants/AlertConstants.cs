@@ -24,6 +24,6 @@ public static class AlertConstants{
     /// limit.
     /// </summary>
     public const string TextMaximum = "Sie haben das Maximum von vier Fahrzeugen erreicht. Bitte entfernen Sie ein Fahrzeug aus dem Vergleich, um ein Neues hinzuzufügen.";
-    public const string ButtonToComparion = "Zum Autovergleich";
+    public const string ButtonToComparison = "Zum Autovergleich";
     public const string ButtonAccept = "Verstanden";
 }

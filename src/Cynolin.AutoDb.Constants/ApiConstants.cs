@@ -34,12 +34,12 @@ public static class ApiConstants{
     public const string FahrzeugEcotest = $"{Fahrzeug}ecotest";
     public const string FahrzeugPannenUndMaengel = $"{Fahrzeug}pannenstatistik";
 
-    // Crastest
-    public const string Crashtest = $"crashtest/detailbyfahrzeugid";
+    // Crashtest
+    public const string Crashtest = "crashtest/detailbyfahrzeugid";
     public const string CrashtestApilVersion = "v2/";
 
     // Rueckrufe
-    public const string Rueckrufe = $"fahrzeugrueckrufe/rueckrufdetail";
+    public const string Rueckrufe = "fahrzeugrueckrufe/rueckrufdetail";
     public const string RueckrufeApilVersion = "v3/";
 
     // Maengel
