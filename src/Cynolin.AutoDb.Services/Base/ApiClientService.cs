@@ -6,6 +6,7 @@ using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Text;
 using System.Web;
+using Cynolin.AutoDb.Constants;
 using Cynolin.AutoDb.Models;
 using Cynolin.AutoDb.Models.Configuration;
 using Microsoft.Extensions.Logging;
@@ -284,24 +285,24 @@ public class ApiClientService : IApiClientService
         {
             // Each StartsWith check is independent, so an endpoint matching two prefixes would get
             // both; the current prefixes do not overlap.
-            if (endpoint.StartsWith("fahrzeugdaten/"))
+            if (endpoint.StartsWith(ApiConstants.Fahrzeugdaten))
             {
-                uri.Append("v3/");
+                uri.Append(ApiConstants.FahrzeugdatenApilVersion);
             }
 
-            if (endpoint.StartsWith("crashtest/detailbyfahrzeugid"))
+            if (endpoint.StartsWith(ApiConstants.Crashtest))
             {
-                uri.Append("v2/");
+                uri.Append(ApiConstants.CrashtestApilVersion);
             }
 
-            if (endpoint.StartsWith("fahrzeugrueckrufe/rueckrufdetail"))
+            if (endpoint.StartsWith(ApiConstants.Rueckrufe))
             {
-                uri.Append("v3/");
+                uri.Append(ApiConstants.RueckrufeApilVersion);
             }
 
-            if (endpoint.StartsWith("gebrauchtwageninfos/"))
+            if (endpoint.StartsWith(ApiConstants.Gebrauchtwageninfos))
             {
-                uri.Append("v2/");
+                uri.Append(ApiConstants.GebrauchtwageninfosApilVersion);
             }
         }
 
@@ -341,12 +342,10 @@ public class ApiClientService : IApiClientService
     private HttpClientHandler GetHttpClientHandler(bool insecure = false)
     {
         // Responses are decompressed transparently for GZip and Deflate.
-        var result = new HttpClientHandler()
+        return new HttpClientHandler()
         {
             AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate
         };
-
-        return result;
     }
 
     private void CheckConnectivity()

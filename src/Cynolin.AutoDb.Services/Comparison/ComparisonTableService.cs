@@ -158,7 +158,7 @@ namespace Cynolin.AutoDb.Services.Comparison
                 return outEntry;
             }
 
-            outEntry.Value = techData.Wert; ;
+            outEntry.Value = techData.Wert;
             return outEntry;
         }
 

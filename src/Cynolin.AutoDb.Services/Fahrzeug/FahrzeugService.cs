@@ -1,3 +1,4 @@
+using Cynolin.AutoDb.Constants;
 using Cynolin.AutoDb.Models.App.Fahrzeug;
 using Cynolin.AutoDb.Models.Apil.Fahrzeug.Kosten;
 using Cynolin.AutoDb.Services.Base;
@@ -143,7 +144,7 @@ namespace Cynolin.AutoDb.Services.Fahrzeug
             // "fahrzeugId" or pass it in the path.
             var queryParams = new Dictionary<string, string> { { "kfzid", fahrzeug.Id.ToString() }, };
 
-            var result = await _apiService.GetAsync<MaengelResult>("maengelforum/maengellistebykfzid", queryParams);
+            var result = await _apiService.GetAsync<MaengelResult>(ApiConstants.Maengel, queryParams);
 
             if (result != null && result.Data != null)
             {
@@ -155,7 +156,7 @@ namespace Cynolin.AutoDb.Services.Fahrzeug
         {
             var queryParams = new Dictionary<string, string> { { "fahrzeugId", fahrzeug.Id.ToString() }, };
 
-            var result = await _apiService.GetAsync<GebrauchtwageninfosResult>("gebrauchtwageninfos/detailbyfahrzeugid", queryParams);
+            var result = await _apiService.GetAsync<GebrauchtwageninfosResult>(ApiConstants.GebrauchtwagenDetails, queryParams);
 
             if (result != null && result.Data != null)
             {
@@ -190,7 +191,7 @@ namespace Cynolin.AutoDb.Services.Fahrzeug
 
         private async Task<bool> GetDetails(FahrzeugModel fahrzeug)
         {
-            var result = await _apiService.GetAsync<DetailsResult>("fahrzeugdaten/fahrzeuge/details", fahrzeug.Id.ToString());
+            var result = await _apiService.GetAsync<DetailsResult>(ApiConstants.FahrzeugDetails, fahrzeug.Id.ToString());
 
             if (result != null && result.Data != null)
             {
@@ -204,7 +205,7 @@ namespace Cynolin.AutoDb.Services.Fahrzeug
 
         private async Task GetTechnischeDaten(FahrzeugModel fahrzeug)
         {
-            var result = await _apiService.GetAsync<TechnischeDatenResult>("fahrzeugdaten/fahrzeuge/technischedaten", fahrzeug.Id.ToString());
+            var result = await _apiService.GetAsync<TechnischeDatenResult>(ApiConstants.FahrzeugTechnischeDaten, fahrzeug.Id.ToString());
 
             if (result != null && result.Data != null)
             {
@@ -218,7 +219,7 @@ namespace Cynolin.AutoDb.Services.Fahrzeug
             // values need a change here.
             var queryParams = new Dictionary<string, string> { { "monate", "60" }, { "fahrleistungKm", "15000" }, };
 
-            var result = await _apiService.GetAsync<KostenResult>("fahrzeugdaten/fahrzeuge/kosten", queryParams, [fahrzeug.Id.ToString()]);
+            var result = await _apiService.GetAsync<KostenResult>(ApiConstants.FahrzeugKosten, queryParams, [fahrzeug.Id.ToString()]);
 
             if (result != null && result.Data != null)
             {
@@ -228,7 +229,7 @@ namespace Cynolin.AutoDb.Services.Fahrzeug
 
         private async Task GetAutotest(FahrzeugModel fahrzeug)
         {
-            var result = await _apiService.GetAsync<AutotestResult>("fahrzeugdaten/fahrzeuge/autotest", fahrzeug.Id.ToString());
+            var result = await _apiService.GetAsync<AutotestResult>(ApiConstants.FahrzeugAutotest, fahrzeug.Id.ToString());
 
             if (result != null && result.Data != null)
             {
@@ -249,7 +250,7 @@ namespace Cynolin.AutoDb.Services.Fahrzeug
 
         private async Task GetEcotest(FahrzeugModel fahrzeug)
         {
-            var result = await _apiService.GetAsync<EcotestResult>("fahrzeugdaten/fahrzeuge/ecotest", fahrzeug.Id.ToString());
+            var result = await _apiService.GetAsync<EcotestResult>(ApiConstants.FahrzeugEcotest, fahrzeug.Id.ToString());
 
             if (result != null && result.Data != null && result.Data.BaureiheTests.Any(t => t.KfzId == fahrzeug.Id))
             {
@@ -263,7 +264,7 @@ namespace Cynolin.AutoDb.Services.Fahrzeug
         {
             var queryParams = new Dictionary<string, string> { { "fahrzeugId", fahrzeug.Id.ToString() }, };
 
-            var result = await _apiService.GetAsync<CrashtestResult>("crashtest/detailbyfahrzeugid", queryParams);
+            var result = await _apiService.GetAsync<CrashtestResult>(ApiConstants.Crashtest, queryParams);
 
             if (result != null && result.Data != null)
             {
@@ -273,7 +274,7 @@ namespace Cynolin.AutoDb.Services.Fahrzeug
 
         private async Task GetPannenUndMaengel(FahrzeugModel fahrzeug)
         {
-            var result = await _apiService.GetAsync<PannenUndMaengelResult>("fahrzeugdaten/fahrzeuge/pannenstatistik", fahrzeug.Id.ToString());
+            var result = await _apiService.GetAsync<PannenUndMaengelResult>(ApiConstants.FahrzeugPannenUndMaengel, fahrzeug.Id.ToString());
 
             if (result != null && result.Data != null)
             {
@@ -298,7 +299,7 @@ namespace Cynolin.AutoDb.Services.Fahrzeug
         {
             var queryParams = new Dictionary<string, string> { { "fahrzeugId", fahrzeug.Id.ToString() }, };
 
-            var result = await _apiService.GetAsync<RueckrufeResult>("fahrzeugrueckrufe/rueckrufdetail", queryParams);
+            var result = await _apiService.GetAsync<RueckrufeResult>(ApiConstants.Rueckrufe, queryParams);
 
             // A zero-recall response is replaced by an empty RueckrufeData. A failed request leaves
             // Rueckrufe null, so the next FetchRemainingData call tries again.
@@ -311,7 +312,7 @@ namespace Cynolin.AutoDb.Services.Fahrzeug
         private async Task GetMarke(FahrzeugModel fahrzeug)
         {
             // Requires Details to have been loaded; the brand is looked up by its slug.
-            var result = await _apiService.GetAsync<MarkeResult>("fahrzeugdaten/marke", fahrzeug.Details.Eckdaten.MarkeSlug);
+            var result = await _apiService.GetAsync<MarkeResult>(ApiConstants.Marke, fahrzeug.Details.Eckdaten.MarkeSlug);
 
             if (result != null && result.Data != null)
             {

@@ -1,3 +1,4 @@
+using Cynolin.AutoDb.Constants;
 using Cynolin.AutoDb.Models.App.Fahrzeug;
 using Cynolin.AutoDb.Models.App.ParkingSpot.Enums;
 using Cynolin.AutoDb.Services.Comparison;
@@ -38,7 +39,7 @@ namespace Cynolin.AutoDb.Services.ParkingSpot
                     // A JSON reader error means the stored data has an older shape, so it is read
                     // with the basic model and each car is fetched again.
                     _parkedCars = _storageService.RetrieveJsonItem<List<FahrzeugModel>>(
-                        "ParkingSpots"
+                        StorageConstants.ParkingSpots
                     );
                 }
                 catch (JsonReaderException)
@@ -64,7 +65,7 @@ namespace Cynolin.AutoDb.Services.ParkingSpot
                     }
                 }
 
-                _storageService.StoreJsonItem("ParkingSpots", _parkedCars);
+                _storageService.StoreJsonItem(StorageConstants.ParkingSpots, _parkedCars);
             }
 
             return _parkedCars;
@@ -164,14 +165,14 @@ namespace Cynolin.AutoDb.Services.ParkingSpot
         {
             _parkedCars.Add(fahrzeug);
 
-            _storageService.StoreJsonItem("ParkingSpots", _parkedCars);
+            _storageService.StoreJsonItem(StorageConstants.ParkingSpots, _parkedCars);
         }
 
         private void RemoveCarInternal(FahrzeugModel fahrzeug)
         {
             _parkedCars.Remove(fahrzeug);
 
-            _storageService.StoreJsonItem("ParkingSpots", _parkedCars);
+            _storageService.StoreJsonItem(StorageConstants.ParkingSpots, _parkedCars);
         }
 
         private async Task DeserializeBasicModelFromStorageAndTryToRetrieveCars()
@@ -181,7 +182,7 @@ namespace Cynolin.AutoDb.Services.ParkingSpot
             try
             {
                 List<BasicFahrzeugModel> carsBasic = _storageService.RetrieveJsonItem<List<BasicFahrzeugModel>>(
-                    "ParkingSpots"
+                    StorageConstants.ParkingSpots
                 );
                 // Cars that cannot be fetched are skipped, so the reloaded list can be shorter
                 // than the stored one.
@@ -200,7 +201,7 @@ namespace Cynolin.AutoDb.Services.ParkingSpot
             {
                 // NOTE: If this part throws an Exception as well, we will end up with a crash...
                 // => Repair/Overwrite Storage with an empty list...
-                _storageService.StoreJsonItem("ParkingSpots", _parkedCars);
+                _storageService.StoreJsonItem(StorageConstants.ParkingSpots, _parkedCars);
             }
         }
     }

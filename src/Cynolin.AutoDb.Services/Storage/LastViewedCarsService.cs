@@ -1,3 +1,4 @@
+using Cynolin.AutoDb.Constants;
 using Cynolin.AutoDb.Models.App.Fahrzeug;
 using Cynolin.AutoDb.Services.Fahrzeug;
 using Newtonsoft.Json;
@@ -30,7 +31,7 @@ public class LastViewedCarsService : ILastViewedCarsService
 		{
             try
             {
-	            _lastViewed = _storageService.RetrieveJsonItem<List<FahrzeugModel>>("LastSearchedVehicles");
+	            _lastViewed = _storageService.RetrieveJsonItem<List<FahrzeugModel>>(StorageConstants.LastSearchedVehicles);
             }
             catch (JsonReaderException)
             {
@@ -58,7 +59,7 @@ public class LastViewedCarsService : ILastViewedCarsService
         _lastViewed.RemoveAll(x => x.Id == fahrzeug.Id);
         _lastViewed.Insert(0, fahrzeug);
         Trim();
-		_storageService.StoreJsonItem("LastSearchedVehicles", _lastViewed);
+		_storageService.StoreJsonItem(StorageConstants.LastSearchedVehicles, _lastViewed);
     }
 
     private void Trim()
@@ -79,7 +80,7 @@ public class LastViewedCarsService : ILastViewedCarsService
         try
         {
             var cars = _storageService.RetrieveJsonItem<List<Models.App.Fahrzeug.Basic.FahrzeugModel>>(
-                "LastSearchedVehicles");
+                StorageConstants.LastSearchedVehicles);
             // Oldest first, because AddCar puts each car at the front of the newest-first list.
             foreach (var basicCar in Enumerable.Reverse(cars))
             {
@@ -94,7 +95,7 @@ public class LastViewedCarsService : ILastViewedCarsService
         {
             // If the basic format is unreadable too, the empty list overwrites storage so the next
             // load does not fail the same way.
-            _storageService.StoreJsonItem("LastSearchedVehicles", _lastViewed);
+            _storageService.StoreJsonItem(StorageConstants.LastSearchedVehicles, _lastViewed);
         }
     }
 }

@@ -1,3 +1,4 @@
+using Cynolin.AutoDb.Constants;
 using Cynolin.AutoDb.Models.App.Storage;
 using Cynolin.AutoDb.Models.Configuration;
 using Microsoft.Extensions.Options;
@@ -29,7 +30,7 @@ public class VersionService : IVersionService
         // vice versa.
         var store = GetStore();
         store.Version = _generalSettings.Version;
-        _storageService.StoreJsonItem("Version", store);
+        _storageService.StoreJsonItem(StorageConstants.Version, store);
     }
 
     public bool HasVersionChanged()
@@ -47,7 +48,7 @@ public class VersionService : IVersionService
     {
         var store = GetStore();
         store.HasRun = true;
-        _storageService.StoreJsonItem("Version", store);
+        _storageService.StoreJsonItem(StorageConstants.Version, store);
     }
     
 
@@ -56,7 +57,7 @@ public class VersionService : IVersionService
     /// </summary>
     private VersionStorage GetStore()
     {
-        var store = _storageService.RetrieveJsonItem<VersionStorage>("Version");
+        var store = _storageService.RetrieveJsonItem<VersionStorage>(StorageConstants.Version);
         return store ?? new VersionStorage();
     }
 }

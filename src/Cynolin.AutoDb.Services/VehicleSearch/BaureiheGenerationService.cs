@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Cynolin.AutoDb.Constants;
 using Cynolin.AutoDb.Models.Apil.BaseData.BaureiheGenerationen;
 using Cynolin.AutoDb.Models.Apil.BaseData.Baureihen;
 using Cynolin.AutoDb.Models.Apil.BaseData.Marken;
@@ -60,7 +61,7 @@ public class BaureiheGenerationService : IBaureiheGenerationService
     private async Task FetchBaureiheGenerationInternal()
     {
         var result =
-            await _apiService.GetAsync<BaureihenGenerationenResult>("fahrzeugdaten/baureihe",
+            await _apiService.GetAsync<BaureihenGenerationenResult>(ApiConstants.BaureiheGenerationen,
                 new List<string> {_marke!.MarkeSlug, _baureihe!.BaureiheSlug});
         if (result?.Data != null && result.Data.BaureiheGenerationen.Any())
         {

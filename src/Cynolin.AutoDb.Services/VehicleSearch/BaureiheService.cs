@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Cynolin.AutoDb.Constants;
 using Cynolin.AutoDb.Models.Apil.BaseData.BaureiheGenerationen;
 using Cynolin.AutoDb.Models.Apil.BaseData.Baureihen;
 using Cynolin.AutoDb.Models.Apil.BaseData.Marken;
@@ -69,7 +70,7 @@ public class BaureiheService : IBaureiheService
     
     private async Task FetchBaureihen()
     {
-        var result = await _apiService.GetAsync<BaureihenResult>("fahrzeugdaten/marke", _marke!.MarkeSlug);
+        var result = await _apiService.GetAsync<BaureihenResult>(ApiConstants.Baureihen, _marke!.MarkeSlug);
         if (result?.Data != null && result.Data.Baureihen.Any())
         {
             var current = _current
@@ -84,12 +85,12 @@ public class BaureiheService : IBaureiheService
     private async Task<Baureihe?> FetchBaureiheInternal(string markeSlug, string baureiheSlug)
     {
         var result =
-            await _apiService.GetAsync<BaureihenGenerationenResult>("fahrzeugdaten/baureihe",
+            await _apiService.GetAsync<BaureihenGenerationenResult>(ApiConstants.BaureiheGenerationen,
                 new List<string> {markeSlug, baureiheSlug});
 
         if (result?.Data != null)
         {
-            var baureihe = (Baureihe)result.Data;
+            var baureihe = result.Data;
             baureihe.BaureiheSlug = baureiheSlug;
             return baureihe;
         }

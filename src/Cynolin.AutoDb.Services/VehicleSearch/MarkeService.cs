@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Cynolin.AutoDb.Constants;
 using Cynolin.AutoDb.Models.Apil.BaseData.Baureihen;
 using Cynolin.AutoDb.Models.Apil.BaseData.Marken;
 using Cynolin.AutoDb.Models.Configuration;
@@ -100,7 +101,7 @@ public class MarkeService : IMarkeService
 
     private async Task<List<Marke>?> FetchMarkenInternal(bool current)
     {
-        var result = await _apiService.GetAsync<MarkenResult>("fahrzeugdaten/marken", (string?)null);
+        var result = await _apiService.GetAsync<MarkenResult>(ApiConstants.Marken, (string?)null);
         if (result?.Data != null && result.Data.Marken.Any())
         {
             var marken = result.Data.Marken.ToList();
@@ -125,10 +126,10 @@ public class MarkeService : IMarkeService
 
     private async Task<Marke?> FetchMarkeInternal(string markeSlug)
     {
-        var result = await _apiService.GetAsync<BaureihenResult>("fahrzeugdaten/marke", markeSlug);
+        var result = await _apiService.GetAsync<BaureihenResult>(ApiConstants.Marke, markeSlug);
 
         if (result?.Data != null)
-            return (Marke)result.Data;
+            return result.Data;
 
         return null;
     }

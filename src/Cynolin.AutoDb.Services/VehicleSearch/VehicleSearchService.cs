@@ -1,4 +1,5 @@
 using System.Web;
+using Cynolin.AutoDb.Constants;
 using Cynolin.AutoDb.Models.Apil.BaseData.Baureihen;
 using Cynolin.AutoDb.Models.Apil.BaseData.BaureiheGenerationen;
 using Cynolin.AutoDb.Models.Apil.BaseData.Marken;
@@ -57,7 +58,7 @@ public class VehicleSearchService : IVehicleSearchService
 	/// </summary>
 	private async Task<int> FetchAnzahlFahrzeugeInternal(List<Tuple<string, string>> param)
 	{
-        var result = await _apiService.GetAsync<AnzahlFahrzeugeResult>("fahrzeugdaten/suche/anzahl", param);
+        var result = await _apiService.GetAsync<AnzahlFahrzeugeResult>(ApiConstants.AnzahlFahrzeuge, param);
         if (result?.Data != null)
         {
             return result.Data.Anzahl;
@@ -72,7 +73,7 @@ public class VehicleSearchService : IVehicleSearchService
 	/// </summary>
 	public async Task<IEnumerable<WunschautosData>?> FetchVariantenMitFahrzeugeInternal(List<Tuple<string, string>> param)
 	{
-		var result = await _apiService.GetAsync<SucheResult>("fahrzeugdaten/suche", param);
+		var result = await _apiService.GetAsync<SucheResult>(ApiConstants.Suche, param);
         if (result is not null && result.Data is not null && result.Data.Wunschautos is not null &&
             result.Data.Wunschautos.Data is not null && result.Data.Wunschautos.Data.Any())
         {
@@ -86,7 +87,7 @@ public class VehicleSearchService : IVehicleSearchService
     {
         // Sends no parameters, so the filter options do not depend on current criteria. Returns
         // null when there is no data.
-        var result = await _apiService.GetAsync<SuchfilterResult>("fahrzeugdaten/suche/facetsindependent", (string?)null);
+        var result = await _apiService.GetAsync<SuchfilterResult>(ApiConstants.Suchfilter, (string?)null);
         
         if (result?.Data != null)
         {
@@ -141,7 +142,7 @@ public class VehicleSearchService : IVehicleSearchService
 		param.Add(new Tuple<string, string>("request.nurNeuwagen", model.NurNeuwagen.ToString()));
         // Paging is fixed at 1000 and is also sent with count requests, since both share this
         // builder.
-        param.Add(new Tuple<string, string>("request.paging.anzahl", "1000"));
+        param.Add(new Tuple<string, string>("request.paging.anzahl", ApiConstants.TrefferProSeite));
 
         return param;
     }
