@@ -45,12 +45,12 @@ public partial class FahrzeugInformationButton : ContentView
                         new Image()
                             .Height(20)
                             .Bind(IsVisibleProperty, 
-                                getter: (FahrzeugInformationButton viewModel) => viewModel.IconizedText.Icon != null, 
+                                getter: (FahrzeugInformationButton button) => button.IconizedText.Icon != null, 
                                 source: this 
                             )
                             .Bind(
                                 Image.SourceProperty,
-                                getter: (FahrzeugInformationButton viewModel) => viewModel.IconizedText.Icon,
+                                getter: (FahrzeugInformationButton button) => button.IconizedText.Icon,
                                 source: this
                             ),
                         new Label()
@@ -58,7 +58,7 @@ public partial class FahrzeugInformationButton : ContentView
                             .FontSize(12)
                             .Bind(
                                 Label.TextProperty,
-                                getter: (FahrzeugInformationButton viewModel) => viewModel.IconizedText.ReplacementValue,
+                                getter: (FahrzeugInformationButton button) => button.IconizedText.ReplacementValue,
                                 source: this
                             )
                     }
@@ -70,7 +70,7 @@ public partial class FahrzeugInformationButton : ContentView
                     .CenterVertical()
                     .Bind(
                         Label.TextProperty,
-                        getter: (FahrzeugInformationButton viewModel) => viewModel.Text, 
+                        getter: (FahrzeugInformationButton button) => button.Text, 
                         source: this
                     )
                     .Column(1)

@@ -11,6 +11,7 @@ using Cynolin.AutoDb.Services.Comparison;
 using Cynolin.AutoDb.Services.Ui;
 
 using CommunityToolkit.Maui.Core.Extensions;
+using Cynolin.AutoDb.Constants;
 
 namespace Cynolin.AutoDb.App.ViewModels.ComparisonPage
 {
@@ -69,14 +70,14 @@ namespace Cynolin.AutoDb.App.ViewModels.ComparisonPage
             // Only the top page of the navigation stack counts, so a comparison page lower in the
             // stack is not rebuilt; and only the view model it shows rebuilds it, not one left
             // behind by an earlier page.
-            var isOnComparisonPage = Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault();
-            if (isOnComparisonPage != null && isOnComparisonPage.GetType() == typeof(Pages.ComparisonPage.ComparisonPage)
-                && isOnComparisonPage.BindingContext == this)
+            var topPage = Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault();
+            if (topPage != null && topPage.GetType() == typeof(Pages.ComparisonPage.ComparisonPage)
+                && topPage.BindingContext == this)
             {
                 // Pushes a fresh comparison page and then removes the old instance, so only one
                 // copy stays on the stack; the call is not awaited because event handlers return
                 // void.
-                _ = NavigateToAndRemove("ComparisonPage", isOnComparisonPage);
+                _ = NavigateToAndRemove("ComparisonPage", topPage);
             }
         }
 
@@ -216,7 +217,7 @@ namespace Cynolin.AutoDb.App.ViewModels.ComparisonPage
         }
         public async Task DeleteParked(FahrzeugModel fahrzeug)
         {
-            var confirmed = await _alertService.ShowConfirmationAsync("Löschen", "Fahrzeug aus dem Parkplatz löschen?", "Ja", "Nein");
+            var confirmed = await _alertService.ShowConfirmationAsync(AlertConstants.TitleDelete, AlertConstants.TextDeleteParked, "Ja", "Nein");
             if (confirmed)
             {
                 // Reloads the whole list after a removal, so the headline, colours and widths
@@ -237,17 +238,17 @@ namespace Cynolin.AutoDb.App.ViewModels.ComparisonPage
             Application.Current.Resources.TryGetValue("Gray950", out object gray950);
             Application.Current.Resources.TryGetValue("Black", out object black);
 
-            Color gray40Color, gray950Color;
+            Color evenColumnColor, oddColumnColor;
             // Any theme other than Light uses the dark pair.
             if (Application.Current.RequestedTheme == AppTheme.Light)
             {
-                gray40Color = gray40 as Color;
-                gray950Color = white as Color;
+                evenColumnColor = gray40 as Color;
+                oddColumnColor = white as Color;
             }
             else
             {
-                gray40Color = gray950 as Color;
-                gray950Color = black as Color;
+                evenColumnColor = gray950 as Color;
+                oddColumnColor = black as Color;
             }
 
             var counter = 0;
@@ -257,8 +258,8 @@ namespace Cynolin.AutoDb.App.ViewModels.ComparisonPage
                 {
                     item.ColorSettings = new ComparisonColorSettings()
                     {
-                        DefaultColor = gray40Color,
-                        CurrentColor = gray40Color,
+                        DefaultColor = evenColumnColor,
+                        CurrentColor = evenColumnColor,
                     };
                     
                 }
@@ -266,8 +267,8 @@ namespace Cynolin.AutoDb.App.ViewModels.ComparisonPage
                 {
                     item.ColorSettings = new ComparisonColorSettings()
                     {
-                        DefaultColor = gray950Color,
-                        CurrentColor = gray950Color
+                        DefaultColor = oddColumnColor,
+                        CurrentColor = oddColumnColor
                     };
                 }
 

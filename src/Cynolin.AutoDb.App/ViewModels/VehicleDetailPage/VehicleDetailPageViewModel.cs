@@ -32,6 +32,7 @@ using HttpClient = System.Net.Http.HttpClient;
 using IDeviceInfo=Microsoft.Maui.Devices.IDeviceInfo;
 using Path = System.IO.Path;
 using Task = System.Threading.Tasks.Task;
+using Cynolin.AutoDb.Constants;
 
 namespace Cynolin.AutoDb.App.ViewModels.VehicleDetailPage;
 
@@ -1123,7 +1124,7 @@ public class VehicleDetailPageViewModel : BaseViewModel, IQueryAttributable
         // that URL is present.
         await NavigateTo("VrPage", new Dictionary<string, object>
         {
-            { "UrlImage360", _fahrzeug.Assets.ImageUrl360 }
+            { QueryConstants.UrlImage360, _fahrzeug.Assets.ImageUrl360 }
         });
     }
 }

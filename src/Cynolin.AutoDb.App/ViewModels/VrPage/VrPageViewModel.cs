@@ -4,6 +4,7 @@ using System.Web;
 using System.Windows.Input;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;
+using Cynolin.AutoDb.Constants;
 
 namespace Cynolin.AutoDb.App.ViewModels.VrPage
 {
@@ -46,7 +47,7 @@ namespace Cynolin.AutoDb.App.ViewModels.VrPage
             set
             {
                 _webViewSource = value;
-                OnPropertyChanged("WebViewSource");
+                OnPropertyChanged(nameof(WebViewSource));
             }
         }
 
@@ -55,9 +56,9 @@ namespace Cynolin.AutoDb.App.ViewModels.VrPage
         /// </summary>
         public void ApplyQueryAttributes(IDictionary<string, object> query)
         {
-            if (query.ContainsKey("UrlImage360"))
+            if (query.ContainsKey(QueryConstants.UrlImage360))
             {
-                _url = query["UrlImage360"] as string;
+                _url = query[QueryConstants.UrlImage360] as string;
                 WebViewSource = Html(_url);
             }
         }

@@ -68,10 +68,10 @@ public class LastViewedCarViewModel : BaseViewModel
         var result = new List<FahrzeugModel>();
         if (collection != null)
         {
-            foreach (var fahrzeug in collection
+            foreach (var item in collection
                          .Where(c => c.Fahrzeug != null))
             {
-                result.Add(fahrzeug.Fahrzeug);
+                result.Add(item.Fahrzeug);
             }
         }
 

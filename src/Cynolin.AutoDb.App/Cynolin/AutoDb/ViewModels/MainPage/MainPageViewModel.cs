@@ -11,6 +11,7 @@ using Cynolin.AutoDb.Services.Comparison;
 using Cynolin.AutoDb.Services.Storage;
 using Cynolin.AutoDb.Services.Ui;
 using Cynolin.AutoDb.Services.VehicleSearch;
+using Cynolin.AutoDb.Constants;
 
 namespace Cynolin.AutoDb.ViewModels.MainPage;
 
@@ -196,8 +197,8 @@ public class MainPageViewModel : BaseViewModel, IQueryAttributable
     public async Task DeleteParked(FahrzeugModel fahrzeug)
     {
         var delete = await _alertService.ShowConfirmationAsync(
-            "Löschen",
-            "Fahrzeug aus dem Parkplatz löschen?",
+            AlertConstants.TitleDelete,
+            AlertConstants.TextDeleteParked,
             "Ja",
             "Nein");
 

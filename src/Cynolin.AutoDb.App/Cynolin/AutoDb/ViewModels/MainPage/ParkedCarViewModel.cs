@@ -77,9 +77,9 @@ public class ParkedCarViewModel : BaseViewModel
         var result = new List<FahrzeugModel>();
         if (collection != null)
         {
-            foreach (var fahrzeug in collection.Where(c => c.Fahrzeug != null))
+            foreach (var item in collection.Where(c => c.Fahrzeug != null))
             {
-                result.Add(fahrzeug.Fahrzeug);
+                result.Add(item.Fahrzeug);
             }
         }
 
