@@ -37,8 +37,7 @@ public partial class MainPage : ContentPage
             return value;
         }
 
-        // Falls back to application-wide resources; an unknown key yields null, so the casts in
-        // InitializeComponent would throw.
+        // Falls back to application-wide resources; an unknown key yields null.
         Application.Current!.Resources.TryGetValue(key, out value);
         return value;
     }
