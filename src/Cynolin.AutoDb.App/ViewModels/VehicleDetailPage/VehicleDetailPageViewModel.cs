@@ -1045,15 +1045,15 @@ public class VehicleDetailPageViewModel : BaseViewModel, IQueryAttributable
                     IsParked = true;
                     break;
                 case AddCarResponse.CarAlreadyParked:
-                    _alertService.ShowAlert("Hinweis", "Fahrzeug bereits im Parkplatz vorhanden");
+                    _alertService.ShowAlert(AlertConstants.TitleHint, AlertConstants.TextErrorAlreadyParked);
                     IsParked = true;
                     break;
                 case AddCarResponse.NoParkingSpacesLeft:
                     // The message states the limit of four cars; the limit itself is enforced by
                     // the parking spot service, which returns NoParkingSpacesLeft.
-                    _alertService.ShowConfirmation("MAXIMUM ERREICHT",
-                        "Sie haben das Maximum von vier Fahrzeugen erreicht. Bitte entfernen Sie ein Fahrzeug aus dem Vergleich, um ein Neues hinzuzufügen.",
-                        async void (show) => await ShowComparison(show), "Zum Autovergleich", "Verstanden");
+                    _alertService.ShowConfirmation(AlertConstants.TitleMaximum,
+                        AlertConstants.TextMaximum,
+                        async void (show) => await ShowComparison(show), AlertConstants.ButtonToComparison, AlertConstants.ButtonAccept);
                     IsParked = false;
                     break;
                 default:
@@ -1115,7 +1115,7 @@ public class VehicleDetailPageViewModel : BaseViewModel, IQueryAttributable
     {
         await _alertService.ShowAlertAsync("Hinweis zum Rechner",
             "Dieser Rechner ermöglicht es Ihnen, die Reichweite Ihres Elektroautos auf der Grundlage der gefahrenen Geschwindigkeit und der Außentemperatur besser abzuschätzen. Der Rechner geht von der Reichweite aus, die der Hersteller angibt. Auf Basis von Praxiserfahrungen wird die voraussichtliche Reichweite dann berechnet.",
-            "Verstanden");
+            AlertConstants.ButtonAccept);
     }
     
     private async Task ShowVr()

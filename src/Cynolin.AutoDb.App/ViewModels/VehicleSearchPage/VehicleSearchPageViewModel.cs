@@ -21,6 +21,7 @@ using Microsoft.Extensions.Options;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Networking;
 using Mopups.Services;
+using Cynolin.AutoDb.Constants;
 
 namespace Cynolin.AutoDb.App.ViewModels.VehicleSearchPage;
 
@@ -794,7 +795,7 @@ public class VehicleSearchPageViewModel : BaseViewModel, IQueryAttributable
         // The list of series depends on the chosen make, so none can be fetched without one.
         if (_searchModelFahrzeugdaten.Marke == null)
         {
-            _alertService.ShowAlert("Hinweis", "Bitte zuerst eine Marke wählen.", "OK");
+            _alertService.ShowAlert(AlertConstants.TitleHint, AlertConstants.TextHintSelectMarke, "OK");
             return;
         }
 
@@ -826,7 +827,7 @@ public class VehicleSearchPageViewModel : BaseViewModel, IQueryAttributable
         // Generations are fetched per make and series, so both must be set first.
         if (_searchModelFahrzeugdaten.Marke == null || _searchModelFahrzeugdaten.Baureihe == null)
         {
-            _alertService.ShowAlert("Hinweis", "Bitte zuerst Marke und Baureihe wählen.", "OK");
+            _alertService.ShowAlert(AlertConstants.TitleHint, AlertConstants.TextHintSelectMarkeBaureihe, "OK");
             return;
         }
 
@@ -979,7 +980,7 @@ public class VehicleSearchPageViewModel : BaseViewModel, IQueryAttributable
         {
             _alertService.ShowAlert(
                 string.Empty,
-                "Zu viele Ergebnisse. Bitte schränken Sie Ihre Suche weiter ein.",
+                AlertConstants.TextInfoTooManyResults,
                 "OK");
 
             return;
@@ -1100,7 +1101,7 @@ public class VehicleSearchPageViewModel : BaseViewModel, IQueryAttributable
     {
         if (_suchfilter == null)
         {
-            _alertService.ShowAlert("Hinweis", "Filterdaten noch nicht geladen", "OK");
+            _alertService.ShowAlert(AlertConstants.TitleHint, AlertConstants.TextHintFiltersNotLoaded, "OK");
             return false;
         }
 

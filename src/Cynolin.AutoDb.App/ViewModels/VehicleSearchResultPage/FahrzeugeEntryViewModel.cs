@@ -10,6 +10,7 @@ using Cynolin.AutoDb.Services.Comparison;
 using Cynolin.AutoDb.Services.Ui;
 using Microsoft.Maui.Controls;
 using Cynolin.AutoDb.Services.Base;
+using Cynolin.AutoDb.Constants;
 
 namespace Cynolin.AutoDb.App.ViewModels.VehicleSearchResultPage
 {
@@ -50,7 +51,7 @@ namespace Cynolin.AutoDb.App.ViewModels.VehicleSearchResultPage
             set
             {
                 _fahrzeug = value;
-                OnPropertyChanged("Fahrzeug");
+                OnPropertyChanged(nameof(Fahrzeug));
             }
         }
 
@@ -60,7 +61,7 @@ namespace Cynolin.AutoDb.App.ViewModels.VehicleSearchResultPage
             set
             {
                 _imageUrl = value;
-                OnPropertyChanged("ImageUrl");
+                OnPropertyChanged(nameof(ImageUrl));
             }
         }
 
@@ -70,9 +71,9 @@ namespace Cynolin.AutoDb.App.ViewModels.VehicleSearchResultPage
             set
             {
                 _isParked = value;
-                OnPropertyChanged("IsParked");
+                OnPropertyChanged(nameof(IsParked));
                 // IsNotParked is derived, so its change must be raised together with this one.
-                OnPropertyChanged("IsNotParked");
+                OnPropertyChanged(nameof(IsNotParked));
             }
         }
 
@@ -84,7 +85,7 @@ namespace Cynolin.AutoDb.App.ViewModels.VehicleSearchResultPage
             set
             {
                 _showSeparator = value;
-                OnPropertyChanged("ShowSeparator");
+                OnPropertyChanged(nameof(ShowSeparator));
             }
         }
 
@@ -123,13 +124,13 @@ namespace Cynolin.AutoDb.App.ViewModels.VehicleSearchResultPage
                     // A car that is already present still counts as parked, so the row matches the
                     // list.
                     case AddCarResponse.CarAlreadyParked:
-                        _alertService.ShowAlert("Hinweis", "Fahrzeug bereits im Parkplatz vorhanden", "OK");
+                        _alertService.ShowAlert(AlertConstants.TitleHint, AlertConstants.TextErrorAlreadyParked, "OK");
                         IsParked = true;
                         break;
                     case AddCarResponse.NoParkingSpacesLeft:
                         // At most four cars fit, so this car stays unparked. The dialog can lead
                         // straight to the comparison.
-                        _alertService.ShowConfirmation("MAXIMUM ERREICHT", "Sie haben das Maximum von vier Fahrzeugen erreicht. Bitte entfernen Sie ein Fahrzeug aus dem Vergleich, um ein Neues hinzuzufügen.", async (show) => await ShowComparison(show), "Zum Autovergleich", "Verstanden");
+                        _alertService.ShowConfirmation(AlertConstants.TitleMaximum, AlertConstants.TextMaximum, async (show) => await ShowComparison(show), AlertConstants.ButtonToComparison, AlertConstants.ButtonAccept);
                         IsParked = false;
                         break;
                     default:

@@ -52,7 +52,7 @@ namespace Cynolin.AutoDb.App.ViewModels.VehicleSearchResultPage.Popups
             set 
             {
                 _entries = value;
-                OnPropertyChanged("Entries");
+                OnPropertyChanged(nameof(Entries));
             }
         }
         
@@ -66,7 +66,7 @@ namespace Cynolin.AutoDb.App.ViewModels.VehicleSearchResultPage.Popups
             {
                 item.Selected = item.Value == value;
             }
-            OnPropertyChanged("Entries");
+            OnPropertyChanged(nameof(Entries));
         }
 
         private async Task InheritAndClosePopup()
