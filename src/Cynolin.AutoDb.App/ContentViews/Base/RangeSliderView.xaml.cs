@@ -237,8 +237,8 @@ namespace Cynolin.AutoDb.App.ContentViews.Base
                 return;
             }
 
-            var centerX = Convert.ToInt32(SliderMinValue);
-            var centerY = Convert.ToInt32(SliderMaxValue);
+            var minValue = SliderMinValue;
+            var maxValue = SliderMaxValue;
 
             if (Exponential)
             {
@@ -249,8 +249,8 @@ namespace Cynolin.AutoDb.App.ContentViews.Base
 
                 // Stored values are on the power scale and are mapped back to linear track
                 // positions before the handles are placed.
-                centerX = Convert.ToInt32(ConvertExpToLin(centerX));
-                centerY = Convert.ToInt32(ConvertExpToLin(centerY));
+                minValue = Convert.ToInt32(ConvertExpToLin(minValue));
+                maxValue = Convert.ToInt32(ConvertExpToLin(maxValue));
             }
             
             double AktivLineX;
@@ -266,27 +266,27 @@ namespace Cynolin.AutoDb.App.ContentViews.Base
                 var divisor = (SliderMax - SliderMin) / AktivLineX;
                 if (Microsoft.Maui.Devices.DeviceInfo.Current.Platform == Microsoft.Maui.Devices.DevicePlatform.Android)
                 {
-                    if (centerX > SliderMin)
+                    if (minValue > SliderMin)
                     {
-                        MoveLeftEllipse((centerX - SliderMin) / divisor);
+                        MoveLeftEllipse((minValue - SliderMin) / divisor);
                     }
-                    if (centerY < SliderMax)
+                    if (maxValue < SliderMax)
                     {
                         // A negative offset moves the right handle left from its End position.
-                        MoveRightEllipse((centerY - SliderMax) / divisor);
+                        MoveRightEllipse((maxValue - SliderMax) / divisor);
                     }
                 }
                 else
                 {
-                    if (centerX > SliderMin)
+                    if (minValue > SliderMin)
                     {
                         // With initialize set to true, the computed position becomes the drag
                         // origin directly.
-                        MoveLeftEllipseIOS((centerX - SliderMin) / divisor, AktivLineX, true, true);
+                        MoveLeftEllipseIOS((minValue - SliderMin) / divisor, AktivLineX, true, true);
                     }
-                    if (centerY < SliderMax)
+                    if (maxValue < SliderMax)
                     {
-                        MoveRightEllipseIOS((centerY - SliderMax) / divisor, AktivLineX, true, true);
+                        MoveRightEllipseIOS((maxValue - SliderMax) / divisor, AktivLineX, true, true);
                     }
                 }
             }

@@ -143,24 +143,24 @@ public partial class TechnicalDataGrid : ContentView
         innerGrid.RowDefinitions.Add(new RowDefinition(GridLength.Auto));
 
         innerGrid.Padding = new Thickness(16, 12);
-        var cellValue = new Label
+        var nameLabel = new Label
         {
             Text = name,
             Style = labelHeaderStyle,
             VerticalTextAlignment = TextAlignment.End,
         };
 
-        var cellLabel = new Label
+        var valueLabel = new Label
         {
             Text = carEntry.Value
         };
 
 
         // The name label stays in row 0 by default; only the value needs an explicit row.
-        Grid.SetRow(cellLabel, 1);
+        Grid.SetRow(valueLabel, 1);
 
-        innerGrid.Add(cellValue);
-        innerGrid.Add(cellLabel);
+        innerGrid.Add(nameLabel);
+        innerGrid.Add(valueLabel);
 
         mainLayout.Content = innerGrid;
         return mainLayout;

@@ -20,7 +20,7 @@ using static Microsoft.Maui.Controls.StackOrientation;
 
 public partial class PannenMaengelView: ContentView
 {
-    private CollectionView blub;
+    private CollectionView legendeCollection;
 
     /// <summary>
     /// Builds the whole view in code; Content is set only after every section has been added.
@@ -298,17 +298,17 @@ public partial class PannenMaengelView: ContentView
         bewertungen.Children.Add(CreateLegendeRow("Red", "mangelhaft"));
         legendeGrid.Children.Add(bewertungen);
 
-        blub = new CollectionView
+        legendeCollection = new CollectionView
         {
             ItemsLayout = new GridItemsLayout(ItemsLayoutOrientation.Horizontal),
             HorizontalScrollBarVisibility = ScrollBarVisibility.Always,
             ItemTemplate = CreateLegendeTemplate()
         };
-        Grid.SetRow(blub, 0);
-        Grid.SetColumn(blub, 1);
-        blub.SetBinding(ItemsView.ItemsSourceProperty, "Fahrzeug.PannenUndMaengel.Legende");
-        blub.SetBinding(VisualElement.WidthRequestProperty, "PanneRueckruf.PannenLegendeCollectionWidthRequest");
-        legendeGrid.Children.Add(blub);
+        Grid.SetRow(legendeCollection, 0);
+        Grid.SetColumn(legendeCollection, 1);
+        legendeCollection.SetBinding(ItemsView.ItemsSourceProperty, "Fahrzeug.PannenUndMaengel.Legende");
+        legendeCollection.SetBinding(VisualElement.WidthRequestProperty, "PanneRueckruf.PannenLegendeCollectionWidthRequest");
+        legendeGrid.Children.Add(legendeCollection);
 
         legendeAccordion.SetValue(AccordionView.AccordionContentViewProperty, legendeGrid);
         legendeContainer.Children.Add(legendeAccordion);

@@ -8,5 +8,5 @@ public static class VehicleSearchContentView
 {
     public const string PlaceholderString = "Suchen";
 
-    public const string NoResultsMessage1 = "Keine Treffer gefunden";
+    public const string NoResultsMessage = "Keine Treffer gefunden";
 }
